@@ -1,0 +1,10 @@
+using JsonFx.Json;
+using DivinaMProtocol.Common;
+
+namespace DivinaMProtocol.Assist
+{
+	public class AssistBattleGiveupRes : GameServerRes
+	{
+
+	}
+}

@@ -1,0 +1,9 @@
+using JsonFx.Json;
+using DivinaMProtocol.Common;
+
+namespace DivinaMProtocol.Assist
+{
+	public class AssistBattleHelpRes : GameServerRes
+	{
+	}
+}

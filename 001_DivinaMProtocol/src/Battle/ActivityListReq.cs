@@ -1,0 +1,8 @@
+using JsonFx.Json;
+
+namespace DivinaMProtocol.Battle
+{
+	public class ActivityListReq : GameServerReq
+	{
+	}
+}

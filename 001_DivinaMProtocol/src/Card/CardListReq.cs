@@ -1,0 +1,8 @@
+using JsonFx.Json;
+
+namespace DivinaMProtocol.Card
+{
+	public class CardListReq : GameServerReq
+	{
+	}
+}

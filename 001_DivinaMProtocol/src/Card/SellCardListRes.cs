@@ -1,0 +1,8 @@
+using JsonFx.Json;
+using DivinaMProtocol.Common;
+namespace DivinaMProtocol.Card
+{
+	public class SellCardListRes : GameServerRes
+	{
+	}
+}

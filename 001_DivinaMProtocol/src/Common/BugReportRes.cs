@@ -1,0 +1,9 @@
+namespace DivinaMProtocol.Common
+{
+    /// <summary>
+    /// Carries no fields beyond the base reply.
+    /// </summary>
+    public class BugReportRes : GameServerRes
+    {
+    }
+}

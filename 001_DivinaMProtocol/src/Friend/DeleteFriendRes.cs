@@ -1,0 +1,9 @@
+namespace DivinaMProtocol.Friend
+{
+    /// <summary>
+    /// The response is empty.
+    /// </summary>
+    public class DeleteFriendRes : GameServerRes
+    {
+    }
+}

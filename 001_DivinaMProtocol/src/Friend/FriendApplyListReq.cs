@@ -1,0 +1,11 @@
+using DivinaMProtocol.Common;
+
+namespace DivinaMProtocol.Friend
+{
+    /// <summary>
+    /// This request has no fields and applies to the caller.
+    /// </summary>
+    public class FriendApplyListReq : GameServerReq
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using JsonFx.Json;
+
+namespace DivinaMProtocol.GVG
+{
+    /// <summary>
+    /// Party-choice acknowledgement with no fields.
+    /// </summary>
+    public class GVGChoosePartyRes : GameServerRes
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using JsonFx.Json;
+
+namespace DivinaMProtocol.GVG
+{
+    /// <summary>
+    /// Sign-up acknowledgement with no extra fields.
+    /// </summary>
+    public class GVGSignUpRes : GameServerRes
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DivinaMProtocol.Guild
+{
+    /// <summary>
+    /// The response is empty.
+    /// </summary>
+    public class DropOutGuildRes : GameServerRes
+    {
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which battle drama plays.
+/// </summary>
+public enum BattleDramaType
+{
+    Opening,
+    Ending
+}

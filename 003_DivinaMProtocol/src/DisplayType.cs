@@ -1,0 +1,15 @@
+/// <summary>
+/// Values 5 and up are for activity notices.
+/// </summary>
+public enum DisplayType
+{
+    DisplayWhenFinished = 1,
+    DisplayAtBeginning = 2,
+    DisplayWhenStarting = 3,
+    Hidden = 4,
+    //-----活動公告特殊類型-----
+    ActivityItem = 5, //道具類型
+    ActivityReward = 6, //獎勵類型
+    NewComeReward = 7, //新手獎勵類型
+    ActivityLevel = 8, //等級活動
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler for game events.
+/// </summary>
+public delegate void EventCallbackFunc(GameEvent evt);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// 公會戰戰鬥場項目選擇器
+/// </summary>
+public class GuildWarRoundItemSelector : SelectorBase<GuildWarRoundItem, SelectorOption> {
+}
