@@ -345,6 +345,19 @@ namespace DivinaMProtocol
         /// Equipment plus enhance stone, which is 255 + 512 = 767.
         /// </summary>
         STRENGTHEN_MATERIAL     = EQUIPMENT | ENHANCE_STONE,
+
+        // The client's names for the slots above (CardModule's notice order names the head
+        // slot Material and the hand slot Necklance).
+        None = NONE, MAX = EQUIPMENT,
+        Head = HEAD_SLOT, HEAD = HEAD_SLOT, Material = HEAD_SLOT,
+        Body = BODY_SLOT, BODY = BODY_SLOT, Armour = BODY_SLOT,
+        Hand = HAND_SLOT, HAND = HAND_SLOT, Necklance = HAND_SLOT,
+        Feet = FEET_SLOT, FEET = FEET_SLOT, Boot = FEET_SLOT,
+        Ring = RING_SLOT, RING = RING_SLOT, ITEM_SLOT_5 = RING_SLOT,
+        Weapon = WEAPON_SLOT, WEAPON = WEAPON_SLOT,
+        MainSlot = MAIN_SKILL_SLOT, MAIN_SKILL_ITEM = MAIN_SKILL_SLOT, ShengQi = MAIN_SKILL_SLOT,
+        SubSlot = SUB_SKILL_SLOT, SUB_SKILL_ITEM = SUB_SKILL_SLOT, Treasure = SUB_SKILL_SLOT,
+        GachaCoupon = GACHA_COUPON, GUILD_PET_MEDICINE = GUILDPET_FEED,
     }
     
     public enum OmniSourceType : int

@@ -472,5 +472,42 @@ namespace DivinaMProtocol {
 	err_Check515 = 4401,
     // 共鬥-戰再現
     Request_AssistBattleList = 5000, // 取得共鬥戰鬥清單
+
+    // The client's names for the codes above.
+    SUCCESS = success_LoginToLoginServer,
+    _FAIL = err_ServerNotReady,
+    _ACCOUNT_PASSWORD_WRONG = err_PasswordIncorrect,
+    _GAME_VISION_NOT_MATCH = err_InvalidVersion,
+    VERSION_IS_NOT_MATCH = err_InvalidVersion,
+    CREATE_PLAYER = success_NewPlayer,
+    GAME_SERVER_CHECK_SUCCESS = success_LoginToGameServer,
+    Success = success_AchievementClaim,
+    SC_ACHIEVEMENT_GET_SUCCESS = success_AchievementClaim,
+    ACHIEVEMENT_RESULT_SUCCESS = success_AchievementClaim,
+    SC_ACHIEVEMENT_REWARD_SUCCESS = success_AchievementTotalClaim,
+    GetGuildMemberData = success_GuildMember,
+    GVGSignUpData = success_GVG_GetSignUpInfo,
+    GVGSetPartyData = success_GVG_ChooseParty,
+    GVGGetPartyData = success_GVG_GetPartyData,
+    GVGSaveBattleData = success_GVG_Start,
+    Multiple = success_GVG_End,
+    GVGMatchFailed = err_GVG_SignUp_Guild_Number_Not_Enough,
+    GVGTimeMiss = err_GVG_FightTimeStartYet,
+    GVGMatchChallenged = err_GVG_RivalCantFight,
+    GVGWrongState = err_GVG_PointNotEnough,
+    GVGPointLimit = 4397,         //公會戰本月積分已達上限
+    NoPrimaryPower = 4398,        //主力隊伍為空
+    GVGMatchNotFound = 4399,      //對手不存在
+    _600 = success_EnterBattleScene,
+    _650 = err_AP_Inadequate,
+    _651 = err_LV_Invalid,
+    _654 = err_Battle_ItemCapacityFull,
+    _655 = err_Battle_CardCapacityFull,
+    _1854 = err_InvalidStageType,
+    _1900 = success_deduct,
+    _2250 = err_ChallengePointNotEnough,
+    _2700 = success_SuddenEvent,
+    _4329 = success_FreeReborn,
+    _4393 = err_GuildSkill_FreeRebornNotEnough,
   }
 }

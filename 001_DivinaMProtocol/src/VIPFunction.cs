@@ -30,7 +30,8 @@ namespace DivinaMProtocol {
     /// Bound for arrays or loops indexed by perk id, including the unused slot 12; it must stay
     /// above the highest id when a perk is added.
     /// </summary>
-    Count = 24                    //數量
+    Count = 24,                   //數量
+    ADD_MAX_COST = PartyCost,
                                   
   }  
 }

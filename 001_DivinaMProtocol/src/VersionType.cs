@@ -14,6 +14,9 @@ namespace DivinaMProtocol {
     Version_CN_BugReport = 10,
     Version_LOBI_LINK = 11,                  //官方LOBI連結
     Version_Web_Bulletin = 12,               //官網最新動態
-    Version_GVG_Sign_Succ = 13
+    Version_GVG_Sign_Succ = 13,
+    DateTime = 14,
+    DivinaMobileCS_DevelopConfig_appUrl = 15,
+    DivinaMobileCS_DevelopConfig_contractUs = 16,
   }
 }

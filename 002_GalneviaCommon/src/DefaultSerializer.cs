@@ -24,7 +24,7 @@ namespace Galnevia.Common
             RegisterType();
         }
 
-        public IBuffer Serialize(T obj, ICryptor cryptor)
+        public IBuffer Serialize(T obj, ICryptor cryptor = null)
         {
             ByteList stream = new ByteList();
 
@@ -49,7 +49,7 @@ namespace Galnevia.Common
             return stream;
         }
 
-        public T DeSerialize(byte[] buffer, ICryptor cryptor)
+        public T DeSerialize(byte[] buffer, ICryptor cryptor = null)
         {
             int nLength = BitConverter.ToUInt16(buffer, 0);
 
@@ -98,7 +98,7 @@ namespace Galnevia.Common
         {
             string id;
             if (!dicTypeToID.TryGetValue(type, out id))
-                throw new InvalidDataException(string.Format("未註冊的型別, ID={0}", id));
+                throw new InvalidDataException(string.Format("未註冊的型別, ID={0}", type.FullName));
 
             return Encoding.ASCII.GetBytes(id);
         }

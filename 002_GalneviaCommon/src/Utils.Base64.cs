@@ -128,6 +128,8 @@ namespace Galnevia.Common
             {
                 byte[] bytes = null;
 
+                if (str.Length == 0)
+                    return new byte[0];
                 if (str[str.Length - 1] != '=')
                     bytes = new byte[((str.Length / 4) * 3)];
                 else if (str[str.Length - 2] != '=')

@@ -46,7 +46,7 @@ namespace Galnevia.Common
                 {
                     foreach (string file in files)
                     {
-                        string[] ss = file.Split(new char[] { '=' });
+                        string[] ss = file.Split(new char[] { '=' }, 2);
                         string ssTag = ss[1].Substring(0, 1);
                         string ssContent = ss[1].Substring(2);
 

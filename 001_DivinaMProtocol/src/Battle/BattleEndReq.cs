@@ -30,7 +30,7 @@ namespace DivinaMProtocol.Battle
 		/// </summary>
 		[DefaultValue(true)]
 		[JsonName("e")]
-		public bool m_bAssistBattleExist;		
+		public bool m_bAssistBattleExist = true;		
 		
 		public override long GetDBflag() { return (long.MaxValue); }
 	}

@@ -23,7 +23,7 @@ namespace DivinaMProtocol.Common
  		/// </summary>
  		[JsonName("d")]
 		[DefaultValue(99999999)]
-		public int m_RemainHP;
+		public int m_RemainHP = 99999999;
 
 		[JsonName("e")]
 		[DefaultValue(0)]

@@ -45,6 +45,9 @@ namespace DivinaMProtocol.Common
 			
 			/// <summary> 新的關卡進度 </summary>
 			NewStageProgress,
+
+			eBranchOpen = NewBranchOpened,
+			eStageClear = NewStageProgress,
 		}
 	}
 }

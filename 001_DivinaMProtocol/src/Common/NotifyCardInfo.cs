@@ -43,6 +43,27 @@ namespace DivinaMProtocol.Common
 			AtkEnhanceExp,				//卡片Atk強化經驗值			
 			DefEnhanceExp,				//卡片Def強化經驗值
 			CheerCardUid,				//設定應援卡UID
+
+			// The client's names for the types above.
+			CardAdd = Add,
+			CardRemove = Delete,
+			Exp = EXP,
+			ItemEquipment1 = SlotHead,
+			ItemEquipment2 = SlotWeapon,
+			ItemEquipment3 = SlotBody,
+			ItemEquipment4 = SlotRing,
+			ItemEquipment5 = SlotArm,
+			ItemEquipment6 = SlotFeet,
+			ItemEquipment7 = SlotAbility1,
+			ItemEquipment8 = SlotAbility2,
+			LeaderSkill = LeaderAbility1,
+			LeaderSkill2 = LeaderAbility2,
+			EnhanceEquipment1 = HPEnhanceExp,
+			EnhanceEquipment2 = AtkEnhanceExp,
+			EnhanceEquipment3 = DefEnhanceExp,
+			ADDENHANCEENERGY_TYPE_HP = HPEnhanceExp,
+			ADDENHANCEENERGY_TYPE_ATK = AtkEnhanceExp,
+			ADDENHANCEENERGY_TYPE_DFE = DefEnhanceExp,
 		}		
 	}
 }

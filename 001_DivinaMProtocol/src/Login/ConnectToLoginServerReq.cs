@@ -44,6 +44,8 @@ namespace DivinaMProtocol.Login
             login_Bilibili_UO,
             login_Tencent_QQ,
             login_Tencent_Weixin,
+            _GUEST = login_UnityID,              // the device id is account and password
+            _ACCOUNT = login_AccountPassword,
         }
     }
 }
