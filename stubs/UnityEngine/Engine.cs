@@ -56,7 +56,7 @@ namespace UnityEngine
 
         internal static void Refresh(Component c)
         {
-            if (c.destroyed || !(c is MonoBehaviour mb)) return;
+            if (c.destroyed || c.go == null || !(c is MonoBehaviour mb)) return;
             if (!c.awoken && Active(c.go))
             {
                 c.awoken = true;

@@ -31,7 +31,10 @@ namespace UnityEngine
         {
             get { return m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
-        internal bool live { get { return !destroyed && !m_Transform.root.gameObject.asset; } }
+        internal bool live
+        {
+            get { for (Transform t = m_Transform; t != null; t = t.parent) if (t.gameObject.asset) return false; return !destroyed; }
+        }
 
         public void SetActive(bool value)
         {

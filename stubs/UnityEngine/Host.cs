@@ -10,7 +10,7 @@ namespace UnityEngine
         public static Action<LogType, string> LogHandler = (type, message) =>
             Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
 
-        // Scene index = registration order; build creates the scene's root objects.
+        // Scene index = registration order. The objects that build creates get Awake/OnEnable when it returns, as from a scene file.
         public static void RegisterScene(string name, Action build) { Engine.scenes.Add(new KeyValuePair<string, Action>(name, build)); }
         public static void SetFolders(string persistentDataPath, string streamingAssetsPath = null, string temporaryCachePath = null, string dataPath = null)
         {

@@ -15,6 +15,7 @@ namespace UnityEngine
         // A self-signed certificate is accepted from a loopback host only (the local server stand-in makes one).
         static readonly HttpClient client = new HttpClient(new HttpClientHandler
         {
+            UseProxy = false,
             ServerCertificateCustomValidationCallback = (request, cert, chain, errors) =>
                 errors == SslPolicyErrors.None || request.RequestUri.IsLoopback,
         });
