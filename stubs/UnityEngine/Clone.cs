@@ -54,12 +54,18 @@ namespace UnityEngine
             return type.GetConstructor(Fields, Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        // Every instance field is copied except [NonSerialized] ones and delegates; the copy keeps its own value where a field is skipped.
+        // The scripts' serialized fields are copied (public ones and [SerializeField] ones, not [NonSerialized]), as the
+        // engine does; the stand-ins' own components keep all their state. Delegates are never copied; the copy keeps
+        // its own value where a field is skipped.
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            {
+                string assembly = t.Assembly.GetName().Name;
+                bool standIn = assembly == "UnityEngine" || assembly == "NGUI";
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (!f.IsNotSerialized && Copy(f.GetValue(from), map, out object value)) f.SetValue(to, value);
+                    if (!f.IsNotSerialized && (standIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Copy(f.GetValue(from), map, out object value)) f.SetValue(to, value);
+            }
         }
 
         static bool Copy(object value, Dictionary<object, object> map, out object result)
