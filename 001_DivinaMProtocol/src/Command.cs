@@ -65,5 +65,14 @@ namespace DivinaMProtocol
 
 		[DefaultValue(null), JsonName("_g")]
 		public NotifyBranchInfo BranchNotifyInfo;
+
+		[DefaultValue(null), JsonName("_h")]
+		public NotifyPlayInfo PlayerNotifyInfo;
+
+		[DefaultValue(null), JsonName("_i")]
+		public NotifyPlayPVPInfo PVPNotifyInfo;
+
+		[DefaultValue(null), JsonName("_j")]
+		public NotifyPlayGVGInfo GVGNotifyInfo;
 	}
 }

@@ -30,6 +30,8 @@ namespace DivinaMProtocol
         AttendanceBook = 6,                 // 登入簿類型(重置前會順移)
         VIP_AttendanceBook = 7,             // VIP登入簿類型(重置前會順移)
         PurchaseDiamond = 9,                // 儲值鑽類型(重置前會順移)
+        // The client's names.
+        DAILY = DailyReset, BYTIME = NoReset,
     }
 
     /// <summary>
@@ -107,6 +109,10 @@ namespace DivinaMProtocol
         Total_PurchaseDiamond = 211, //累積儲值鑽石(正式幣值)
         Total_ActivityPoint = 212,   //累積活動獎勵點數(20160621 配置複寫為: 累積公會戰成就, 無獎勵)
         Daily_Support = 213,         //每日第一次戰鬥帶入好友支援戰
+        // The client's names; the two assist kinds are claimed with the activity claim request.
+        VIP = VIP_Attendance,
+        ASSIST_FINISH_ACTIVITIES = 214,
+        ASSIST_FREE_DRAW_COUNT = 215,
     }
 
     /// <summary>
@@ -184,6 +190,10 @@ namespace DivinaMProtocol
         DropTable = 8,
         Omni_Chip = 9,
         ActivityPoint = 10,
+        // The guild pet module's names.
+        ProtocolExchangeItem = Item, ProtocolExchangeGold = Gold, ProtocolExchangeFriend_Point = Friend_Point,
+        ProtocolExchangeAction_Point = Action_Point, ProtocolExchangeDiamond = Diamond, ProtocolExchangeCard = Card,
+        ProtocolExchangeGallery_Point = Fragment,
     }
 
     public enum FacilityType : short
@@ -272,6 +282,7 @@ namespace DivinaMProtocol
         CardAtkUPinStage        = 6,//修練場攻擊
         CardDefUPinStage        = 7,//修練場防禦
         FreeRebornCount         = 8,//重生次數
+        FREE_REBORN_TIMES       = FreeRebornCount,
 
         //卡片加成
         CardHpUP = 101,//HP
@@ -296,6 +307,8 @@ namespace DivinaMProtocol
         //公會寵物
         GuildPetIncrease        = 301,//寵物鼓勵
         GuildMemberNumIncrease  = 302,//公會人數
+        // The guild talent module's names.
+        GUILD_OTHER_PET_INCREASE = GuildPetIncrease, GUILD_MEMBER_INCREASE = GuildMemberNumIncrease, GUILD_PVP_SCORE = CPIncrease,
         Count                   = 303,
     }
 
@@ -353,7 +366,8 @@ namespace DivinaMProtocol
         Body = BODY_SLOT, BODY = BODY_SLOT, Armour = BODY_SLOT,
         Hand = HAND_SLOT, HAND = HAND_SLOT, Necklance = HAND_SLOT,
         Feet = FEET_SLOT, FEET = FEET_SLOT, Boot = FEET_SLOT,
-        Ring = RING_SLOT, RING = RING_SLOT, ITEM_SLOT_5 = RING_SLOT,
+        Ring = RING_SLOT, RING = RING_SLOT,
+        ITEM_SLOT_5 = HEAD_SLOT | BODY_SLOT | HAND_SLOT | FEET_SLOT | RING_SLOT | WEAPON_SLOT,
         Weapon = WEAPON_SLOT, WEAPON = WEAPON_SLOT,
         MainSlot = MAIN_SKILL_SLOT, MAIN_SKILL_ITEM = MAIN_SKILL_SLOT, ShengQi = MAIN_SKILL_SLOT,
         SubSlot = SUB_SKILL_SLOT, SUB_SKILL_ITEM = SUB_SKILL_SLOT, Treasure = SUB_SKILL_SLOT,

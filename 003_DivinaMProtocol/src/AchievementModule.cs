@@ -129,14 +129,14 @@ public class AchievementModule : ModuleBase<AchievementModule>, INotifyCounter {
 
 	void AchievementClaimHandler(object obj) {
 		AchievementClaimRes res = (AchievementClaimRes)obj;
-		if (res.iResultValue == (Int32)Response_Result.Success) { } else {
+		if ((int)res.iResultValue == (Int32)Response_Result.Success) { } else {
 			this.PopupError(res.iResultValue);
 		}
 	}
 
 	void AchievementClaimActivityHandler(object obj) {
 		AchievementClaimActivityRes res = (AchievementClaimActivityRes)obj;
-		if (res.iResultValue == (Int32)Response_Result.Success) { } else {
+		if ((int)res.iResultValue == (Int32)Response_Result.Success) { } else {
 			this.PopupError(res.iResultValue);
 		}
 	}

@@ -30,7 +30,7 @@ public class AssetToken : IAssetToken
     /// <param name="path">路徑</param>
     /// <param name="type">類型</param>
     /// <param name="size">大小</param>
-    public AssetToken(string path, AssetType type, int size, Type unityAssetType = null)
+    public AssetToken(string path, AssetType type, int size = 0, Type unityAssetType = null)
     {
         this.path = path;
         this.type = type;

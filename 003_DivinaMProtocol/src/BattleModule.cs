@@ -226,6 +226,7 @@ public class BattleModule : ModuleBase<BattleModule>
     {
         BattleModule.Instance.IsSuddenEventBattle = false;
         BattleModule.Instance.BattleLimitTime = 0;
+        BattleModule.Instance.IsAchieveTimeEvent = false;
     }
 
     public void SendBattleStartReqToServer()
@@ -270,7 +271,7 @@ public class BattleModule : ModuleBase<BattleModule>
                 BattleStartReq reqData = new BattleStartReq();
                 reqData.m_iStage = StageID;
                 reqData.m_iComradeIdentify = TeammateID;
-                reqData.m_SelectGroupIndex = (int )CurrentBattleInfo.party.GroupIndex;
+                reqData.m_SelectGroupIndex = (byte)CurrentBattleInfo.party.GroupIndex;
                 reqData.m_iPartyLeaderSkill = CurrentBattleInfo.party.Leader.LeaderSkillNow(CurrentBattleInfo.usePartySecondSkill);
                 if (CurrentBattleInfo.friend != null)
                 {
@@ -312,7 +313,7 @@ public class BattleModule : ModuleBase<BattleModule>
         {
             BattleStartRes data = evt.data as BattleStartRes;
 
-            if (data.iResultValue != (int)Response_Result._600)
+            if ((int)data.iResultValue != (int)Response_Result._600)
             {
                 this.Error(data.iResultValue);
                 return;
@@ -395,7 +396,7 @@ public class BattleModule : ModuleBase<BattleModule>
             return;
         }
         // Success for this request is result 2700, not the 600 used by the battle start response.
-        if (acceptSuddenEvent.iResultValue != (int)Response_Result._2700)
+        if ((int)acceptSuddenEvent.iResultValue != (int)Response_Result._2700)
         {
             if (SuddenEventCallBack != null)
                 SuddenEventCallBack(false);
@@ -512,7 +513,7 @@ public class BattleModule : ModuleBase<BattleModule>
             }
             // Any other result, including a missing or mismatched response, reports false, so the
             // caller can keep the result page open.
-            if (consumeEvt.iResultValue != (int)Response_Result._1900)
+            if ((int)consumeEvt.iResultValue != (int)Response_Result._1900)
             {
                 callback(false);
                 return;
@@ -538,7 +539,7 @@ public class BattleModule : ModuleBase<BattleModule>
                 FreeRebornRes data = evt.data as FreeRebornRes;
                 // The free revival count in the local member data is replaced with the count the
                 // server returns.
-                if (data.iResultValue == (int)Response_Result._4329)
+                if ((int)data.iResultValue == (int)Response_Result._4329)
                 {
                     GuildMemberData memberData = ModuleBase<GuildModule>.Instance.GetMyGuildMemberData();
                     if (memberData != null)
@@ -547,7 +548,7 @@ public class BattleModule : ModuleBase<BattleModule>
                     }
                     callback(true);
                 }
-                else if (data.iResultValue == (int)Response_Result._4393) //非公會admin無法使用免費重生，將 button 隱藏
+                else if ((int)data.iResultValue == (int)Response_Result._4393) //非公會admin無法使用免費重生，將 button 隱藏
                 {
                     callback(false);
                 }
@@ -630,8 +631,8 @@ public class BattleModule : ModuleBase<BattleModule>
     }
 
     /// <summary>
-    /// Maps the stage type to a bit value for skill conditions. Types 4 and 5 share the value 8, no
-    /// type gives 16, and a missing stage or an unlisted type gives 0.
+    /// Maps the stage type to a bit value for skill conditions, 1 &lt;&lt; (type - 1) as in
+    /// StageTypeCondX; a missing stage or an unlisted type gives 0.
     /// </summary>
     static public int StageTypeToSkillCondX(int nStageID)
     {
@@ -648,7 +649,7 @@ public class BattleModule : ModuleBase<BattleModule>
             case 2: return 2; 
             case 3: return 4; 
             case 4: return 8; 
-            case 5: return 8; 
+            case 5: return 16; 
             case 6: return 32; 
             case 7: return 64;
             case 8: return 128; 

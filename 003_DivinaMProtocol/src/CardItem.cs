@@ -10,7 +10,7 @@ public class CardItem : BaseCard
 {
     public enum AttributeModify : byte
     {
-        HEALTHPOINT = 0,
+        HEALTHPOINT = 0, HP = HEALTHPOINT,
         ATTACK,
         DEFENCE,
         HITRATE,

@@ -11,7 +11,7 @@ using DivinaMProtocol.Item;
 using DivinaMProtocol.Gacha;
 
 //卡牌信息模块
-public class CardModule : ModuleBase<CardModule>
+public partial class CardModule : ModuleBase<CardModule>
 {
     #region 公共方法
     public event Action OnSyncDataUpdated;                              //同步数据回调

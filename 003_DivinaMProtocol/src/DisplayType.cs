@@ -12,4 +12,5 @@ public enum DisplayType
     ActivityReward = 6, //獎勵類型
     NewComeReward = 7, //新手獎勵類型
     ActivityLevel = 8, //等級活動
+    DAILY = ActivityItem, // the achievement module's name; DAILY to DAILY+2 are the activity kinds
 }

@@ -245,7 +245,7 @@ public class EnterSelectBattleScene : Singleton<EnterSelectBattleScene>
     public static void OnBattleStartRes(ServerServiceEvent evt)
     {
 		ScenearioListViewController.bIsSelect = false;
-        if (evt.data != null && evt.data is BattleStartRes)
+        if (evt.data != null && evt.data is BattleStartRes && 600 == (int)(evt.data as BattleStartRes).iResultValue)
         {
 
             BattleStartRes res = evt.data as BattleStartRes;

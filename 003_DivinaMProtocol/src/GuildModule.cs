@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DivinaMProtocol;
 using DivinaMProtocol.Common;
 using DivinaMProtocol.Guild;
-using Utils;
 public class GuildModule : ModuleBase<GuildModule>
 {
 	private List<GuildDataInfo> listSearchGuild;

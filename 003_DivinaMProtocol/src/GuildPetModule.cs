@@ -107,11 +107,11 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 			Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 				if (evt.data!= null && evt.data is UnLockGuildPetRes) {
 					UnLockGuildPetRes res = (UnLockGuildPetRes)evt.data;
-					if(res.iResultValue == 4367) {
+					if((int)res.iResultValue == 4367) {
 						//unlock 条件未满足
 						DNMTools.ShowMessage(ConstDataUtil.GetUIText(1343));
 					}
-					else if(res.iResultValue == 4312) {
+					else if((int)res.iResultValue == 4312) {
 						//unlock success
 						if(applyResponse != null)
 							GetGuildPet(applyResponse);
@@ -130,7 +130,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is GetGuildPetRes) {
 				GetGuildPetRes res = (GetGuildPetRes)evt.data;
-				if(res.iResultValue == 4317) {
+				if((int)res.iResultValue == 4317) {
 					// The pet list is replaced before the callback runs, so applyResponse already
 					// sees the new data. petUnlock is recounted only after that, so the callback
 					// still reads the old count.
@@ -150,7 +150,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 	}
 	
 	//喂养公会宠物
-	public void FeedPet(int PetID, List<TradeItemInfo> listFeed, System.Action applyResponse)
+	public void FeedPet(int PetID, List<TradeItemInfo> listFeed, System.Action applyResponse = null)
 	{
 		FeedGuildPetReq req = new FeedGuildPetReq();
 		req.GuildID = ModuleBase<GuildModule>.Instance.MyGuild.ID;
@@ -160,7 +160,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is FeedGuildPetRes) {
 				FeedGuildPetRes res = (FeedGuildPetRes)evt.data;
-				if(res.iResultValue == 4313) {
+				if((int)res.iResultValue == 4313) {
 					//喂养宠物成功	
 					SetPetDataFromServer(res);
 					// OnPetEnhanceComplete is invoked without a null check, so a listener must be
@@ -168,23 +168,23 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 					// for an enhance and 3 for the enhance jackpot.
 					OnPetEnhanceComplete(1);
 				}
-				else if(res.iResultValue == 4314) {
+				else if((int)res.iResultValue == 4314) {
 					//强化成功
 					SetPetDataFromServer(res);
 					OnPetEnhanceComplete(2);
 				}
-				else if(res.iResultValue == 4315) {
+				else if((int)res.iResultValue == 4315) {
 					//成功触发强化大奖
 					SetPetDataFromServer(res);
 					OnPetEnhanceComplete(3);
 				}
-				else if(res.iResultValue == 4368) {
+				else if((int)res.iResultValue == 4368) {
 					//喂养条件不足
 				}
-				else if(res.iResultValue == 4369) {
+				else if((int)res.iResultValue == 4369) {
 					//非解锁的酒吧宠物
 				}
-				else if(res.iResultValue == 2951) {
+				else if((int)res.iResultValue == 2951) {
 					//喂养失败								
 				}
 			}
@@ -241,7 +241,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 	}
 	
 	//玩家选择驯服宠物
-	public void SelectGuildPet(int PetID, System.Action applyResponse)
+	public void SelectGuildPet(int PetID, System.Action applyResponse = null)
 	{
 		SelectGuildPetReq req = new SelectGuildPetReq();
 		req.PetID = PetID;
@@ -250,7 +250,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is SelectGuildPetRes) {
 				SelectGuildPetRes res = (SelectGuildPetRes)evt.data;
-				if(res.iResultValue == 4316) {
+				if((int)res.iResultValue == 4316) {
 					// The chosen pet is saved locally first, because GetGuildPetPlayerChoose below
 					// reads it to build the skill list.
 					ModuleBase<PlayerDataModule>.Instance.LocalData.LastChooseGuildPet = res.PetData.m_ConstdataID;
@@ -280,7 +280,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 			Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 				if (evt.data!= null && evt.data is GetGuildPetPlayerChooseRes) {
 					GetGuildPetPlayerChooseRes res = (GetGuildPetPlayerChooseRes)evt.data;
-					if(res.iResultValue == 4317) {
+					if((int)res.iResultValue == 4317) {
 						//前处理
 						GuildPetData guildPetData = res.PetData;
 						UpdatePetsData(guildPetData);
@@ -296,7 +296,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 						listPetSkillID = new List<int>();
 						listPetSkillID.Add(skillID);
 					}
-					else if(res.iResultValue == 4368) {
+					else if((int)res.iResultValue == 4368) {
 						//读取玩家选择的宠物错误
 					}
 				}

@@ -9,7 +9,7 @@ using DivinaMProtocol.GuildSkill;
 /// derived totals (remaining points, pet, member and combat-score bonuses), and talks to the game
 /// server for list, unlock and reset.
 /// </summary>
-public class GuildTalentModule : ModuleBase<GuildTalentModule>
+public partial class GuildTalentModule : ModuleBase<GuildTalentModule>
 {
     #region Event
     public event Action OnEnableTalentSuccessful;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DivinaMProtocol.Common.AchievementUtility;
+using static DivinaMProtocol.Common.AchievementUtility;
 using DivinaMProtocol;
 
 /// <summary>

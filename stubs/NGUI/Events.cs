@@ -109,6 +109,8 @@ public class UICamera : MonoBehaviour
 	public static Camera currentCamera;
 	public static MouseOrTouch currentTouch;
 	public static RaycastHit lastHit;
+	// Also receives every event that Notify delivers, wherever it lands.
+	public static GameObject genericEventHandler;
 
 	// Sends an input event to an active object. OnPress(true) begins a new touch on it; any other event keeps the current one.
 	public static void Notify(GameObject go, string funcName, object obj)
@@ -117,5 +119,7 @@ public class UICamera : MonoBehaviour
 		if (currentTouch == null || (funcName == "OnPress" && obj is bool && (bool)obj))
 			currentTouch = new MouseOrTouch { pressed = go };
 		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		if (genericEventHandler != null && genericEventHandler != go)
+			genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -18,6 +18,8 @@ namespace DivinaMProtocol.Common {
     TEAMWORK = 3,//團隊合作
     RELAX = 4,//艱困娛樂
     CHAT = 5,//聊天交友
+    // The client's names, by the values its policy texts use (1045 to 1049 for 1 to 5).
+    Peace = NOVICE, Novice = CREAM, Intimacy = TEAMWORK, Fish = RELAX, PersonalJob = CHAT,
   }
 
   [Serializable]

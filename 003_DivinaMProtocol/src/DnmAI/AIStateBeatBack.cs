@@ -153,7 +153,7 @@ namespace DnmAI
             get => 
                 7;
             set => 
-                (base.m_nStateID = value);
+                base.m_nStateID = value;
         }
     }
 }

@@ -387,7 +387,7 @@ namespace DnmAI
             get => 
                 8;
             set => 
-                (base.m_nStateID = value);
+                base.m_nStateID = value;
         }
     }
 }

@@ -294,6 +294,12 @@ public enum UIName
     GuildWarViewButtonList,
     GuildWarMessageBox,
     SystemChangeLanguages,
+    EquipmentViewCommon,
+    ItemViewCommon,
+    EquipmentInfo,
+    ItemInfo,
+    EquipDetail,
+    PropsDetail,
 }
 
 /// <summary>
@@ -329,6 +335,7 @@ public enum MsgType
     Sell = 0,
     Enhance,
     FeedPet,
+    Normal,
 }
 
 public enum MaterialType

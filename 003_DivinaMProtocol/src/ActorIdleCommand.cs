@@ -1,0 +1,4 @@
+/// <summary>The actor stands.</summary>
+public class ActorIdleCommand : ActorCommand
+{
+}

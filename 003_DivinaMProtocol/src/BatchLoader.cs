@@ -1,0 +1,4 @@
+/// <summary>Loads the mobs of one kind together.</summary>
+public class BatchLoader
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's scroll bar.
+/// </summary>
+public class DNMScrollbar : UIScrollBar
+{
+}

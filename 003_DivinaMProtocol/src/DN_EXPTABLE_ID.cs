@@ -1,0 +1,4 @@
+public enum DN_EXPTABLE_ID
+{
+    TEACH = ConstDataTables.TEACH,
+}

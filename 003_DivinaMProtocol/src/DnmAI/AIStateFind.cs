@@ -1,0 +1,24 @@
+using Creature;
+
+namespace DnmAI
+{
+    /// <summary>Picks the target (hate, then the roaming script) and goes to fight it or towards it.</summary>
+    internal class AIStateFind : AIStateBase
+    {
+        public override int StateID { get { return (int)DnmAISTATE.e_STATE_FIND; } set { m_nStateID = value; } }
+
+        public override void Run()
+        {
+            DnmFightModule fight = Singleton<DnmFightModule>.Instance;
+            fight.ApplyPassive(Cre);
+            CCreature target = fight.FindTarget(AI);
+            if (target == null)
+            {
+                Switch(DnmAISTATE.e_STATE_WAIT);
+                return;
+            }
+            AI.m_nTargetID = target.ID;
+            Switch(fight.InRange(AI, target) ? DnmAISTATE.e_STATE_FIGHT : DnmAISTATE.e_STATE_MOVE);
+        }
+    }
+}

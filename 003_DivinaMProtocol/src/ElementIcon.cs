@@ -1,0 +1,10 @@
+/// <summary>
+/// The sprite of an element type.
+/// </summary>
+public class ElementIcon : NumberIcon
+{
+	public int Type
+	{
+		set { Number = value; }
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// The start scene's first object: points the asset manager at the patch server and makes and
+/// initializes every module, once per run; PreloadController then runs the start.
+/// </summary>
+public class GameBootstrap : MonoBehaviour
+{
+    private const string FILE_LIST = "FileList.txt";
+
+    private static bool started;
+
+    private void Awake()
+    {
+        if (started)
+        {
+            return;
+        }
+        started = true;
+        Singleton<AssetManager>.Instance.Initialize(Config.PatchURL, FILE_LIST, new AssetVersionParser());
+        ModuleManager.InitializeAll();
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An event that names itself.
+/// </summary>
+public class GameEvent
+{
+    public string name;
+}

@@ -1,0 +1,10 @@
+using Galnevia.Common;
+
+public class MOB_JOYIN : ConstDataRow<MOB_JOYIN>
+{
+    public int n_ID;
+    public int n_MOB_ID;
+    public int n_MOB_NUM;
+    public int n_JOYIN_TYPE;
+    public int n_MOVE_TIME;
+}

@@ -1,0 +1,4 @@
+public enum SystemTextRow
+{
+    DEVELOPLAB_NAME = ConstDataTables.DEVELOPLAB_NAME,
+}

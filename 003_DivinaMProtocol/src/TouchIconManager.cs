@@ -1,0 +1,4 @@
+/// <summary>Shows the touch marks on the screen while enabled.</summary>
+public class TouchIconManager : Singleton<TouchIconManager>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A plain list with its own panel.
+/// </summary>
+public class UIList : UIListBase
+{
+}

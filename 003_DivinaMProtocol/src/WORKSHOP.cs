@@ -1,0 +1,6 @@
+using Galnevia.Common;
+
+public class WORKSHOP : ConstDataRow<WORKSHOP>
+{
+    public int n_ID;
+}
