@@ -113,6 +113,8 @@ namespace DivinaMProtocol
         VIP = VIP_Attendance,
         ASSIST_FINISH_ACTIVITIES = 214,
         ASSIST_FREE_DRAW_COUNT = 215,
+        NEWCOMER_1 = 216,
+        FESTIVAL_NEWCOMER_1 = 217,
     }
 
     /// <summary>
@@ -137,6 +139,12 @@ namespace DivinaMProtocol
         Gold = 2,
         AP = 3,
         EXP = 4,
+
+        // The client's names: the normal bonuses are the ones above, the high ones are new.
+        BONUS_NORMAL_DROP_ITEM = Drop,
+        BONUS_NORMAL_EXP = EXP,
+        BONUS_HIGH_DROP_ITEM = 5,
+        BONUS_HIGH_EXP = 6,
     }
     
     /// <summary>
@@ -150,6 +158,11 @@ namespace DivinaMProtocol
         FriendPoint = 3,
         CoordinationPoint = 4,
         GachaCoupon = 5,
+        // The client's names.
+        CoinType_DM = Diamond,
+        CoinType_FP = FriendPoint,
+        CoinType_CP = CoordinationPoint,
+        CoinType_GachaCoupon = GachaCoupon,
     }
 
     /// <summary>
@@ -194,6 +207,16 @@ namespace DivinaMProtocol
         ProtocolExchangeItem = Item, ProtocolExchangeGold = Gold, ProtocolExchangeFriend_Point = Friend_Point,
         ProtocolExchangeAction_Point = Action_Point, ProtocolExchangeDiamond = Diamond, ProtocolExchangeCard = Card,
         ProtocolExchangeGallery_Point = Fragment,
+        // The guild war reward renderers' names.
+        EXCHANGETYPE_ITEM = Item, EXCHANGETYPE_MONEY = Gold, EXCHANGETYPE_NORMAL = Friend_Point, EXCHANGETYPE_PERMIT = Action_Point,
+        EXCHANGETYPE_CRYSTAL = Diamond, EXCHANGETYPE_CARD = Card, EXCHANGETYPE_TELEPORTSTONE = 11,
+        // The trade, gift and drop tip screens' names (ET_None: an empty slot; Omni_Chip: the shopping festival points).
+        ET_None = 0, ET_Item = Item, ET_GOLD = Gold, ET_FRIENDTRUST = Friend_Point, ET_ACTION = Action_Point, ET_CRYSTAL = Diamond,
+        ET_Cards = Card, ET_CardIllust = Fragment, ET_RIGHTCOUNTER = Omni_Chip,
+        Exchangeable_Item = Item, Exchangeable_Gold = Gold, Exchangeable_FriendPoint = Friend_Point, Exchangeable_ActionPoint = Action_Point,
+        Exchangeable_Diamond = Diamond, Exchangeable_Card = Card, Exchangeable_Fancard = Fragment, Exchangeable_Omnichip = Omni_Chip,
+        EXCHANGE_TYPE_ITEM = Item, EXCHANGE_TYPE_COIN = Gold, EXCHANGE_TYPE_ENERGY = Action_Point, EXCHANGE_TYPE_CARD = Card,
+        EXCHANGE_TYPE_ILLUSTRATION = Fragment, EXCHANGE_TYPE_ELEMENT = 12, EXCHANGE_TYPE_WEAPON = 13,
     }
 
     public enum FacilityType : short
@@ -207,6 +230,8 @@ namespace DivinaMProtocol
         Craft2 = 7,
         Craft3 = 8,
         Medicinal = 9,
+        // The facility screens' names.
+        WORKSHOP1 = Craft1, WORKSHOP2 = Craft2, WORKSHOP3 = Craft3, EQUIPEMENT_LAB = Medicinal,
     }
     
     /// <summary>
@@ -222,6 +247,8 @@ namespace DivinaMProtocol
         Card = 5,
         Item = 6,
         GalleryFragment = 7,
+        // The client's name of a plain draw without bonus.
+        Normal = None,
     }
     
     public enum GachaCoinType : int
@@ -230,12 +257,17 @@ namespace DivinaMProtocol
         FriendPoint = 2,
         CoordinationPoint = 3,
         GachaCoupon = 4,
+        // The client's names.
+        FP = FriendPoint,
+        CP = CoordinationPoint,
     }
     
     public enum GachaType : int
     {
         Card = 1,
         Item = 2,
+        // The client's name.
+        GachaType_Card = Card,
     }
 
     public enum GuildMemberOperatorType : int

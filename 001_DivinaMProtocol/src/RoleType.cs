@@ -8,6 +8,7 @@ namespace DivinaMProtocol {
     MAGIC = 4,
     HEAL = 8,
     ALL = (TANK+ MELEE+ MAGIC + HEAL),
+    ANY = ALL,
     /// <summary>
     /// A count of the single roles, not a flag; its value 4 equals MAGIC, so parsing by number
     /// cannot tell them apart.

@@ -5,15 +5,16 @@ public class Actor3DUpgradeInfo : MonoBehaviour
 {
     public static bool isLegacy = false;
 
+    public string m_sModelName = null;
+    public Shader m_Shader = null;
+    public Color m_Color = Color.white;
+    public bool m_bLightProbes = true;
+
     public int Grade { get; set; }
-    public string ModelName { get; private set; }
-    public Shader m_Shader { get; private set; }
-    public Color m_Color { get; private set; }
-    public bool m_bLightProbes { get; private set; }
 
     void SetModelName(string sModel)
     {
-        ModelName = sModel;
+        m_sModelName = sModel;
     }
 
     public void UseLightProbes(bool bUse)

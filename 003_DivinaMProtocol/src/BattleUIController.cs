@@ -18,7 +18,6 @@ public class BattleUIController : Singleton<BattleUIController>
     public bool m_bFullAuto = true;
     public GameObject m_BottomRight = null;
     public GameObject MainChar = null;
-    public int m_nSurvivalPoints = 0;
     public int m_nAliveMob = 0;
     public List<int> m_listItemSkillID = new List<int>();
     public Dictionary<long, int> m_dicPvPSkillValue = new Dictionary<long, int>();
@@ -199,7 +198,6 @@ public class BattleUIController : Singleton<BattleUIController>
 
     public void AddSurvivalPoints(int nPoints)
     {
-        m_nSurvivalPoints += nPoints;
         ModuleBase<SaveDataMgr>.Instance.SurvivalPoints += nPoints;
     }
 }

@@ -36,7 +36,7 @@ public static class Config
     /// </summary>
     public static string LoginServerURL
     {
-        get { return "http://" + PlayerPrefs.GetString("IP", string.Empty) + "/"; }
+        get { return "https://" + PlayerPrefs.GetString("IP", string.Empty) + "/"; }
     }
 
     public static string StorePage

@@ -93,9 +93,11 @@ public static class ConstDataUtil
 
     public static bool CheckDirtyWord(string text) { return CheckDirty(text); }
 
-    public static bool CheckDirtyGuildName(string text) { return CheckDirty(text); }
+    /// <summary>Also true outside the name length of variables 320 (least) and 321 (most), as the name message says.</summary>
+    public static bool CheckDirtyGuildName(string text) { return text.Length < GetIVariable(320) || text.Length > GetIVariable(321) || CheckDirty(text); }
 
-    public static bool CheckDirtyGuildPublicNotice(string text) { return CheckDirty(text); }
+    /// <summary>Also true past the notice length of variable 323, as the notice message says.</summary>
+    public static bool CheckDirtyGuildPublicNotice(string text) { return text.Length > GetIVariable(323) || CheckDirty(text); }
 
     #endregion
 

@@ -35,6 +35,11 @@ public class DevelopUIController : UIViewContainer
 
 	}
 
+	private void ShowUpgradeUI(GameObject go)
+	{
+		FacilityList.SelectedItem = ModuleBase<TerritoryModule>.Instance.FindFacility((DivinaMProtocol.FacilityType)go.GetComponent<DevelopFacilityData>().type);
+	}
+
 	private void SelectFacilityHandler()
 	{
 		FacilityItem item = FacilityList.SelectedItem as FacilityItem;

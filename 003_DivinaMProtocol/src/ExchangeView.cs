@@ -425,7 +425,7 @@ public class TransactionItemRenderer : AbstractItemRenderer
                         // Only idle cards that are not protected count and get sent. For example,
                         // with 4 copies where 1 is protected and need is 3, the 3 others are
                         // collected and the text reads 3/3.
-                        if (item.State == DivinaMProtocol.CardState.EST_IDLE && !item.CardProtected)
+                        if (item.State == CardState.IDLE && !item.CardProtected)
                         {
                             CardList.Add(item.UniqueID);
                             ++iCard;

@@ -250,7 +250,7 @@ public class FacilityUpgradeController : UIViewContainer
 
         FacilityUpgradeRes res      = evt.data as FacilityUpgradeRes;
 
-        if (res != null && res.iResultValue == (int)DivinaMProtocol.Common.ResponseType.Success)
+        if (res != null && res.iResultValue == Response_Result.success_Upgrade)
         {                                                                       
             // Clicks stay blocked while the effect plays. PlayLevelupEffect turns them back on.
             UIHelper.UseClick = false;

@@ -38,6 +38,15 @@ public class GachaModule : ModuleBase<GachaModule>
         });
     }
 
+    /// <summary>
+    /// The list is asked for at login: the gacha screen reads it as it opens, before its own
+    /// info request comes back.
+    /// </summary>
+    public override void Startup()
+    {
+        SendCommand(new GetGachaInfoReq { version = NowVersion });
+    }
+
     public void CommandGetGachaRecords(int groupId, Action<GachaActivityRecord> callback)
     {
         SendCommand(new GetGachaRecordsReq { group = groupId }, DNMTools.Reply<GetGachaRecordsRes>(res => callback(new GachaActivityRecord(res.records))));

@@ -721,7 +721,7 @@ public class GachaPanelController : UIViewContainer
 
             // Only result 2100 plays the effect or shows results; any other result is dropped
             // here.
-            if (gachaRes.iResultValue == 2100)
+            if ((int)gachaRes.iResultValue == 2100)
             {
                 if (gachaEffect != null)
                 {

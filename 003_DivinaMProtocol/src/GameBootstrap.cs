@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class GameBootstrap : MonoBehaviour
 {
-    private const string FILE_LIST = "FileList.txt";
+    private const string FILE_LIST = "filelist.txt";
 
     private static bool started;
 

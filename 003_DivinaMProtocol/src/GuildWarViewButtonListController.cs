@@ -98,12 +98,12 @@ public class GuildWarViewButtonListController : UIViewContainer
 	private void OnLeftPanelBattlePartyClick(GameObject a_gameObject)
 	{
 		// Returns early when the battle party view is current, so it is not reloaded; it also
-		// opens with bMoveTop false.
+		// opens with a_nextIsUsePrev false.
 		if (m_pageController.currentUIName == UIName.GuildWarViewBattleParty)
 		{
 			return;
 		}
-		m_pageController.LoadingDataBeforeShow(UIName.GuildWarViewBattleParty, bMoveTop:false);
+		m_pageController.LoadingDataBeforeShow(UIName.GuildWarViewBattleParty, false);
 	}
 
 	private void UpdateUIView()

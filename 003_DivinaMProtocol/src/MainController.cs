@@ -485,7 +485,7 @@ public class MainController : UIViewContainer
         if (scene3D == null)
         {
             var go = Singleton<AssetManager>.Instance.GetAssetFromLocal<GameObject>(
-                AssetHelper.GetUI(SCENE_UI_NAME), regist: true, isLog: false);
+                AssetHelper.GetUI(SCENE_UI_NAME), true, false);
             if (go != null)
             {
                 scene3D = DNMTools.ClonePrefabToParent(go, Group);

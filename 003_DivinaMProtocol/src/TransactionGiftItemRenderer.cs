@@ -514,7 +514,7 @@ public class TransactionGiftItemRenderer : AbstractItemRenderer
 
                     // Only cards in NORMAL state and not protected are counted and queued for the
                     // exchange. Other copies of the same card are ignored.
-                    if (item.State == eCARDSTATE.NORMAL && !item.CardProtected)
+                    if (item.State == CardState.IDLE && !item.CardProtected)
                     {
                         CardList.Add(item.UniqueID);
                         ++iCardOwnNum;

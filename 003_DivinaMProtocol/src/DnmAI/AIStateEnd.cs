@@ -332,6 +332,7 @@ namespace DnmAI
                         ScreenShow = this.m_bScreenShow,
                         OnFinish = new Action(this.OnDeadFinish)
                     };
+                    this.m_bSendCommand = true;
                     this.m_MyAI.m_Behaviour.DoCmd(command1);
                 }
             }

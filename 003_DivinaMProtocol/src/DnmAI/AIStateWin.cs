@@ -1,6 +1,6 @@
 namespace DnmAI
 {
-    /// <summary>The side of this actor has won: it plays its win pose.</summary>
+    /// <summary>The side of this actor has won: it plays its win pose until the fight goes on again (a revival).</summary>
     internal class AIStateWin : AIStateBase
     {
         public override int StateID { get { return (int)DnmAISTATE.e_STATE_WIN; } set { m_nStateID = value; } }
@@ -12,6 +12,14 @@ namespace DnmAI
                 AI.m_Behaviour.DoCmd(new ActorCommand { commandType = ActorCommandType.Win });
             }
             base.Start();
+        }
+
+        public override void Run()
+        {
+            if (Singleton<DnmAIModule>.Instance.m_nFightResult == FightResult.eUnknow)
+            {
+                Switch(DnmAISTATE.e_STATE_FIND);
+            }
         }
     }
 }

@@ -300,7 +300,7 @@ namespace DnmAI
             T obj = FindObjectOfType<T>();
             if (obj != null)
             {
-                Destroy(obj.gameObject);
+                DestroyImmediate(obj.gameObject);
             }
         }
     }
