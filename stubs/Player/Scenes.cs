@@ -5,7 +5,7 @@ using System.IO;
 using Galnevia.Common;
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
     public static void Register(string data, Uri server)
     {
@@ -28,6 +28,8 @@ static class Scenes
             foreach (UIName bar in new[] { UIName.Title, UIName.MenuBar, UIName.InfoBar, UIName.HomeBar })
                 Singleton<UIManager>.Instance.Register(bar, View("Panel - " + bar));
         });
+        // The battle starts from its module's Start; its screen and helpers are made on first use.
+        EngineHost.RegisterScene("6Battle3DScene", () => new GameObject("DnmAIModule", typeof(DnmAI.DnmAIModule)));
     }
 
     static UIView View(string prefab)

@@ -55,7 +55,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A listed achievement not yet claimed gives its reward (n_ITEMTYPE; an item or card
+        /// An achievement listed (or reached) and not yet claimed gives its reward (n_ITEMTYPE; an item or card
         /// n_QUANTITY2 times n_QUANTITY, else n_QUANTITY) and is marked claimed; the achievements
         /// following it that are reached join the list.
         /// </summary>
@@ -64,6 +64,10 @@ namespace GameServer
             Player p = c.Player;
             DataRow row = Goods.Row(ConstTable.ACHIEVEMENT, id);
             AchievementInfo info = p.Achievements.Find(a => a.m_iAchievementID == id);
+            if (row != null && info == null && Reached(p, row))
+            {
+                info = List(p, res, id);
+            }
             res.iResultValue = row == null ? Response_Result.err_AchievementNotExist
                 : info == null ? Response_Result.err_ConditionCheckFail
                 : info.m_iStatus == (short)AchievementExchangeStatus.Exchanged ? Response_Result.err_AchievementAlreadyFinished
@@ -77,16 +81,23 @@ namespace GameServer
             Goods.Give(c, res, type, row.Field<int>("n_QUANTITY"), counted ? row.Field<int>("n_QUANTITY2") : row.Field<int>("n_QUANTITY"));
             info.m_iStatus = (short)AchievementExchangeStatus.Exchanged;
             Notice(res).Add(id, NotifyAchievementInfo.NotifyType.MODIFY, info.m_iStatus);
-            foreach (DataRow next in Goods.Table(ConstTable.ACHIEVEMENT).Where(r => r.Field<int>("n_PREPOSITION") == id && Reached(p, r)))
+            foreach (DataRow next in Goods.Table(ConstTable.ACHIEVEMENT).Where(r => r.Field<int>("n_PREPOSITION") == id && Reached(p, r)).ToList())
             {
                 int nextId = next.Field<int>("n_ID");
                 if (!p.Achievements.Exists(a => a.m_iAchievementID == nextId))
                 {
-                    p.Achievements.Add(new AchievementInfo { m_iAchievementID = nextId });
-                    Notice(res).Add(nextId, NotifyAchievementInfo.NotifyType.ADD, nextId);
+                    List(p, res, nextId);
                 }
             }
             return res;
+        }
+
+        static AchievementInfo List(Player p, GameServerRes res, int id)
+        {
+            var info = new AchievementInfo { m_iAchievementID = id };
+            p.Achievements.Add(info);
+            Notice(res).Add(id, NotifyAchievementInfo.NotifyType.ADD, id);
+            return info;
         }
 
         /// <summary>Claims every listed achievement not yet claimed that the list shows (n_DISPLAY below 4).</summary>
