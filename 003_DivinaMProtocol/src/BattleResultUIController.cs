@@ -1740,6 +1740,7 @@ public class BattleResultUIController : UIView
 
                             EventDelegate.Set(getRewardTweener.onFinished, ShowReward);
                             battleSpoilsGroup.SetActive(true);
+                            getRewardTweener.PlayForward();
                             return;
                         }
                     }

@@ -15,6 +15,8 @@ public class GachaResultListController : UIView
 	{
 		base.Awake();
 		EventDelegate.Add(closeBtn.onClick, () => Singleton<UIManager>.Instance.Close(this));
+		// A popup of the gacha screen: hidden until the screen pops it up.
+		gameObject.SetActive(IsOpened);
 	}
 
 	protected override void OnShow(object info)

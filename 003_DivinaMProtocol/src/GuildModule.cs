@@ -500,6 +500,7 @@ public class GuildModule : ModuleBase<GuildModule>
 				// A null GuildData shows the length or limit message, and myGuild is kept.
 				if (cur_msg.GuildData!=null) {
 					myGuild = cur_msg.GuildData;
+					if(applyResponse!=null)applyResponse();
 				}else{
 					DNMTools.ShowMessage(ConstDataUtil.GetUIText(1230,ConstDataUtil.GetIVariable(322)));
 				}

@@ -18,6 +18,7 @@ public class LoadFirstDataStep
         new PlayerExtendInfoSeriesReq(),
         new SocietySeriesReq(),
         new ActivitySeriesReq(),
+        new DivinaMProtocol.Guild.GetGuildDataByIDReq(),
     };
 
     public int nowRequestIndex;

@@ -41,12 +41,17 @@ namespace GameServer
         }
 
         /// <summary>
-        /// An achievement is reached when its counter (n_COUNT_GROUP) reaches n_COUNT, or, for the
-        /// level kind, when the player's level reaches n_VALUE_1.
+        /// An achievement is reached, once the one before it (n_PREPOSITION) is claimed, when its
+        /// counter (n_COUNT_GROUP) reaches n_COUNT, or, for the level kind, when the player's level
+        /// reaches n_VALUE_1.
         /// </summary>
         static bool Reached(Player p, DataRow row)
         {
-            int group = row.Field<int>("n_COUNT_GROUP"), counter;
+            int group = row.Field<int>("n_COUNT_GROUP"), counter, before = row.Field<int>("n_PREPOSITION");
+            if (before > 0 && !p.Achievements.Exists(a => a.m_iAchievementID == before && a.m_iStatus == (short)AchievementExchangeStatus.Exchanged))
+            {
+                return false;
+            }
             if (group > 0)
             {
                 return p.AchievementCounters.TryGetValue(group.ToString(), out counter) && counter >= row.Field<int>("n_COUNT");

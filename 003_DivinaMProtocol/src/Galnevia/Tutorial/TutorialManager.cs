@@ -1,4 +1,6 @@
 using System;
+using DivinaMProtocol.Player;
+using UnityEngine;
 
 namespace Galnevia.Tutorial
 {
@@ -17,6 +19,10 @@ namespace Galnevia.Tutorial
             Type type = string.IsNullOrEmpty(board) ? null : Type.GetType(typeof(TutorialScript).Namespace + "." + board);
             CurrentScript = type != null && typeof(TutorialScript).IsAssignableFrom(type) ? (TutorialScript)Activator.CreateInstance(type) : new TutorialScript();
             CurrentScript.Item = item;
+            // The new player's board (condition Flag, value 0, as the login picks it) first makes the
+            // character, named after the login account.
+            if (item.Data.n_CONDITION_TYPE == (int)TutorialType.Flag && item.Data.n_VALUE_1 == 0)
+                ModuleBase<PlayerDataModule>.Instance.SendCommand(new CreatePlayerReq { Name = PlayerPrefs.GetString("USER_NAME", SystemInfo.deviceUniqueIdentifier), UnityID = SystemInfo.deviceUniqueIdentifier });
             ModuleBase<TutorialModule>.Instance.StartTutorial(item.ID);
         }
 

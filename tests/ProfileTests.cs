@@ -1,0 +1,225 @@
+using System;
+using System.IO;
+using System.Linq;
+using DivinaMProtocol;
+using Galnevia.Tutorial;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Profile, settings and account (issue 18): the system menu from the home bar and what it opens, the login's region, terms and new player.</summary>
+[Collection("client")]
+public class ProfileTests
+{
+    readonly ClientFixture client;
+
+    public ProfileTests(ClientFixture client) { this.client = client; }
+
+    static UIManager UI { get { return Singleton<UIManager>.Instance; } }
+
+    /// <summary>Opens the system menu with the home bar's settings button; its entries.</summary>
+    static ButtonListItem[] Menu()
+    {
+        UI.OpenHomePage();
+        ClientFixture.Until(() => UI.CurrentPage == UIName.Main, 10);
+        Program.Click("SettingBtn");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.SystemOption, 10);
+        return UI.FindUI(UIName.SystemOption).GetComponentsInChildren<ButtonListItem>();
+    }
+
+    /// <summary>Clicks the system menu's entry showing the text.</summary>
+    static void Option(int text)
+    {
+        ButtonListItem item = Menu().FirstOrDefault(i => i.buttonLabel.text == ConstDataUtil.GetUIText(text));
+        Assert.NotNull(item);
+        Program.Click("listView/" + item.name);
+    }
+
+    static T Page<T>(UIName name) where T : UIView
+    {
+        ClientFixture.Until(() => UI.FindUI(name, false) is T view && view.IsOpened, 10);
+        return (T)UI.FindUI(name);
+    }
+
+    /// <summary>The text of the message box, which is then closed.</summary>
+    static string Message()
+    {
+        var box = Page<MessageBoxController>(UIName.CheckBox);
+        string text = box.MessageField.text;
+        Program.Click("Button - 0");
+        ClientFixture.Until(() => !box.IsOpened, 10);
+        return text;
+    }
+
+    static string Console(Action action)
+    {
+        TextWriter old = System.Console.Out;
+        var output = new StringWriter();
+        System.Console.SetOut(output);
+        try { action(); } finally { System.Console.SetOut(old); }
+        return output.ToString();
+    }
+
+    [Fact]
+    public void J2_ARegionPickedOnTheLoginScreenBecomesTheLoginServer()
+    {
+        var service = Singleton<LoginServerService>.Instance;
+        RegionSetting current = service.CurrentRegion;
+        var login = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Login"))).GetComponent<LoginController>();
+        try
+        {
+            login.SetRegion(new RegionSetting { Name = "Other", Url = "127.0.0.2:1", Status = 1 });
+            Assert.Equal("127.0.0.2:1", PlayerPrefs.GetString("IP", null));
+            Assert.Equal("https://127.0.0.2:1/", service.ServerUrl);
+            Assert.Equal("Other", login.labelSelectedRegion.text);
+            Assert.Equal(ConstDataUtil.GetUIText(929), login.labelSelectedRegionStatus.text);
+        }
+        finally
+        {
+            login.SetRegion(current);
+            UnityEngine.Object.DestroyImmediate(login.gameObject);
+        }
+        Assert.Equal(client.Server.BaseUrl, service.ServerUrl);
+    }
+
+    [Fact]
+    public void J3_TheLoginRemembersTheTermsSoTheNextStartSkipsThem()
+    {
+        Assert.Equal(1, PlayerPrefs.GetInt(LoginController.TERMS_OF_USE_CHECKED_NAME, 0));
+    }
+
+    [Fact]
+    public void J4_TheInheritanceEntryOpensItsPage()
+    {
+        Option(887);
+        ClientFixture.Until(() => UI.CurrentPage == UIName.SetInheritance, 10);
+        UI.OpenPrevPage();
+    }
+
+    [Fact]
+    public void J5_ANewAccountIsCreatedAndEntersTheFirstTutorialOnTheMap()
+    {
+        const string account = "profile-new-player";
+        PlayerPrefs.SetString("USER_NAME", account);
+        PlayerPrefs.SetString("PASSWORD", "pw");
+        try
+        {
+            Login(() => UI.CurrentPage == UIName.Map);
+            GameServer.Player player = client.Server.State.Players.Single(p => p.Account == account);
+            Assert.Equal(account, player.Info.Name);
+            Assert.Equal(account, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Name);
+            Assert.Equal(1, player.TutorialExecuting);
+            Assert.True(ModuleBase<TutorialModule>.Instance.IsRunning);
+            Assert.IsType<PartyTutorialScript>(TutorialManager.Instance.CurrentScript);
+            TutorialManager.Instance.CurrentScript.Stop();
+            ClientFixture.Until(() => !ModuleBase<TutorialModule>.Instance.IsRunning, 10);
+            Assert.Contains(1, player.TutorialsDone);
+        }
+        finally
+        {
+            PlayerPrefs.DeleteKey("USER_NAME");
+            PlayerPrefs.DeleteKey("PASSWORD");
+            Login(() => UI.CurrentPage == UIName.Main);
+        }
+    }
+
+    static void Login(Func<bool> done)
+    {
+        UI.LoadScene("1AppStartup");
+        ClientFixture.Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
+        ClientFixture.Until(() => { Program.Click("Login"); return ClientFixture.Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
+        ClientFixture.Until(done, 30);
+    }
+
+    [Fact]
+    public void J56_TheNameChangesOnlyWithACleanNonEmptyName()
+    {
+        Option(928);
+        var page = Page<ChangePlayerNameUIController>(UIName.ChangePlayerName);
+        Assert.False(page.btnConfirm.isEnabled);
+        page.inputName.value = "bullshit";
+        Program.Click("btnConfirm");
+        Assert.Equal(ConstDataUtil.GetUIText(570), Message());
+        string name = "Name" + Environment.TickCount % 100000;
+        page.inputName.value = name;
+        Assert.True(page.btnConfirm.isEnabled);
+        Program.Click("btnConfirm");
+        Assert.Equal(ConstDataUtil.GetMessage(2300), Message());
+        Assert.Equal(name, client.Server.State.Players[0].Info.Name);
+        Assert.Equal(name, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Name);
+    }
+
+    [Fact]
+    public void J57_TheNoteChangesAndIsShownTheNextTime()
+    {
+        Option(1329);
+        var page = Page<ChangePlayerNoteController>(UIName.ChangePlayerNote);
+        page.inputNote.value = "";
+        Assert.False(page.btnConfirm.isEnabled);
+        string note = "Note " + Environment.TickCount % 100000;
+        page.inputNote.value = note;
+        Program.Click("btnConfirm");
+        Assert.Equal(ConstDataUtil.GetMessage(2301), Message());
+        Assert.Equal(note, client.Server.State.Players[0].Info.Note);
+        Option(1329);
+        Assert.Equal(note, Page<ChangePlayerNoteController>(UIName.ChangePlayerNote).inputNote.value);
+    }
+
+    [Fact]
+    public void J58_TheSlidersSetTheVolumesAndNotificationsWhichStay()
+    {
+        AudioChannelBase bgm = Singleton<AudioManager>.Instance.FindChannel((int)AudioManager.PlayChannel.bgm);
+        float volume = bgm.Volume;
+        Option(365);
+        var page = Page<SystemSettingController>(UIName.Setting);
+        page.sliderBGM.value = 0.25f;
+        page.sliderActionPoint.value = 0f;
+        Assert.Equal(0.25f, bgm.Volume);
+        Assert.False(Config.EnableActionPointNotification);
+        Option(365);
+        page = Page<SystemSettingController>(UIName.Setting);
+        Assert.Equal(0.25f, page.sliderBGM.value);
+        Assert.Equal(0f, page.sliderActionPoint.value);
+        page.sliderBGM.value = volume;
+        page.sliderActionPoint.value = 1f;
+        Assert.True(Config.EnableActionPointNotification);
+    }
+
+    [Fact]
+    public void J59_DownloadAllFetchesEveryFileNeedingAnUpdate()
+    {
+        var assets = Singleton<AssetManager>.Instance;
+        Assert.True(assets.CheckNeedUpdate("FX/U_MAIN_048_FX_01.unity3d"));
+        Option(813);
+        var popup = Page<DownloadUIController>(UIName.DOWNLOAD_ALL);
+        Program.Click("funcBtn");
+        Assert.Equal(ConstDataUtil.GetUIText(815), Message());
+        Assert.Equal("100%", popup.percetangeField.text);
+        Assert.False(popup.IsOpened);
+        Assert.DoesNotContain(assets.CurAssetsInfoFileMap.Keys, assets.CheckNeedUpdate);
+    }
+
+    [Fact]
+    public void J60_TheSerialNumberEntryShowsOnlyWithTheServerFlag()
+    {
+        var service = Singleton<GameServerService>.Instance;
+        string key = ((short)VersionType.DivinaMobileCS_DevelopConfig_contractUs).ToString();
+        Assert.DoesNotContain(Menu(), i => i.buttonLabel.text == ConstDataUtil.GetUIText(367));
+        service.VersionControl[key] = 1;
+        try
+        {
+            Option(367);
+            ClientFixture.Until(() => UI.CurrentPage == UIName.Exchange_SerialNumber, 10);
+        }
+        finally
+        {
+            service.VersionControl.Remove(key);
+        }
+    }
+
+    [Fact]
+    public void J61_ContactOpensTheAddressWithTheInviteCode()
+    {
+        string output = Console(() => Option(983));
+        Assert.Contains("OpenURL: " + client.Server.BaseUrl + "contact_us.html?UDID=" + ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InviteCode, output);
+    }
+}
