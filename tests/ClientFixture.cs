@@ -10,40 +10,65 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The program as its start runs it: a server stand-in in this process (fresh seed, free port),
-/// the engine stand-in with the client's scenes, and the login up to the lobby. Shared by the
-/// tests of the "client" collection, which run one after another on the same logged-in player.
+/// The program as its start runs it, once per test class (IClassFixture): a server stand-in in
+/// this process (fresh seed, free port), the engine stand-in with the client's scenes (started
+/// once per process; later classes go through the client's own restart, scene 1AppStartup), and
+/// the login up to the lobby. The tests of one class share that player.
 /// </summary>
-public class ClientFixture : IDisposable
+public class ClientFixture
 {
-    public readonly GameServer.Server Server;
-    readonly Microsoft.AspNetCore.Builder.WebApplication web;
+    static bool started;
+    // The server the client talks to; it stays up after its class, until the next class has moved the client away.
+    static Microsoft.AspNetCore.Builder.WebApplication web;
+    public GameServer.Server Server { get; private set; }
 
     public ClientFixture()
     {
+        Restart();
+    }
+
+    /// <summary>A new server stand-in (seed: a seed file, default the stand-in's), the client restarted against it and, with toLobby, logged in.</summary>
+    public void Restart(string seed = null, bool toLobby = true)
+    {
+        Microsoft.AspNetCore.Builder.WebApplication old = web;
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        Server = new GameServer.Server(string.Format("https://127.0.0.1:{0}/", port));
+        Server = new GameServer.Server(string.Format("https://127.0.0.1:{0}/", port), seed);
         web = GameServer.Program.Start(Server, port);
-
-        string data = Directory.CreateTempSubdirectory("client").FullName;
-        EngineHost.LogHandler = (type, message) => { if (type != LogType.Log) Console.WriteLine(type + ": " + message); };
-        EngineHost.Reset();
-        EngineHost.SetFolders(data, Path.Combine(data, "StreamingAssets"), Path.Combine(data, "cache"), Path.Combine(data, "data"));
-        Scenes.Register(Path.Combine(GameServer.Server.RepoRoot, "003_DivinaMProtocol", "Data"), new Uri(Server.BaseUrl));
-        EngineHost.Start();
-        Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
-        // The first run passes the terms placeholder with a second touch.
-        Until(() => { Program.Click("Login"); return Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
-        Until(() => Singleton<UIManager>.Instance.CurrentPage == UIName.Main, 30);
+        if (!started)
+        {
+            started = true;
+            string data = Directory.CreateTempSubdirectory("client").FullName;
+            EngineHost.LogHandler = (type, message) => { if (type != LogType.Log || Environment.GetEnvironmentVariable("CLIENT_LOG") != null) Console.WriteLine(type + ": " + message); };
+            EngineHost.Reset();
+            EngineHost.SetFolders(data, Path.Combine(data, "StreamingAssets"), Path.Combine(data, "cache"), Path.Combine(data, "data"));
+            Scenes.Register(Path.Combine(GameServer.Server.RepoRoot, "003_DivinaMProtocol", "Data"), new Uri(Server.BaseUrl));
+            EngineHost.Start();
+        }
+        else
+        {
+            // The old server stays up until the client's requests to it are answered.
+            Until(() => !Singleton<GameServerService>.Instance.IsRunning, 30);
+            Scenes.PointAt(new Uri(Server.BaseUrl));
+            Singleton<UIManager>.Instance.LoadScene("1AppStartup");
+            Wait(1);
+        }
+        if (toLobby)
+        {
+            Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
+            // The first run passes the terms placeholder with a second touch.
+            Until(() => { Program.Click("Login"); return Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
+            Until(() => Singleton<UIManager>.Instance.CurrentPage == UIName.Main, 30);
+        }
+        if (old != null) old.StopAsync().Wait();
     }
 
     /// <summary>Runs frames (engine time keeps pace with real time, so requests get their answers) until done() holds.</summary>
     public static void Until(Func<bool> done, float seconds)
     {
-        Assert.True(Wait(seconds, done), "timed out");
+        Assert.True(Wait(seconds, done), "timed out in scene " + Application.loadedLevelName + ", page " + Singleton<UIManager>.Instance.CurrentPage);
     }
 
     public static bool Wait(float seconds, Func<bool> done = null)
@@ -68,14 +93,4 @@ public class ClientFixture : IDisposable
         return answer;
     }
 
-    public void Dispose()
-    {
-        EngineHost.Quit();
-        web.StopAsync().Wait();
-    }
-}
-
-[CollectionDefinition("client")]
-public class ClientCollection : ICollectionFixture<ClientFixture>
-{
 }

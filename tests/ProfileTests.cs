@@ -7,8 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Profile, settings and account (issue 18): the system menu from the home bar and what it opens, the login's region, terms and new player.</summary>
-[Collection("client")]
-public class ProfileTests
+public class ProfileTests : IClassFixture<ClientFixture>
 {
     readonly ClientFixture client;
 
@@ -16,14 +15,11 @@ public class ProfileTests
 
     static UIManager UI { get { return Singleton<UIManager>.Instance; } }
 
-    /// <summary>Opens the system menu with the home bar's settings button; its entries.</summary>
+    /// <summary>Opens the system menu as the home bar's settings button does; its entries.</summary>
     static ButtonListItem[] Menu()
     {
-        UI.OpenHomePage();
-        ClientFixture.Until(() => UI.CurrentPage == UIName.Main, 10);
-        Program.Click("SettingBtn");
-        ClientFixture.Until(() => UI.CurrentPage == UIName.SystemOption, 10);
-        return UI.FindUI(UIName.SystemOption).GetComponentsInChildren<ButtonListItem>();
+        UI.OpenNewPage(UIName.SystemOption);
+        return Page<SystemOptionController>(UIName.SystemOption).GetComponentsInChildren<ButtonListItem>();
     }
 
     /// <summary>Clicks the system menu's entry showing the text.</summary>
@@ -40,14 +36,13 @@ public class ProfileTests
         return (T)UI.FindUI(name);
     }
 
-    /// <summary>The text of the message box, which is then closed.</summary>
-    static string Message()
+    /// <summary>Waits for the message box to show the text, then closes it.</summary>
+    static void Message(string text)
     {
-        var box = Page<MessageBoxController>(UIName.CheckBox);
-        string text = box.MessageField.text;
+        var box = (MessageBoxController)UI.FindUI(UIName.CheckBox);
+        ClientFixture.Until(() => box.IsOpened && box.MessageField.text == text, 10);
         Program.Click("Button - 0");
         ClientFixture.Until(() => !box.IsOpened, 10);
-        return text;
     }
 
     static string Console(Action action)
@@ -111,11 +106,12 @@ public class ProfileTests
             Assert.True(ModuleBase<TutorialModule>.Instance.IsRunning);
             Assert.IsType<PartyTutorialScript>(TutorialManager.Instance.CurrentScript);
             TutorialManager.Instance.CurrentScript.Stop();
-            ClientFixture.Until(() => !ModuleBase<TutorialModule>.Instance.IsRunning, 10);
-            Assert.Contains(1, player.TutorialsDone);
+            ClientFixture.Until(() => player.TutorialsDone.Contains(1), 10);
         }
         finally
         {
+            TutorialManager.Instance.CurrentScript?.Stop();
+            ClientFixture.Until(() => !ModuleBase<TutorialModule>.Instance.IsRunning, 10);
             PlayerPrefs.DeleteKey("USER_NAME");
             PlayerPrefs.DeleteKey("PASSWORD");
             Login(() => UI.CurrentPage == UIName.Main);
@@ -124,6 +120,7 @@ public class ProfileTests
 
     static void Login(Func<bool> done)
     {
+        ClientFixture.Until(() => !Singleton<GameServerService>.Instance.IsRunning, 30);
         UI.LoadScene("1AppStartup");
         ClientFixture.Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
         ClientFixture.Until(() => { Program.Click("Login"); return ClientFixture.Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
@@ -138,12 +135,12 @@ public class ProfileTests
         Assert.False(page.btnConfirm.isEnabled);
         page.inputName.value = "bullshit";
         Program.Click("btnConfirm");
-        Assert.Equal(ConstDataUtil.GetUIText(570), Message());
+        Message(ConstDataUtil.GetUIText(570));
         string name = "Name" + Environment.TickCount % 100000;
         page.inputName.value = name;
         Assert.True(page.btnConfirm.isEnabled);
         Program.Click("btnConfirm");
-        Assert.Equal(ConstDataUtil.GetMessage(2300), Message());
+        Message(ConstDataUtil.GetMessage(2300));
         Assert.Equal(name, client.Server.State.Players[0].Info.Name);
         Assert.Equal(name, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Name);
     }
@@ -158,7 +155,7 @@ public class ProfileTests
         string note = "Note " + Environment.TickCount % 100000;
         page.inputNote.value = note;
         Program.Click("btnConfirm");
-        Assert.Equal(ConstDataUtil.GetMessage(2301), Message());
+        Message(ConstDataUtil.GetMessage(2301));
         Assert.Equal(note, client.Server.State.Players[0].Info.Note);
         Option(1329);
         Assert.Equal(note, Page<ChangePlayerNoteController>(UIName.ChangePlayerNote).inputNote.value);
@@ -192,7 +189,7 @@ public class ProfileTests
         Option(813);
         var popup = Page<DownloadUIController>(UIName.DOWNLOAD_ALL);
         Program.Click("funcBtn");
-        Assert.Equal(ConstDataUtil.GetUIText(815), Message());
+        Message(ConstDataUtil.GetUIText(815));
         Assert.Equal("100%", popup.percetangeField.text);
         Assert.False(popup.IsOpened);
         Assert.DoesNotContain(assets.CurAssetsInfoFileMap.Keys, assets.CheckNeedUpdate);

@@ -2,8 +2,7 @@ using DivinaMProtocol;
 using UnityEngine;
 using Xunit;
 
-[Collection("client")]
-public class StartTests
+public class StartTests : IClassFixture<ClientFixture>
 {
     readonly ClientFixture client;
 

@@ -1740,7 +1740,6 @@ public class BattleResultUIController : UIView
 
                             EventDelegate.Set(getRewardTweener.onFinished, ShowReward);
                             battleSpoilsGroup.SetActive(true);
-                            getRewardTweener.PlayForward();
                             return;
                         }
                     }

@@ -237,6 +237,8 @@ public class BranchModule :ModuleBase<BranchModule>
 	/// </summary>  
 	private void InitBranchData()
 	{
+		dicBranchData.Clear();
+		dicStageBranchCache.Clear();
 		DataTable tables = ConstDataReader.Instance.GetTable("BRANCH");
 		if(tables == null)
 		{

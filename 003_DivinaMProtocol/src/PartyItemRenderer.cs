@@ -1,9 +1,14 @@
 /// <summary>
-/// One party: its members in MemberList.
+/// One party: its members in MemberList; a member's click goes up as CardMemberClickHandler.
 /// </summary>
 public class PartyItemRenderer : AbstractItemRenderer
 {
 	public UIItemList MemberList;
+
+	protected override void Initialize()
+	{
+		MemberList.ItemClickEvent += slot => SendMessageUpwards("CardMemberClickHandler", slot, UnityEngine.SendMessageOptions.DontRequireReceiver);
+	}
 
 	protected override void Redraw()
 	{

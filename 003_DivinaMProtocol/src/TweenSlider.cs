@@ -18,7 +18,7 @@ public class TweenSlider : UITweener
         {
             if (mSliderBar == null)
             {
-                mSliderBar = GetComponent<UISlider>() ?? gameObject.AddComponent<UISlider>();
+                mSliderBar = GetComponent<UISlider>();
             }
             return mSliderBar;
         }

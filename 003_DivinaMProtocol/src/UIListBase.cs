@@ -35,11 +35,16 @@ public class UIListBase : UIComponent, IItemList
 		get { return Ensure<UIPanel>(); }
 	}
 
+	/// <summary>
+	/// A new provider clears the selection (without an event), so selecting its first item notifies.
+	/// </summary>
 	public virtual IList DataProvider
 	{
 		get { return dataProvider; }
 		set
 		{
+			if (dataProvider != value)
+				selectedIndex = -1;
 			dataProvider = value;
 			Invalidate(false);
 			if (OnDataProviderChaged != null)

@@ -228,9 +228,10 @@ public class UIManager : Singleton<UIManager>
         UIName current = CurrentPage;
         UIViewInfo info = GetInfo(name, true);
         UIViewInfo old = GetInfo(current, false);
-        if (old != null && old != info)
+        // The page shown again (e.g. Home from the lobby) is hidden first, so its OnShow runs on a hidden page.
+        if (old != null)
         {
-            Close(old.View, useTransition);
+            Close(old.View, old != info && useTransition);
         }
         for (int i = history.Count - 1; i >= keep; i--)
         {

@@ -56,7 +56,7 @@ namespace GameServer
 
         /// <summary>
         /// The player's level must reach the stage's and the action points its cost, which is
-        /// taken. Each scene of the stage gets its mobs (SCENE n_MOB_ID_1..3), boss and share of the
+        /// taken (from full points, their recovery starts now). Each scene of the stage gets its mobs (SCENE n_MOB_ID_1..3), boss and share of the
         /// gold; the recommended drops (DROP_RECOMMEND) come from the last scene's boss.
         /// </summary>
         static Response Start(Context c, BattleStartReq req)
@@ -77,6 +77,10 @@ namespace GameServer
                 return Server.Reply(req, Response_Result.err_AP_Inadequate);
             }
             var res = new BattleStartRes { iResultValue = Response_Result.success_EnterBattleScene, m_iComradeIdentify = req.m_iComradeIdentify };
+            if (info.ActionPoint >= ConstTables.LevelValue(Goods.Level(info), "n_MAX_ACT"))
+            {
+                c.SetInfo(res, NotifyPlayInfo.NotifyType.ActionUpdateTime, c.Now);
+            }
             Goods.Take(c, res, ExchangeType.Action_Point, 0, cost);
             var pack = new StageDisplayPack
             {

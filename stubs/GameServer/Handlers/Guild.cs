@@ -33,7 +33,10 @@ namespace GameServer
         public List<AdventurerInfo> Applies = new List<AdventurerInfo>();
     }
 
-    /// <summary>The client's const data, read as the client reads it.</summary>
+    /// <summary>
+    /// The client's const data, read as the client reads it (in a test's process, the client's own
+    /// loaded tables).
+    /// </summary>
     static class ConstTables
     {
         static ConstDataReader reader;
@@ -42,6 +45,10 @@ namespace GameServer
         {
             get
             {
+                if (ConstDataReader.Instance.GetTable(12) != null)
+                {
+                    return ConstDataReader.Instance;
+                }
                 if (reader == null)
                 {
                     reader = new ConstDataReader();

@@ -25,8 +25,9 @@ namespace GameServer
         /// <summary>The three battle times (GUILD_BATTLIE_TIME n_ID) signed up for; null before sign-up.</summary>
         public List<short> GVGFights;
         /// <summary>
-        /// The rounds, one per battle time: the rival guild and its members (m_RivalResult 1 once
-        /// fought). Made at sign-up from the other guilds unless the seed gives them.
+        /// The rounds, one per battle time: the rival guild and its members (m_RivalResult as the
+        /// client's RIVAL_STATE: 1 to choose, 2 in a fight, 3 beaten, 4 won). Made at sign-up from
+        /// the other guilds unless the seed gives them.
         /// </summary>
         public List<GVGRivalGuildData> GVGRounds = new List<GVGRivalGuildData>();
     }
@@ -59,7 +60,7 @@ namespace GameServer
             });
             d.On<GVGRivalListReq>((c, req) =>
             {
-                GVGRivalGuildData round = Round(GuildArea.GuildOf(c), req.RivalGuildID);
+                GVGRivalGuildData round = Round(c, GuildArea.GuildOf(c), req.RivalGuildID);
                 return new GVGRivalListRes { iResultValue = Response_Result.success_GVG_GetRivalGuildMember, RivalGuildMemberList = round == null ? null : round.RivalMemberData };
             });
             d.On<GVGStartReq>(Start);
@@ -83,9 +84,10 @@ namespace GameServer
             return c.State.Guilds.Where(g => g.Info.m_GVGPoint > 0).OrderByDescending(g => g.Info.m_GVGPoint).ToList();
         }
 
-        static GVGRivalGuildData Round(Guild g, long rivalGuildId)
+        /// <summary>The round against the rival guild, the one running now first.</summary>
+        static GVGRivalGuildData Round(Context c, Guild g, long rivalGuildId)
         {
-            return g == null ? null : g.GVGRounds.Find(r => r.GuildID == rivalGuildId);
+            return g == null ? null : g.GVGRounds.Where(r => r.GuildID == rivalGuildId).OrderByDescending(r => InWindow(c, r.FightTime)).FirstOrDefault();
         }
 
         /// <summary>The server's local time, the client's ServerTime.Date.</summary>
@@ -165,7 +167,7 @@ namespace GameServer
                         GuildID = rival.Info.ID,
                         Name = rival.Info.m_GuildName,
                         FightTime = g.GVGFights[i],
-                        RivalMemberData = GuildArea.Members(c, rival).Select(m => new GVGRivalMemberData { PlayerInfo = m.PlayerInfo, m_Identify = m.PlayerInfo.m_nPlayerID }).ToList(),
+                        RivalMemberData = GuildArea.Members(c, rival).Select(m => new GVGRivalMemberData { PlayerInfo = m.PlayerInfo, m_Identify = m.PlayerInfo.m_nPlayerID, m_RivalResult = 1 }).ToList(),
                     });
                 }
             }
@@ -180,7 +182,7 @@ namespace GameServer
         {
             Guild g = GuildArea.GuildOf(c);
             GuildMemberData me = GuildArea.MemberOf(c, g);
-            GVGRivalGuildData round = Round(g, req.RivalGuildID);
+            GVGRivalGuildData round = Round(c, g, req.RivalGuildID);
             GVGRivalMemberData rival = round == null ? null : round.RivalMemberData.Find(r => r.m_Identify == req.RivalIdentify);
             var res = new GVGStartRes { iResultValue = Response_Result.GVGSaveBattleData, RivalIdentify = req.RivalIdentify };
             if (me == null || round == null || !InRound(c, g) || !InWindow(c, round.FightTime))
@@ -195,7 +197,7 @@ namespace GameServer
             {
                 res.iResultValue = Response_Result.GVGMatchNotFound;
             }
-            else if (rival != null && rival.m_RivalResult != 0)
+            else if (rival != null && rival.m_RivalResult != 1)
             {
                 res.iResultValue = Response_Result.GVGMatchChallenged;
             }
@@ -204,6 +206,10 @@ namespace GameServer
                 return res;
             }
             me.m_GVGTime -= ConstTables.Var(342);
+            if (rival != null)
+            {
+                rival.m_RivalResult = 2;
+            }
             if (rival != null && rival.PlayerInfo.m_leaderCardInfo != null && rival.PlayerInfo.m_leaderCardInfo.m_iCardID != 0)
             {
                 res.RivalBag = new CardBag { Cards = new List<CardInfo> { rival.PlayerInfo.m_leaderCardInfo } };
@@ -216,7 +222,7 @@ namespace GameServer
         {
             Guild g = GuildArea.GuildOf(c);
             GuildMemberData me = GuildArea.MemberOf(c, g);
-            GVGRivalGuildData round = Round(g, req.RivalGuildID);
+            GVGRivalGuildData round = Round(c, g, req.RivalGuildID);
             if (me == null || round == null)
             {
                 return Server.Reply(req, Response_Result.GVGTimeMiss);
@@ -225,7 +231,7 @@ namespace GameServer
             GVGRivalMemberData rival = round.RivalMemberData.Find(r => r.m_Identify == req.RivalIdentify);
             if (rival != null)
             {
-                rival.m_RivalResult = 1;
+                rival.m_RivalResult = (byte)(req.bWinTheMatch ? 3 : 4);
             }
             me.m_GVGPoint += points;
             me.m_RivalIdentify = req.RivalIdentify;

@@ -94,7 +94,7 @@ namespace GameServer
             return new PlayerExtendInfoSeriesRes
             {
                 iResultValue = Response_Result.success_GetPlayerInfo,
-                m_Tutorialinfo = new TutorialInfo { flags = flags },
+                m_Tutorialinfo = new TutorialInfo { flags = flags, executingID = p.TutorialExecuting },
                 m_PartyList = p.Parties,
                 m_PVPPartyIndex = p.PVPPartyIndex,
                 m_Facility = facilities,
