@@ -26,10 +26,15 @@ public class FileCache
     }
 
     /// <summary>
-    /// The file as bytes or text; other kinds are not read from disk (default).
+    /// The file as bytes or text; for an engine asset (a bundle's content, art not part of the
+    /// project) the engine's blank placeholder of that name.
     /// </summary>
     public T GetContent<T>(string path)
     {
+        if (typeof(UnityEngine.Object).IsAssignableFrom(typeof(T)))
+        {
+            return (T)(object)Resources.Load(Path.GetFileNameWithoutExtension(path), typeof(T));
+        }
         string file = ConvertToFilePath(path, false);
         if (!File.Exists(file))
         {

@@ -14,6 +14,12 @@ public class LongPressDetector : MonoBehaviour
 		pressTime = isPressed ? 0f : -1f;
 	}
 
+	// A press ends with its object.
+	private void OnDisable()
+	{
+		pressTime = -1f;
+	}
+
 	private void Update()
 	{
 		if (pressTime < 0f)

@@ -97,15 +97,17 @@ public class PartyPanelController : UIViewContainer
                         return;
                 }
                 // lastCardSlot is kept so OnShow knows which slot the card list result belongs to,
-                // and so OnHide skips the server update while the list is open.
+                // and so OnHide skips the server update while the list is open; a swap opens no list.
                 this.lastCardSlot = (data as CardSlot);
                 if (this.isChangeLeader)
                 {
                         this.SelectMember(this.lastCardSlot);
+                        this.lastCardSlot = null;
                 }
                 else if (this.isChangeSupport)
                 {
                         this.SelectMember(this.lastCardSlot);
+                        this.lastCardSlot = null;
                 }
                 else
                 {

@@ -20,7 +20,7 @@ public class SelectorBase<TData, TOption> : UIItemList where TOption : SelectorO
 	public event Action<List<TData>> OnSelectedListChanged;
 
 	/// <summary>
-	/// Set: the source list. Get: the filtered and sorted list shown.
+	/// Set: the source list (a new list starts with no selection). Get: the filtered and sorted list shown.
 	/// </summary>
 	public override IList DataProvider
 	{
@@ -33,6 +33,7 @@ public class SelectorBase<TData, TOption> : UIItemList where TOption : SelectorO
 		set
 		{
 			sourceDataProvider = value as List<TData>;
+			selectedList.Clear();
 			isUpdateList = true;
 			base.DataProvider = value;
 		}
