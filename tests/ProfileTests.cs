@@ -91,17 +91,17 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J5_ANewAccountIsCreatedAndEntersTheFirstTutorialOnTheMap()
+    public void J5_AFreshSeedWithoutAPlayerGoesThroughCreationIntoTheFirstTutorialOnTheMap()
     {
-        const string account = "profile-new-player";
-        PlayerPrefs.SetString("USER_NAME", account);
-        PlayerPrefs.SetString("PASSWORD", "pw");
         try
         {
-            Login(() => UI.CurrentPage == UIName.Map);
-            GameServer.Player player = client.Server.State.Players.Single(p => p.Account == account);
-            Assert.Equal(account, player.Info.Name);
-            Assert.Equal(account, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Name);
+            client.Restart(Path.Combine(GameServer.Server.RepoRoot, "stubs", "GameServer", "seed-new-player.json"), false);
+            ClientFixture.Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
+            ClientFixture.Until(() => { Program.Click("Login"); return ClientFixture.Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
+            ClientFixture.Until(() => UI.CurrentPage == UIName.Map, 30);
+            GameServer.Player player = client.Server.State.Players.Single();
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, player.Info.Name);
+            Assert.Equal(player.Info.Name, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Name);
             Assert.Equal(1, player.TutorialExecuting);
             Assert.True(ModuleBase<TutorialModule>.Instance.IsRunning);
             Assert.IsType<PartyTutorialScript>(TutorialManager.Instance.CurrentScript);
@@ -112,19 +112,8 @@ public class ProfileTests : IClassFixture<ClientFixture>
         {
             TutorialManager.Instance.CurrentScript?.Stop();
             ClientFixture.Until(() => !ModuleBase<TutorialModule>.Instance.IsRunning, 10);
-            PlayerPrefs.DeleteKey("USER_NAME");
-            PlayerPrefs.DeleteKey("PASSWORD");
-            Login(() => UI.CurrentPage == UIName.Main);
+            client.Restart();
         }
-    }
-
-    static void Login(Func<bool> done)
-    {
-        ClientFixture.Until(() => !Singleton<GameServerService>.Instance.IsRunning, 30);
-        UI.LoadScene("1AppStartup");
-        ClientFixture.Until(() => Application.loadedLevelName == "2Login" && Program.Find("Login") != null, 30);
-        ClientFixture.Until(() => { Program.Click("Login"); return ClientFixture.Wait(3, () => Application.loadedLevelName == "4Main"); }, 60);
-        ClientFixture.Until(done, 30);
     }
 
     [Fact]
