@@ -84,16 +84,15 @@ public class LobbyTests : IClassFixture<ClientFixture>
     [Fact]
     public void TheDailyRoutineRunsOnceAServerDay()
     {
-        ClientFixture.Until(() => Player.LocalData.LastShowMainTime.Date == ServerTime.Date.Date && client.Server.State.Players[0].Info.LastLoginTime > 0, 30);
+        Player.LocalData.LastShowMainTime = ServerTime.Date.AddDays(-1);
+        Open<MainController>(UIName.Main);
+        ClientFixture.Until(() => UI.FindUI(UIName.Bulletin).IsOpened && client.Server.State.Players[0].Info.LastLoginTime > 0, 30);
+        Assert.Equal(ServerTime.Date.Date, Player.LocalData.LastShowMainTime.Date);
+
         UI.Close(UIName.Bulletin);
         Open<MainController>(UIName.Main);
         ClientFixture.Wait(2);
         Assert.False(UI.FindUI(UIName.Bulletin).IsOpened);
-
-        Player.LocalData.LastShowMainTime = ServerTime.Date.AddDays(-1);
-        Open<MainController>(UIName.Main);
-        ClientFixture.Until(() => UI.FindUI(UIName.Bulletin).IsOpened, 30);
-        Assert.Equal(ServerTime.Date.Date, Player.LocalData.LastShowMainTime.Date);
     }
 
     [Fact]
