@@ -60,9 +60,11 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Plain<ReturnType>(); }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Plain<ReturnType>(); }
+        public FieldType GetStatic<FieldType>(string fieldName) { return Plain<FieldType>(); }
+        // A Java object answer is a plain object (whose calls do nothing), any other answer its default.
+        static T Plain<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
         public void Dispose() { }
     }
 
