@@ -101,6 +101,25 @@ public class BattleTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
+    public void TheBranchLineListsTheSeedsBranchesAndAStageRowOpensTheHelperListOnce()
+    {
+        InLobby();
+        Click("BranchLine");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.BranchList && Program.Find("branchGridList/Item0") != null, 10);
+        var branches = ((BranchPanelController)UI.FindUI(UIName.BranchList)).branchGridList;
+        Assert.Equal(ServerPlayer.Branches.Select(b => b.m_BranchID), branches.DataProvider.Cast<BranchData>().Select(b => b.m_BranchID));
+        Click("branchGridList/Item0");
+        Click("branchStageListView/Item0");
+        ComradeSelector rows = ((ComradeListController)UI.FindUI(UIName.ComradeList)).comradeSelector;
+        ClientFixture.Until(() => UI.CurrentPage == UIName.ComradeList && rows.transform.childCount == client.Server.State.Helpers.Count, 10);
+        var helpers = rows.DataProvider.Cast<AdventurerInfo>();
+        Assert.Equal(client.Server.State.Helpers.Select(h => h.m_nPlayerID).OrderBy(n => n), helpers.Select(h => h.m_nPlayerID).OrderBy(n => n));
+        Program.Click("ReturnBtn");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.BranchStage, 10);
+        UI.OpenNewPage(UIName.Main);
+    }
+
+    [Fact]
     public void AStageBattleRunsByItselfAndIsWonOnlyAfterItsLastWave()
     {
         StartBattle(WinStage, Friend);

@@ -298,6 +298,10 @@ public class GuildTests : IClassFixture<ClientFixture>
         Open<GuildPetController>(UIName.GuildPet);
         Program.Click("Panel - GuildPet(Clone)/feedPetBtn");
         Assert.Equal("#1396", Message());
+        UI.Close(UIName.CheckBox, false);
+        // A material slot opens the item list in its feed mode.
+        Program.Click("Panel - GuildPet(Clone)/materialEquipment[0]");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.ItemList, 30);
 
         Call(done => pets.UnLockGuildPet(new GuildPetItem(new GuildPetData { m_ConstdataID = 2 }, null), done));
         Assert.Equal(2, pets.GuildPetsList.Count);
@@ -390,14 +394,25 @@ public class GuildTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void TheWarPartyIsSavedAndLoadedBack()
+    public void TheWarPartyIsSetFromTheCardListAndSaved()
     {
         Reset();
-        War.UpdateGuildPartyList(new PartyInfo { PartyGroup = War.GVG_PARTY_INDEX, Members = new List<long> { 1002, 1001, 0, 0, 0, 0 } });
+        Open<GuildController>(UIName.GuildHall);
+        Program.Click("guildWarBtn");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewMain, 30);
+        Program.Click("leftPanelBattlePartyBtn");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewBattleParty && Me.GVGParty != null, 30);
+        long second = Me.GVGParty.Members[1];
+        Program.Click("currentPartyItemRenderer/MemberList/Item1");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.CardList && !UI.FindUI(UIName.CardList).IsTransiting, 30);
+        Program.Click("CardSelectorView/Item3");
+        Program.Click("ConfirmBtn");
+        // The card list goes back to the guild war, which opens the party again with the card.
+        ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewBattleParty && Me.GVGParty.Members[1] != second, 30);
         Idle();
-        Assert.Equal(new long[] { 1002, 1001, 0, 0, 0, 0 }, Me.GVGParty.Members);
         Call(done => War.GetGuildPartyList(done));
-        Assert.Equal(1002, War.GuildWarParty.Leader.UniqueID);
+        Assert.Equal(Me.GVGParty.Members[1], War.GuildWarParty.ListMemberUID()[1]);
+        UI.OpenNewPage(UIName.Main);
     }
 
     [Fact]

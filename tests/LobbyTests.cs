@@ -82,6 +82,20 @@ public class LobbyTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
+    public void TheLobbyStandsTheSelectedPartyOnTheTownPlate()
+    {
+        // The town is read from the local cache only, and the start downloads no file that is not a patch file.
+        var loader = new MultiLoader();
+        loader.AddRelativePath("UI/MainScene.unity3d", AssetType.BYTES, 0, false);
+        loader.Start(1);
+        ClientFixture.Until(() => loader.IsDone, 30);
+        MainController main = Open<MainController>(UIName.Main);
+        GameObject plate = main.ActorPlate.Plate;
+        Assert.Equal("DS_LOBBY_001_I", plate.name);
+        Assert.Equal(ModuleBase<PartyModule>.Instance.SelectedParty.ListCardItem().Count, plate.GetComponentsInChildren<Actor3DLoader>().Length);
+    }
+
+    [Fact]
     public void TheDailyRoutineRunsOnceAServerDay()
     {
         Player.LocalData.LastShowMainTime = ServerTime.Date.AddDays(-1);
@@ -183,6 +197,24 @@ public class LobbyTests : IClassFixture<ClientFixture>
             UI.Close(result);
             ClientFixture.Until(() => !UI.FindUI(UIName.Loading).IsOpened, 30);
         }
+    }
+
+    /// <summary>The arrows scroll the activity icons (UIItemList's position); an icon's click selects its activity.</summary>
+    [Fact]
+    public void TheArrowsScrollTheActivitiesAndAnIconSelectsOne()
+    {
+        SetDiamonds(300);
+        GachaPanelController gacha = Open<GachaPanelController>(UIName.Gacha);
+        ClientFixture.Until(() => gacha.buyOneLabel.text == "50" && !UI.FindUI(UIName.Loading).IsOpened, 30);
+        Assert.False(gacha.prevTypeBtn.isEnabled);
+        Program.Click("nextTypeBtn");
+        Assert.Equal(1, gacha.gachaTypeSelector.Position);
+        Assert.False(gacha.nextTypeBtn.isEnabled);
+        Assert.True(gacha.prevTypeBtn.isEnabled);
+        Program.Click("gachaTypeSelector/Item1/button");
+        ClientFixture.Until(() => gacha.buyOneLabel.text == "200" && !UI.FindUI(UIName.Loading).IsOpened, 30);
+        Assert.Equal(2, ((GachaActivityItem)gacha.gachaTypeSelector.SelectedItem).ActivityID);
+        Program.Click("prevTypeBtn");
     }
 
     [Fact]

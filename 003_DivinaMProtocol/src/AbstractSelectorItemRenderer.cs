@@ -1,6 +1,7 @@
 /// <summary>
 /// Renderer of a selector: the selector pushes its settings and the item's place in the selection
-/// (SelectedIndex, -1 when not selected); a click toggles the item's selection.
+/// (SelectedIndex, -1 when not selected); a click toggles the item's selection, unless the row listens to its
+/// own clicks (a UIEventListener on it) and dispatches them itself.
 /// </summary>
 public abstract class AbstractSelectorItemRenderer : AbstractItemRenderer
 {
@@ -16,7 +17,7 @@ public abstract class AbstractSelectorItemRenderer : AbstractItemRenderer
 
 	public virtual void OnClick()
 	{
-		if (listView != null)
+		if (listView != null && GetComponent<UIEventListener>() == null)
 			listView.DispatchItemClick(data);
 	}
 }

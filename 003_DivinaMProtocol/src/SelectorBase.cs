@@ -33,9 +33,10 @@ public class SelectorBase<TData, TOption> : UIItemList where TOption : SelectorO
 		set
 		{
 			sourceDataProvider = value as List<TData>;
-			selectedList.Clear();
 			isUpdateList = true;
 			base.DataProvider = value;
+			if (selectedList.Count > 0)
+				CleanSelection();
 		}
 	}
 

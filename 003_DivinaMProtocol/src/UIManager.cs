@@ -262,14 +262,22 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Takes every entry of name out of the history and closes its view.
+    /// Goes back in the history to the latest entry of name, which is the current page again (its
+    /// view stays shown): the pages after it leave the history and are closed. A page opened next
+    /// comes after name, so going back from it shows name (e.g. the guild war from its sub pages).
     /// </summary>
     public void RemoveToHistory(UIName name)
     {
-        if (history.RemoveAll(n => n == name) > 0)
+        int index = history.LastIndexOf(name);
+        if (index < 0)
         {
-            Close(name, false);
+            return;
         }
+        for (int i = history.Count - 1; i > index; i--)
+        {
+            Close(history[i], false);
+        }
+        history.RemoveRange(index + 1, history.Count - index - 1);
     }
 
     public void SetPreviousScrollBarPosition(UIName name, float y)

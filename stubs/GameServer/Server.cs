@@ -20,6 +20,7 @@ namespace GameServer
         readonly Dispatcher dispatcher = new Dispatcher();
         readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
         Player lastPlayer;
+        readonly DateTimeOffset started = DateTimeOffset.UtcNow;
 
         public State State { get; private set; }
         /// <summary>This stand-in's address, "https://127.0.0.1:PORT/".</summary>
@@ -134,7 +135,7 @@ namespace GameServer
                     return Reply(req, Response_Result.err_CanNotGetPlayerData);
                 }
             }
-            var context = new Context { Server = this, Player = player, Now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+            var context = new Context { Server = this, Player = player, Now = (int)(State.Clock == null ? DateTimeOffset.UtcNow : State.Clock.Value + (DateTimeOffset.UtcNow - started)).ToUnixTimeSeconds() };
             return entry.Run(context, req);
         }
     }

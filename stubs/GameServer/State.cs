@@ -17,6 +17,8 @@ namespace GameServer
         public int AssetVersion = 1;
         /// <summary>Hours from UTC of the server's day.</summary>
         public int TimeZone = 9;
+        /// <summary>The server's time when it starts, if the seed sets one (the clock runs on from there); else the real time.</summary>
+        public System.DateTimeOffset? Clock;
         /// <summary>Lobby banners; "{base}" in Val or ImageURL stands for this stand-in's address.</summary>
         public List<BannerInfo> Banners = new List<BannerInfo>();
         /// <summary>Files of the asset file list (placeholder bodies); Patch marks those the patch scene fetches.</summary>
