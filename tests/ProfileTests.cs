@@ -55,7 +55,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J2_ARegionPickedOnTheLoginScreenBecomesTheLoginServer()
+    public void ARegionPickedOnTheLoginScreenBecomesTheLoginServer()
     {
         var service = Singleton<LoginServerService>.Instance;
         RegionSetting current = service.CurrentRegion;
@@ -77,13 +77,13 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J3_TheLoginRemembersTheTermsSoTheNextStartSkipsThem()
+    public void TheLoginRemembersTheTermsSoTheNextStartSkipsThem()
     {
         Assert.Equal(1, PlayerPrefs.GetInt(LoginController.TERMS_OF_USE_CHECKED_NAME, 0));
     }
 
     [Fact]
-    public void J4_TheInheritanceEntryOpensItsPage()
+    public void TheInheritanceEntryOpensItsPage()
     {
         Option(887);
         ClientFixture.Until(() => UI.CurrentPage == UIName.SetInheritance, 10);
@@ -91,7 +91,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J5_AFreshSeedWithoutAPlayerGoesThroughCreationIntoTheFirstTutorialOnTheMap()
+    public void AFreshSeedWithoutAPlayerGoesThroughCreationIntoTheFirstTutorialOnTheMap()
     {
         try
         {
@@ -117,7 +117,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J56_TheNameChangesOnlyWithACleanNonEmptyName()
+    public void TheNameChangesOnlyWithACleanNonEmptyName()
     {
         Option(928);
         var page = Page<ChangePlayerNameUIController>(UIName.ChangePlayerName);
@@ -135,7 +135,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J57_TheNoteChangesAndIsShownTheNextTime()
+    public void TheNoteChangesAndIsShownTheNextTime()
     {
         Option(1329);
         var page = Page<ChangePlayerNoteController>(UIName.ChangePlayerNote);
@@ -151,7 +151,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J58_TheSlidersSetTheVolumesAndNotificationsWhichStay()
+    public void TheSlidersSetTheVolumesAndNotificationsWhichStay()
     {
         AudioChannelBase bgm = Singleton<AudioManager>.Instance.FindChannel((int)AudioManager.PlayChannel.bgm);
         float volume = bgm.Volume;
@@ -171,7 +171,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J59_DownloadAllFetchesEveryFileNeedingAnUpdate()
+    public void DownloadAllFetchesEveryFileNeedingAnUpdate()
     {
         var assets = Singleton<AssetManager>.Instance;
         Assert.True(assets.CheckNeedUpdate("FX/U_MAIN_048_FX_01.unity3d"));
@@ -185,7 +185,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J60_TheSerialNumberEntryShowsOnlyWithTheServerFlag()
+    public void TheSerialNumberEntryShowsOnlyWithTheServerFlag()
     {
         var service = Singleton<GameServerService>.Instance;
         string key = ((short)VersionType.DivinaMobileCS_DevelopConfig_contractUs).ToString();
@@ -203,7 +203,7 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void J61_ContactOpensTheAddressWithTheInviteCode()
+    public void ContactOpensTheAddressWithTheInviteCode()
     {
         string output = Console(() => Option(983));
         Assert.Contains("OpenURL: " + client.Server.BaseUrl + "contact_us.html?UDID=" + ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InviteCode, output);

@@ -3,8 +3,8 @@ using UnityEngine;
 using DnmAI;
 
 /// <summary>
-/// An actor's model on the field, kept as plain state: its look, the command it plays, its life
-/// bar and hurt text. A move command runs the actor to its point at moveSpeed; a dead command
+/// An actor's model on the field, kept as plain state: its look, the command it plays and its life
+/// bar. A move command runs the actor to its point at moveSpeed; a dead command
 /// calls its OnFinish once the death has played.
 /// </summary>
 public class Actor3DBehaviour : MonoBehaviour
@@ -20,8 +20,6 @@ public class Actor3DBehaviour : MonoBehaviour
     public GameObject m_HurtTextObj = null;
     public DnmAIStateMachine m_Machine = null;
     public ActorCommandType m_CurCommand = ActorCommandType.Idle;
-    public string m_sMoveEffect = null;
-    public string m_sHurtText = null;
     private Vector2 m_vMoveTarget;
 
     public Transform CachedTransform { get { return transform; } }
@@ -74,7 +72,6 @@ public class Actor3DBehaviour : MonoBehaviour
 
     public void AddMoveEffect(string sFx)
     {
-        m_sMoveEffect = sFx;
     }
 
     public void UpdateLifeBar(bool bShow)
@@ -87,13 +84,11 @@ public class Actor3DBehaviour : MonoBehaviour
 
     public void ShowHurtText(string sText)
     {
-        m_sHurtText = sText;
     }
 
     public void OnReCreate()
     {
         m_CurCommand = ActorCommandType.Idle;
-        m_sHurtText = null;
         UpdateLifeBar(true);
     }
 

@@ -7,7 +7,7 @@ using DnmAI;
 
 /// <summary>
 /// The battle screen, as plain state: the party circles and their SP, the focused actor, full
-/// auto and fast forward, the top counters. Its fades and the start banner take their time and
+/// auto and fast forward. Its fades and the start banner take their time and
 /// then call back.
 /// </summary>
 public class BattleUIController : Singleton<BattleUIController>
@@ -18,9 +18,6 @@ public class BattleUIController : Singleton<BattleUIController>
     public bool m_bFullAuto = true;
     public GameObject m_BottomRight = null;
     public GameObject MainChar = null;
-    public int m_nAliveMob = 0;
-    public List<int> m_listItemSkillID = new List<int>();
-    public Dictionary<long, int> m_dicPvPSkillValue = new Dictionary<long, int>();
     private Dictionary<long, ActorUIObj> m_dicActorUI = new Dictionary<long, ActorUIObj>();
     private List<long> m_listActorID = new List<long>();
 
@@ -65,7 +62,7 @@ public class BattleUIController : Singleton<BattleUIController>
 
     public void AddActorUIObj(long nActorID, Vector3 vPos, bool bActive)
     {
-        ActorUIObj obj = new ActorUIObj { m_nActorID = nActorID, m_vPos = vPos, m_bActive = bActive, m_bInitActive = bActive, m_bShow = bActive };
+        ActorUIObj obj = new ActorUIObj { m_bInitActive = bActive };
         DnmAIStateMachine ai = Singleton<DnmAIModule>.Instance.GetAIMachine(nActorID);
         SKILL_DATA special = ai == null || ai.MyCreature == null ? null : ai.MyCreature.m_Attribute.m_SpecialAtk;
         if (special != null)
@@ -88,34 +85,18 @@ public class BattleUIController : Singleton<BattleUIController>
 
     public void ResetActorUI()
     {
-        foreach (ActorUIObj obj in m_dicActorUI.Values)
-        {
-            obj.SetActive(obj.m_bInitActive);
-            obj.m_fAlpha = 1f;
-        }
     }
 
     public void ShowUIObject(long nActorID, bool bShow)
     {
-        ActorUIObj obj = GetActorUIObj(nActorID);
-        if (obj != null)
-        {
-            obj.m_bShow = bShow;
-        }
     }
 
     public void TwAlphaActorUI(long nActorID, bool bShow)
     {
-        ActorUIObj obj = GetActorUIObj(nActorID);
-        if (obj != null)
-        {
-            obj.m_fAlpha = bShow ? 0.5f : 0f;
-        }
     }
 
     public void TwAlphaGVGActorUI(long nActorID, bool bShow, GVG_SHOWSUPPORT eSupport)
     {
-        TwAlphaActorUI(nActorID, bShow);
     }
 
     /// <summary>The next party member on the field after the focused one, in circle order; 0 when none.</summary>
@@ -161,15 +142,10 @@ public class BattleUIController : Singleton<BattleUIController>
 
     public void OnTweenYGroupActorUI()
     {
-        foreach (ActorUIObj obj in m_dicActorUI.Values)
-        {
-            obj.m_bShow = obj.m_bActive;
-        }
     }
 
     public void OnNotifyCheck()
     {
-        UpdateTopUI();
     }
 
     public void OnBattleUISetting()
@@ -179,21 +155,14 @@ public class BattleUIController : Singleton<BattleUIController>
 
     public void LoadBattleItem()
     {
-        m_listItemSkillID.Clear();
-        for (int i = 0; ModuleBase<BattleItemManager>.Instance.GetSkillID(i) > 0; i++)
-        {
-            m_listItemSkillID.Add(ModuleBase<BattleItemManager>.Instance.GetSkillID(i));
-        }
     }
 
     public void UpdateTopUI()
     {
-        m_nAliveMob = Singleton<DnmAIModule>.Instance.AliveMobNum;
     }
 
     public void AddPvPSkillValue(CCreature cre)
     {
-        m_dicPvPSkillValue[cre.ID] = cre.m_Attribute.m_SpecialAtk == null ? 0 : cre.m_Attribute.m_SpecialAtk.n_COST;
     }
 
     public void AddSurvivalPoints(int nPoints)

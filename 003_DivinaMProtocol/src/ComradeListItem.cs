@@ -25,14 +25,9 @@ public class ComradeListItem : AbstractItemRenderer
 	public UILabel infoLabel;
 	public DNMIcon leaderIcon;
 
-	private ComradeListType listType;
 	private ComradeSortType sortType;
 
-	public ComradeListType ListType
-	{
-		get { return listType; }
-		set { listType = value; Invalidate(false); }
-	}
+	public ComradeListType ListType { get; set; }
 
 	public ComradeSortType SortType
 	{

@@ -1,13 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A text on the label of its object: UpdateText fills the text of textID with the values (the
-/// values joined by "/" when there is no textID).
+/// A text on the label of its object: UpdateText shows the values joined by "/".
 /// </summary>
 public class DNMText : UIComponent
 {
-	public int textID;
-
 	private UILabel Label
 	{
 		get { return GetComponent<UILabel>() ?? gameObject.AddComponent<UILabel>(); }
@@ -21,12 +18,12 @@ public class DNMText : UIComponent
 
 	public void UpdateText(params object[] args)
 	{
-		Text = textID > 0 ? ConstDataUtil.GetUIText(textID, args) : string.Join("/", args);
+		Text = string.Join("/", args);
 	}
 
 	public void ResetText()
 	{
-		Text = textID > 0 ? ConstDataUtil.GetUIText(textID) : string.Empty;
+		Text = string.Empty;
 	}
 
 	public void AppendText(string text)

@@ -59,18 +59,10 @@ public class DnmFightModule : Singleton<DnmFightModule>
         return list;
     }
 
-    public float AtkRange(CCreature cre, SKILL_DATA skill)
-    {
-        if (skill != null && skill.n_MODIFY_RANGE > 0)
-        {
-            return skill.n_MODIFY_RANGE;
-        }
-        return cre.m_Attribute.m_nAtkDistance > 0 ? cre.m_Attribute.m_nAtkDistance : MELEE_RANGE;
-    }
-
     public bool InRange(DnmAIStateMachine me, CCreature target, float fRate = 1f)
     {
-        return Dist(me.CurPos, PosOf(target)) <= AtkRange(me.MyCreature, null) * fRate;
+        int nRange = me.MyCreature.m_Attribute.m_nAtkDistance;
+        return Dist(me.CurPos, PosOf(target)) <= (nRange > 0 ? nRange : MELEE_RANGE) * fRate;
     }
 
     /// <summary>
@@ -117,9 +109,7 @@ public class DnmFightModule : Singleton<DnmFightModule>
         return PickTarget(AutoCmd.NearEnemy, me, list);
     }
 
-    private delegate float Score(CCreature cre);
-
-    private static CCreature Best(List<CCreature> list, Score score)
+    private static CCreature Best(List<CCreature> list, System.Func<CCreature, float> score)
     {
         CCreature best = null;
         float fBest = float.MinValue;
@@ -271,7 +261,6 @@ public class DnmFightModule : Singleton<DnmFightModule>
         {
             me.m_Behaviour.DoCmd(new ActorCommand { commandType = bCutIn ? ActorCommandType.CutInSkill : (skill == self.GetNormalSkill() ? ActorCommandType.NormalAttack : ActorCommandType.SkillAttack) });
         }
-        int nSkillID = skill == null ? 0 : skill.n_ID;
         for (int i = 0; i < listEff.Count; i++)
         {
             if (listEff[i] == Effect.eCallMob && !(self is CActor))
@@ -354,25 +343,22 @@ public class DnmFightModule : Singleton<DnmFightModule>
     /// (critical - anti-critical) / 10, at most 75, for 150 % plus the critical proportion in
     /// tenths of a percent; damage is power % of ATK less half the DEF, at least 1.
     /// </summary>
-    private CriticalType Hit(CCreature atk, CCreature cre, int nPower, bool bCutIn)
+    private void Hit(CCreature atk, CCreature cre, int nPower, bool bCutIn)
     {
         int nHit = System.Math.Clamp(90 + (atk.m_BaseData.n_HITRATE + atk.m_BuffSet.GetValue(EffectKeep.eHitRate) - cre.m_BaseData.n_DODGE - cre.m_BuffSet.GetValue(EffectKeep.eDodge)) / 10, 30, 100);
         if (cre.m_BuffSet.UseMissAtk() || Random.Range(0, 100) >= nHit)
         {
             ShowHurt(cre, "Miss");
-            return CriticalType.Miss;
+            return;
         }
         float fDmg = System.Math.Max(1f, Stat(atk, atk.m_BaseData.n_ATK, EffectKeep.eATK, EffectKeep.ePerATK) * nPower / 100f - Stat(cre, cre.m_BaseData.n_DEF, EffectKeep.eDEF, EffectKeep.ePerDEF) * 0.5f);
         int nCri = System.Math.Clamp((atk.m_BaseData.n_CRI + atk.m_BuffSet.GetValue(EffectKeep.ePerCRI) - cre.m_BaseData.n_ANTICRTHIT - cre.m_BuffSet.GetValue(EffectKeep.eAntiCRI)) / 10, 0, 75);
-        CriticalType result = CriticalType.NormalHit;
         if (Random.Range(0, 100) < nCri)
         {
             fDmg *= 1.5f + (atk.m_BaseData.n_CRI_PROPORTION + atk.m_BuffSet.GetValue(EffectKeep.eCRI)) / 1000f;
-            result = CriticalType.CriticalHit;
         }
         fDmg *= (100 + atk.m_BuffSet.GetValue(EffectKeep.ePerHurt)) / 100f * (100 + cre.m_BuffSet.GetValue(EffectKeep.ePerBeHurt)) / 100f;
         Damage(atk, cre, Mathf.Max(1, (int)(fDmg * Random.Range(0.95f, 1.05f))), bCutIn);
-        return result;
     }
 
     public void Damage(CCreature atk, CCreature cre, int nDmg, bool bCutIn)

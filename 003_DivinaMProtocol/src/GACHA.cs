@@ -7,6 +7,7 @@ public class GACHA : ConstDataRow<GACHA>
     public int n_COIN;
     public int n_CONTINUOUS_COIN;
     public int n_OMELET;
+    public int n_COIN_TYPE;
     public string s_ICON;
     public string s_banner;
 }

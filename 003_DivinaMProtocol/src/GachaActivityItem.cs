@@ -24,11 +24,7 @@ public class GachaActivityItem
 
     public GachaCoinType CoinType
     {
-        get
-        {
-            int type = DataRef.Field<int>("n_COIN_TYPE");
-            return type == 0 ? GachaCoinType.Diamond : (GachaCoinType)type;
-        }
+        get { return DataRef.n_COIN_TYPE == 0 ? GachaCoinType.Diamond : (GachaCoinType)DataRef.n_COIN_TYPE; }
     }
 
     /// <summary>The card ids shown in the preview.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using DivinaMProtocol;
 using DivinaMProtocol.Common;
@@ -25,7 +24,7 @@ public class GachaEffectController : UIView
 		foreach (DataRow row in ConstDataReader.Instance.GetTable("CARD_DATA"))
 		{
 			int id = ((CARD_DATA)row).n_ID;
-			fragments[id] = Math.Max(ModuleBase<GalleryModule>.Instance.GetFragmentByCardID(id), 0);
+			fragments[id] = ModuleBase<GalleryModule>.Instance.GetFragmentByGalleryID(id);
 		}
 	}
 

@@ -56,12 +56,7 @@ public abstract class ModuleBase<T> : IModule where T : ModuleBase<T>, new()
 
     protected void PopupError(Response_Result result)
     {
-        PopupError((int)result);
-    }
-
-    protected void PopupError(int result)
-    {
-        DNMTools.ShowMessage(result);
+        DNMTools.ShowMessage((int)result);
     }
 
     public void SendCommand(Request req, Action<ServerServiceEvent> callback = null, bool putOnTheFirstPosition = false)

@@ -12,9 +12,4 @@ public class NotificationEvent : GameEvent
 
     public NotificationEventType type;
     public Action<string> onRegisterResult;
-
-    public NotificationEvent()
-    {
-        name = "NotificationEvent";
-    }
 }

@@ -2,19 +2,17 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The battle's loaded prefabs by name, the objects put back for reuse, and the objects to
-/// destroy at the end of the frame.
+/// The battle's loaded prefabs by name, and the objects to destroy at the end of the frame;
+/// a retrieved object is hidden.
 /// </summary>
 public class ObjectPoolManager : Singleton<ObjectPoolManager>
 {
     private Dictionary<string, GameObject> m_dicPrefab = new Dictionary<string, GameObject>();
-    private List<GameObject> m_listPool = new List<GameObject>();
     private List<GameObject> m_listDestroy = new List<GameObject>();
 
     public void Init()
     {
         m_dicPrefab.Clear();
-        m_listPool.Clear();
         m_listDestroy.Clear();
     }
 
@@ -41,7 +39,6 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
     public void RetrieveObject(GameObject obj)
     {
         NGUITools.SetActive(obj, false);
-        m_listPool.Add(obj);
     }
 
     void LateUpdate()

@@ -24,7 +24,7 @@ public class ParallelOperation : IOperation
     {
         this.onComplete = onComplete;
         pending = operations.Count + 1;
-        foreach (IOperation op in operations.ToArray())
+        foreach (IOperation op in operations)
         {
             op.Execute(OperationCompleteHandler);
         }

@@ -1,12 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>The player's touch control of the battle: the move marker and its actor, the actors that grow when focused.</summary>
+/// <summary>The player's touch control of the battle: the move marker and its actor (no focus scale tween is played).</summary>
 public class PlayCtrller : Singleton<PlayCtrller>
 {
     public long m_n64MoveID = 0;
     public GameObject m_DragMoveTarget = null;
-    public List<GameObject> m_listFocusScale = new List<GameObject>();
 
     void Awake()
     {
@@ -17,6 +15,5 @@ public class PlayCtrller : Singleton<PlayCtrller>
 
     public void AddTwScaleForFocus(GameObject actorObj)
     {
-        m_listFocusScale.Add(actorObj);
     }
 }

@@ -5,7 +5,6 @@ using System.Reflection;
 using DivinaMProtocol;
 using DivinaMProtocol.Common;
 using DivinaMProtocol.Player;
-using Galnevia.Common;
 
 /// <summary>
 /// The logged-in player: info, PVP and GVG data from entering the game server and from the
@@ -58,7 +57,7 @@ public class PlayerDataModule : ModuleBase<PlayerDataModule>
     {
         get
         {
-            LEVEL_DATA row = ConstDataReader.Instance.GetTable("LEVEL_DATA").GetRow<LEVEL_DATA>(Level);
+            LEVEL_DATA row = ConstDataUtil.GetRowData<LEVEL_DATA>(ConstDataTables.LEVEL_DATA, Level);
             return (row != null ? row.n_MAX_COST : 0) + CurrentVIPInfo.GetFunctionValue(VIPFunction.ADD_MAX_COST);
         }
     }

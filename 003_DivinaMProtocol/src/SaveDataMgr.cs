@@ -40,7 +40,6 @@ public class SaveDataMgr : ModuleBase<SaveDataMgr>
     private int m_nMobIndex = 0;
     private List<int> m_listScene = new List<int>();
     private List<int> m_listUsedEvent = new List<int>();
-    private List<int> m_listDramaID = new List<int>();
     private Dictionary<long, CCreature> m_dicMob = new Dictionary<long, CCreature>();
     private Dictionary<long, ActorSaveData> m_dicActorSave = new Dictionary<long, ActorSaveData>();
     private Dictionary<long, ActorLevelUpData> m_dicLevelUp = new Dictionary<long, ActorLevelUpData>();
@@ -72,7 +71,6 @@ public class SaveDataMgr : ModuleBase<SaveDataMgr>
         DropCard = null;
         CurrentStageSceneListIndex = 0;
         m_listUsedEvent.Clear();
-        m_listDramaID.Clear();
         m_dicActorSave.Clear();
         m_listScene.Clear();
         STAGE stage = pack == null ? null : ConstDataUtil.GetRowData<STAGE>(ConstDataTables.STAGE, ConstDataUtil.FullToHalf(pack.m_iStageID));
@@ -178,12 +176,9 @@ public class SaveDataMgr : ModuleBase<SaveDataMgr>
         TimeBonusMoney = nMoney;
     }
 
+    /// <summary>The stage's story scenes are not played.</summary>
     public void AddBattleDramaID(int nDramaID)
     {
-        if (nDramaID > 0)
-        {
-            m_listDramaID.Add(nDramaID);
-        }
     }
 
     public void AddMob(long nSeqID, CCreature cre)

@@ -6,13 +6,12 @@ using DivinaMProtocol.Friend;
 using DivinaMProtocol.Player;
 
 /// <summary>
-/// Friends, friend applications and the adventurers (helpers) offered for battle; friend requests,
+/// Friends and the adventurers (helpers) offered for battle; friend requests,
 /// the helper card shown to others, and the helper of the current battle.
 /// </summary>
 public class SocialModule : ModuleBase<SocialModule>
 {
     private List<AdventurerInfo> friendList = new List<AdventurerInfo>();
-    private List<AdventurerInfo> applyList = new List<AdventurerInfo>();
     private List<AdventurerInfo> adventurerList = new List<AdventurerInfo>();
 
     /// <summary>The helper of the last battle started, when not yet a friend.</summary>
@@ -20,14 +19,8 @@ public class SocialModule : ModuleBase<SocialModule>
 
     public override void Initialize()
     {
-        RegisterCommandHandler<SocietySeriesReq>(data =>
-        {
-            SocietySeriesRes res = (SocietySeriesRes)data;
-            friendList = res.m_FriendList ?? friendList;
-            applyList = res.m_FriendApplyList ?? applyList;
-        });
+        RegisterCommandHandler<SocietySeriesReq>(data => friendList = ((SocietySeriesRes)data).m_FriendList ?? friendList);
         RegisterCommandHandler<FriendListReq>(data => friendList = ((FriendListRes)data).m_FriendList ?? new List<AdventurerInfo>());
-        RegisterCommandHandler<FriendApplyListReq>(data => applyList = ((FriendApplyListRes)data).m_FriendApplyList ?? new List<AdventurerInfo>());
         RegisterCommandHandler<AdventurerListReq>(data => adventurerList = ((AdventurerListRes)data).m_AdventurerList ?? new List<AdventurerInfo>());
     }
 
@@ -42,7 +35,6 @@ public class SocialModule : ModuleBase<SocialModule>
         {
             if (res.iResultValue == Response_Result.success_SocialConfirmFriendApply)
             {
-                applyList.RemoveAll(x => x.m_nPlayerID == info.m_nPlayerID);
                 info.m_bIsFriend = true;
                 friendList.Add(info);
             }
@@ -66,11 +58,7 @@ public class SocialModule : ModuleBase<SocialModule>
 
     public void RejectApply(AdventurerInfo info, Action callback)
     {
-        SendCommand(new RejectFriendApplyReq { m_nPlayerID = info.m_nPlayerID }, DNMTools.Reply<RejectFriendApplyRes>(Response_Result.success_SocialRejectFriendApply, res =>
-        {
-            applyList.RemoveAll(x => x.m_nPlayerID == info.m_nPlayerID);
-            callback();
-        }));
+        SendCommand(new RejectFriendApplyReq { m_nPlayerID = info.m_nPlayerID }, DNMTools.Reply<RejectFriendApplyRes>(Response_Result.success_SocialRejectFriendApply, res => callback()));
     }
 
     /// <summary>Makes the card the helper card other players see.</summary>

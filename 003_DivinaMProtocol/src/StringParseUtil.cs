@@ -8,7 +8,7 @@ public static class StringParseUtil
         // From the last, so that $V1 does not eat the start of $V10.
         for (int i = values.Length - 1; i >= 0; i--)
         {
-            template = template.Replace("$V" + (i + 1), values[i] == null ? string.Empty : values[i].ToString());
+            template = template.Replace("$V" + (i + 1), System.Convert.ToString(values[i]));
         }
         return template;
     }

@@ -1,23 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The tooltip for a kind of data: one at a time, shown next to its target object.
+/// The tooltip for a kind of data, shown next to its target object; no tooltip view exists here.
 /// </summary>
-public class TooltipBase<T> : MonoBehaviour
+public static class TooltipBase<T>
 {
-	public static GameObject Target { get; private set; }
-
-	public static T Data { get; private set; }
-
 	public static void Show(GameObject target, T data)
 	{
-		Target = target;
-		Data = data;
 	}
 
 	public static void Hide(bool immediately)
 	{
-		Target = null;
-		Data = default(T);
 	}
 }

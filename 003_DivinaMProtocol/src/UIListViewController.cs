@@ -45,8 +45,6 @@ public abstract class UIListViewController : MonoBehaviour, IListViewDataSource,
 
 	public void ClearData()
 	{
-		Transform parent = listView.transform;
-		for (int i = parent.childCount - 1; i >= 0; i--)
-			NGUITools.Destroy(parent.GetChild(i).gameObject);
+		UIHelper.DestroyChild(listView.gameObject);
 	}
 }

@@ -124,8 +124,7 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Shows the view on top of the page. option1 and option2 set up the original's popup frame,
-    /// which has no counterpart here.
+    /// Shows the view on top of the page; option1 and option2 change nothing here.
     /// </summary>
     public void Popup(UIName name, object data = null, bool useTransition = true, bool option1 = false, bool option2 = false)
     {

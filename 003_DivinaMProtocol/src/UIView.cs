@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// A view the UIManager shows and hides. Show activates it and calls OnShow at once, then OnShowLater
-/// once the show effect is over and CheckCreated holds, then the callback. Hide calls OnHide, runs the
-/// hide effect, then calls OnHideLater, deactivates the view and calls the callback.
+/// once CheckCreated holds, then the callback. Hide calls OnHide, runs the hide effect if any, then
+/// calls OnHideLater, deactivates the view and calls the callback.
 /// </summary>
 public class UIView : UIComponent
 {
@@ -14,8 +14,6 @@ public class UIView : UIComponent
 	/// </summary>
 	private int transition;
 	private bool transiting;
-
-	public TweenEffect ShowEffect { get; set; }
 
 	public TweenEffect HideEffect { get; set; }
 
@@ -56,14 +54,7 @@ public class UIView : UIComponent
 		transiting = true;
 		gameObject.SetActive(true);
 		OnShow(data);
-		if (useTransition && ShowEffect != null)
-		{
-			ShowEffect.Execute(op => StartCoroutine(EndShow(id, callback)));
-		}
-		else
-		{
-			StartCoroutine(EndShow(id, callback));
-		}
+		StartCoroutine(EndShow(id, callback));
 	}
 
 	private IEnumerator EndShow(int id, Action<UIView> callback)

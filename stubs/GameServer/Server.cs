@@ -1,6 +1,6 @@
 // Stand-in for the game's login and game servers: reads a request frame of the project's
 // DefaultSerializer<ICommand>, runs its handler on the in-memory state and writes the reply frame.
-// Usable in-process (HandleFrame, Handle) without the https host (Program).
+// Usable in-process (HandleFrame) without the https host (Program).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,26 +61,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The reply as the client reads it: the request and reply go through the wire format.
-        /// </summary>
-        public Response Handle(Request req, string token = null)
-        {
-            return (Response)serializer.DeSerialize(HandleFrame(serializer.Serialize(req).ToByteArray(), token));
-        }
-
-        /// <summary>
-        /// For tests only: the next receipt check of the account (null: as for a null token) is
-        /// paid and credits these diamonds.
-        /// </summary>
-        public void SetPaid(int diamonds, string account = null)
-        {
-            lock (this)
-            {
-                FindPlayer(account == null ? null : State.Players.Find(p => p.Account == account)).PaidDiamonds = diamonds;
-            }
-        }
-
-        /// <summary>
         /// Opens a game session for the account; its token goes into the game address.
         /// </summary>
         public string OpenSession(Player player)
@@ -102,11 +82,6 @@ namespace GameServer
             return res;
         }
 
-        Player FindPlayer(Player player)
-        {
-            return player ?? lastPlayer ?? State.Players.FirstOrDefault();
-        }
-
         Response Dispatch(Request req, string token)
         {
             Dispatcher.Entry entry = dispatcher.Find(req.GetType());
@@ -120,7 +95,7 @@ namespace GameServer
             {
                 if (token == null)
                 {
-                    player = FindPlayer(null);
+                    player = lastPlayer ?? State.Players.FirstOrDefault();
                 }
                 else
                 {

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 using DivinaMProtocol.Common;
 
 namespace GameServer
@@ -40,6 +39,12 @@ namespace GameServer
         {
             return JsonSerializer.Deserialize<State>(File.ReadAllText(path), options);
         }
+
+        /// <summary>The account whose character has the invite code (a player's id), or null.</summary>
+        public Player PlayerOf(long inviteCode)
+        {
+            return Players.Find(p => p.Info != null && p.Info.InviteCode == inviteCode);
+        }
     }
 
     public class AssetEntry
@@ -75,9 +80,5 @@ namespace GameServer
         public List<TransactionInfo> Transactions = new List<TransactionInfo>();
         public List<long> ConsumedProductSeq = new List<long>();
         public long GuildID;
-
-        /// <summary>Diamonds the next receipt check credits; only a test sets it (Server.SetPaid).</summary>
-        [JsonIgnore]
-        public int PaidDiamonds;
     }
 }

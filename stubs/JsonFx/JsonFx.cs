@@ -13,7 +13,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace JsonFx.Json
 {
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Enum | AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class JsonNameAttribute : Attribute
     {
         public JsonNameAttribute(string name) { Name = name; }
@@ -47,15 +47,13 @@ namespace JsonFx.Json
         {
             ContractResolver = new JsonFxContract(),
             Converters = { new StringEnumConverter() },
-            NullValueHandling = NullValueHandling.Include,
-            MissingMemberHandling = MissingMemberHandling.Ignore,
         };
 
         protected override List<MemberInfo> GetSerializableMembers(Type objectType)
         {
             List<MemberInfo> members = new List<MemberInfo>();
             foreach (PropertyInfo p in objectType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
+                if (p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0)
                     members.Add(p);
             foreach (FieldInfo f in objectType.GetFields(BindingFlags.Public | BindingFlags.Instance))
                 if (!f.IsInitOnly)
@@ -70,9 +68,6 @@ namespace JsonFx.Json
             JsonNameAttribute name = member.GetCustomAttribute<JsonNameAttribute>(true);
             if (name != null)
                 property.PropertyName = name.Name;
-            property.DefaultValueHandling = DefaultValueHandling.Include;
-            property.Readable = true;
-            property.Writable = true;
             DefaultValueAttribute defaultValue = member.GetCustomAttribute<DefaultValueAttribute>(true);
             if (defaultValue != null)
             {

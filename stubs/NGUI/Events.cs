@@ -100,7 +100,6 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 delta;
 		public GameObject pressed;
 		public GameObject dragged;
 		public ClickNotification clickNotification = ClickNotification.Always;

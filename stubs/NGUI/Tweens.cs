@@ -17,7 +17,6 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject eventReceiver { get; set; }
-	public string callWhenFinished;
 
 	bool mStarted;
 	float mWait;
@@ -68,7 +67,7 @@ public abstract class UITweener : MonoBehaviour
 		else Sample(mFactor, false);
 	}
 
-	// NGUI's order: current = this, onFinished runs (one-shots dropped), then the legacy receiver message.
+	// NGUI's order: current = this, then onFinished runs (one-shots dropped).
 	void Finish()
 	{
 		UITweener before = current;
@@ -79,8 +78,6 @@ public abstract class UITweener : MonoBehaviour
 		foreach (EventDelegate ed in mTemp)
 			if (ed != null && !ed.oneShot) EventDelegate.Add(onFinished, ed);
 		mTemp = null;
-		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		current = before;
 	}
 
@@ -125,12 +122,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void Toggle()
-	{
-		mAmountPerDelta = mFactor > 0f ? -amountPerDelta : Math.Abs(amountPerDelta);
-		enabled = true;
-	}
-
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
@@ -158,7 +149,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.mAmountPerDelta = Math.Abs(comp.amountPerDelta);
 		comp.style = Style.Once;
 		comp.eventReceiver = null;
-		comp.callWhenFinished = null;
 		comp.enabled = true;
 		return comp;
 	}
@@ -265,7 +255,7 @@ public class SpringPanel : MonoBehaviour
 		Transform t = transform;
 		Vector3 before = t.localPosition;
 		Vector3 after = SpringLerp(before, target, strength, Time.unscaledDeltaTime);
-		bool done = SqrDistance(after, target) < 0.01f;
+		bool done = (after - target).sqrMagnitude < 0.01f;
 		if (done) { after = target; enabled = false; }
 		t.localPosition = after;
 		UIPanel panel = GetComponent<UIPanel>();
@@ -286,34 +276,24 @@ public class SpringPanel : MonoBehaviour
 		float f = 1f - MathF.Pow(1f - Math.Min(1f, 0.001f * strength), ms);
 		return from + (to - from) * f;
 	}
-
-	internal static float SqrDistance(Vector3 a, Vector3 b)
-	{
-		Vector3 d = a - b;
-		return d.x * d.x + d.y * d.y + d.z * d.z;
-	}
 }
 
-// Springs the object's local position toward target, then calls onFinished and disables itself.
+// Springs the object's local position toward target, then disables itself.
 public class SpringPosition : MonoBehaviour
 {
-	public delegate void OnFinished();
-
 	public Vector3 target;
 	public float strength = 10f;
-	public OnFinished onFinished;
 	float mThreshold;
 
 	void Update()
 	{
 		Transform t = transform;
-		if (mThreshold == 0f) mThreshold = SpringPanel.SqrDistance(target, t.localPosition) * 0.001f;
+		if (mThreshold == 0f) mThreshold = (target - t.localPosition).sqrMagnitude * 0.001f;
 		t.localPosition = SpringPanel.SpringLerp(t.localPosition, target, strength, Time.deltaTime);
-		if (mThreshold >= SpringPanel.SqrDistance(target, t.localPosition))
+		if (mThreshold >= (target - t.localPosition).sqrMagnitude)
 		{
 			t.localPosition = target;
 			enabled = false;
-			if (onFinished != null) onFinished();
 		}
 	}
 
@@ -323,7 +303,6 @@ public class SpringPosition : MonoBehaviour
 		if (sp == null) sp = go.AddComponent<SpringPosition>();
 		sp.target = pos;
 		sp.strength = strength;
-		sp.onFinished = null;
 		if (!sp.enabled) { sp.mThreshold = 0f; sp.enabled = true; }
 		return sp;
 	}

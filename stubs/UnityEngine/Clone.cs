@@ -34,7 +34,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map, List<Component> pairs)
         {
-            var go = new GameObject(source.name) { layer = source.layer, tag = source.tag };
+            var go = new GameObject(source.name) { layer = source.layer };
             if (!source.activeSelf) go.SetActive(false);
             map[source] = go;
             if (parent != null) go.transform.SetParent(parent, false);

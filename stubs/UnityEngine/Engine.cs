@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal class Invocation { internal MonoBehaviour owner; internal string name; internal float time, rate; }
+        internal class Invocation { internal MonoBehaviour owner; internal string name; internal float time; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -192,8 +192,7 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (!invokes.Contains(i) || Time.time < i.time) continue;
-                if (i.rate > 0f) i.time += i.rate;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!Invoke(i.owner, i.name, null, out _))
                     Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
             }

@@ -11,7 +11,6 @@ namespace UnityEngine
         bool m_Active = true;
         readonly Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -25,7 +24,6 @@ namespace UnityEngine
         public Transform transform { get { return m_Transform; } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return m_Active; } }
         public bool activeInHierarchy
         {
@@ -87,15 +85,6 @@ namespace UnityEngine
             results.AddRange(GetComponents<T>());
             foreach (Transform child in m_Transform.children.ToArray()) child.gameObject.GetComponentsInChildren(includeInactive, results);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default(T);
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
@@ -106,11 +95,8 @@ namespace UnityEngine
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, 0, methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, 1, methodName, value, options); }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(this, 2, methodName, parameter, options); }
     }
 }

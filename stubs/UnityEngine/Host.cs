@@ -20,10 +20,6 @@ namespace UnityEngine
         public static void Start() { Engine.LoadLevel(0); }
         public static void Frame(float deltaSeconds) { Engine.Frame(deltaSeconds); }
         public static GameObject[] Roots { get { return Engine.objects.FindAll(go => go.transform.parent == null).ToArray(); } }
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in Engine.behaviours.ToArray()) if (Engine.Active(mb.gameObject)) Engine.Call(mb, "OnApplicationPause", paused);
-        }
         public static void Quit()
         {
             foreach (MonoBehaviour mb in Engine.behaviours.ToArray()) if (Engine.Active(mb.gameObject)) Engine.Call(mb, "OnApplicationQuit", null);
@@ -46,7 +42,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
@@ -57,13 +52,12 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             frameCount++;
         }
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -12,8 +12,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public string componentMenu { get; private set; }
+        public AddComponentMenu(string menuName) { }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -23,10 +22,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get { foreach (GameObject go in Engine.objects) if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c; return null; }
-        }
         // Nothing is projected: a screen point maps to the camera plane one to one.
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.TransformPoint(new Vector3(position.x, position.y, 0f)), transform.forward); }
     }

@@ -13,28 +13,18 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
-        internal readonly string methodName;
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
         internal bool done, endOfFrame;
         internal int resumeFrame;
         internal float resumeTime;
         internal Coroutine waitingOn;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
-        {
-            this.owner = owner;
-            this.routine = routine;
-            this.methodName = methodName;
-        }
+        internal Coroutine() { }
 
         internal bool Ready(bool atEndOfFrame)
         {
@@ -59,10 +49,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartRoutine(Engine.Call(this, methodName, null) as IEnumerator, methodName); }
-
-        Coroutine StartRoutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) return null;
             if (!gameObject.live || !gameObject.activeInHierarchy)
@@ -70,33 +57,23 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, methodName);
+            var c = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(c);
             c.Step();
             return c;
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.methodName == methodName) c.done = true;
-        }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
-        }
+        // As in the engine, a name stops only the coroutines started by name, and the scripts start none so.
+        public void StopCoroutine(string methodName) { }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;
         }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
-            Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, time = Time.time + time, rate = repeatRate });
+            Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, time = Time.time + time });
         }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.name == methodName); }
     }
 }

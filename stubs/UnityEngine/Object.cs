@@ -1,6 +1,5 @@
 // Engine stand-in (Unity 4.x): Object, Component and Behaviour, with Unity's null semantics for destroyed objects.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -30,14 +29,13 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) return go;
-                foreach (Component c in go.components) if (type.IsInstanceOfType(c)) return c;
+                if (go is T g) return g;
+                foreach (Component c in go.components) if (c is T t) return t;
             }
             return null;
         }
@@ -52,28 +50,20 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public Collider collider { get { return go.collider; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         internal override string GetName() { return go.name; }
         internal override void SetName(string value) { go.name = value; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
         public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component

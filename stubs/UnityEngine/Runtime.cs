@@ -69,9 +69,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, 'i', value.ToString()); }
         public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, 's', value); }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Prefs)); }
     }
 

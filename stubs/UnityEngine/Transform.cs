@@ -15,7 +15,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform parent) { SetParent(parent, true); }
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == m_Parent) return;

@@ -90,7 +90,6 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get { return isDone ? m_Headers : new Dictionary<string, string>(); } }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         public Texture2D texture { get { return new Texture2D { name = Name }; } }
-        public AudioClip audioClip { get { return GetAudioClip(false, false, AudioType.UNKNOWN); } }
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return new AudioClip { name = Name }; }
         public AssetBundle assetBundle { get { return new AssetBundle { name = Name }; } }
         string Name { get { return Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath); } }

@@ -3,8 +3,7 @@ using JsonFx.Json;
 namespace DivinaMProtocol.Assist
 {
 	/// <summary>
-	/// Starts an assist battle against an owner's boss with a helper; its keys mirror
-	/// AssistBattleStartRes.
+	/// Starts an assist battle against an owner's boss with a helper.
 	/// </summary>
 	public class AssistBattleStartReq : GameServerReq
 	{

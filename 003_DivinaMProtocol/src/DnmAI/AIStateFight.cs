@@ -5,8 +5,6 @@ namespace DnmAI
     /// <summary>Acts on the target once per action interval while it stays in range.</summary>
     internal class AIStateFight : AIStateBase
     {
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_FIGHT; } set { m_nStateID = value; } }
-
         public override void Start()
         {
             Idle();

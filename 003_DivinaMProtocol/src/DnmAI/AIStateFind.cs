@@ -5,8 +5,6 @@ namespace DnmAI
     /// <summary>Picks the target (hate, then the roaming script) and goes to fight it or towards it.</summary>
     internal class AIStateFind : AIStateBase
     {
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_FIND; } set { m_nStateID = value; } }
-
         public override void Run()
         {
             DnmFightModule fight = Singleton<DnmFightModule>.Instance;

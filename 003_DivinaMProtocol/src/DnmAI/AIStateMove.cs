@@ -5,8 +5,6 @@ namespace DnmAI
     /// <summary>Walks towards the target until it is in attack range; looks for a better target every second.</summary>
     internal class AIStateMove : AIStateBase
     {
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_MOVE; } set { m_nStateID = value; } }
-
         public override void Run()
         {
             CCreature target = AI.Target;

@@ -9,8 +9,6 @@ namespace DnmAI
     {
         protected bool m_bCall;
 
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_START; } set { m_nStateID = value; } }
-
         public override bool Init()
         {
             bool bOK = base.Init();

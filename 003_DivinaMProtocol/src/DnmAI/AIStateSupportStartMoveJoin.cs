@@ -5,8 +5,6 @@ namespace DnmAI
     {
         private UnityEngine.Vector3 m_vEntry;
 
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_SUPP_START; } set { m_nStateID = value; } }
-
         public override bool Init()
         {
             bool bOK = base.Init();

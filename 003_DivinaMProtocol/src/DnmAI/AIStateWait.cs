@@ -3,8 +3,6 @@ namespace DnmAI
     /// <summary>No enemy to fight: the actor stands and looks again every half second.</summary>
     internal class AIStateWait : AIStateBase
     {
-        public override int StateID { get { return (int)DnmAISTATE.e_STATE_WAIT; } set { m_nStateID = value; } }
-
         public override void Start()
         {
             Idle();

@@ -109,7 +109,7 @@ namespace DnmAI
         }
 
         /// <summary>The state a machine takes when the battle starts.</summary>
-        protected virtual void EnterFirstState()
+        private void EnterFirstState()
         {
             CState st = null;
             if (GetState("AIStateStartMoveJoin", out st) || GetState("AIStateStartJumpJoin", out st))

@@ -49,11 +49,6 @@ namespace GameServer
             d.On<FreeRebornReq>(FreeRevive);
         }
 
-        static DataRow Row(int table, int id)
-        {
-            return ConstTables.Reader.GetRow(table, id % ConstDataReader.FULL_ID_BASE);
-        }
-
         /// <summary>
         /// The player's level must reach the stage's and the action points its cost, which is
         /// taken (from full points, their recovery starts now). Each scene of the stage gets its mobs (SCENE n_MOB_ID_1..3), boss and share of the
@@ -61,7 +56,7 @@ namespace GameServer
         /// </summary>
         static Response Start(Context c, BattleStartReq req)
         {
-            DataRow stage = Row(Stage, req.m_iStage);
+            DataRow stage = ConstTables.Row(Stage, req.m_iStage);
             PlayerInfo info = c.Player.Info;
             if (stage == null)
             {
@@ -94,15 +89,15 @@ namespace GameServer
                 m_requireActionPoint = (short)cost,
                 m_listSuddenEvent = new List<int>(),
             };
-            var scenes = Enumerable.Range(1, System.Math.Max(1, stage.Field<int>("n_STAGE_NUM"))).Select(i => stage.Field<int>("n_SCENE_ID_" + i)).Where(id => Row(Scene, id) != null).ToList();
+            var scenes = Enumerable.Range(1, System.Math.Max(1, stage.Field<int>("n_STAGE_NUM"))).Select(i => stage.Field<int>("n_SCENE_ID_" + i)).Where(id => ConstTables.Row(Scene, id) != null).ToList();
             foreach (int id in scenes)
             {
-                DataRow scene = Row(Scene, id);
+                DataRow scene = ConstTables.Row(Scene, id);
                 var sp = new SceneDisplayPack { m_iSceneID = id, m_iBossID = scene.Field<int>("n_BOSS_ID"), m_iDropGold = pack.m_iDropGold / scenes.Count };
                 sp.listMobID.AddRange(Enumerable.Range(1, 3).Select(i => scene.Field<int>("n_MOB_ID_" + i)).Where(m => m > 0));
                 pack.dicSceneTreasure[id.ToString()] = sp;
             }
-            DataRow drops = Row(DropRecommend, stage.Field<int>("n_DROP_RECOMMEND"));
+            DataRow drops = ConstTables.Row(DropRecommend, stage.Field<int>("n_DROP_RECOMMEND"));
             SceneDisplayPack last = scenes.Count == 0 ? null : pack.dicSceneTreasure[scenes.Last().ToString()];
             var battle = new BattleRecord { Pack = pack };
             for (int i = 1; drops != null && last != null && i <= 20; i++)
@@ -120,7 +115,7 @@ namespace GameServer
                     battle.DropCard = value;
                 }
             }
-            if (Row(Sudden, stage.Field<int>("n_SUDDEN")) != null)
+            if (ConstTables.Row(Sudden, stage.Field<int>("n_SUDDEN")) != null)
             {
                 pack.m_listSuddenEvent.Add(stage.Field<int>("n_SUDDEN"));
             }
@@ -133,7 +128,7 @@ namespace GameServer
         static Response AcceptSudden(Context c, SuddenEventResetBattleReq req)
         {
             StageDisplayPack pack = c.Player.Battle == null ? null : c.Player.Battle.Pack;
-            DataRow sudden = Row(Sudden, req.m_suddenEventID);
+            DataRow sudden = ConstTables.Row(Sudden, req.m_suddenEventID);
             if (pack == null || sudden == null || !pack.m_listSuddenEvent.Contains(req.m_suddenEventID))
             {
                 return Server.Reply(req, Response_Result.err_EventNotExist);
@@ -170,7 +165,7 @@ namespace GameServer
             foreach (CardInfo card in p.Cards.Where(x => party != null && party.Members.Contains(x.m_iUniqueID)))
             {
                 card.m_iEXP += pack.m_iIncreaseCharacterExp;
-                (res.CardNotifyInfo = res.CardNotifyInfo ?? new MutipleNotifyInfo<NotifyCardInfo, long>()).Add(card.m_iUniqueID, NotifyCardInfo.NotifyType.EXP, card.m_iEXP);
+                Goods.CardNotice(res).Add(card.m_iUniqueID, NotifyCardInfo.NotifyType.EXP, card.m_iEXP);
             }
             Goods.Give(c, res, ExchangeType.Item, pack.m_iNormalID, pack.m_iNormalDrop);
             Goods.Give(c, res, ExchangeType.Card, battle.DropCard, pack.dicSceneTreasure.Values.Sum(s => s.listDropCard.Count));
@@ -189,7 +184,7 @@ namespace GameServer
         /// <summary>Revival in a battle going on costs the variable BASIC_REVIVE_COST in diamonds.</summary>
         static Response Revive(Context c, ConsumeReq req)
         {
-            int price = ConstTables.Reader.GetRow<DataRow>(12, new[] { "s_NAME" }, new object[] { "BASIC_REVIVE_COST" }).Field<int>("n_VALUE");
+            int price = ConstTables.Var("BASIC_REVIVE_COST");
             if (req.type != (byte)ConsumeReq.ConsumptionType.REBORN)
             {
                 return Server.Reply(req, Response_Result.err_InvalidConsumptionType);
@@ -212,7 +207,7 @@ namespace GameServer
         {
             Guild g = GuildArea.GuildOf(c);
             GuildMemberData me = g == null || g.Info.ID != req.GuildID ? null : GuildArea.MemberOf(c, g);
-            int limit = g == null ? 0 : g.Skills.Select(id => ConstTables.Reader.GetRow(94, id)).Where(r => r != null && r.Field<int>("n_EFFECT_TYPE") == (int)GuildSkillFunction.FREE_REBORN_TIMES).Sum(r => r.Field<int>("n_EFFECT_VALUE"));
+            int limit = g == null ? 0 : GuildPetArea.TalentBonus(g, GuildSkillFunction.FREE_REBORN_TIMES);
             if (me == null || c.Player.Battle == null || me.m_FreeRebornCount >= limit)
             {
                 return Server.Reply(req, Response_Result.err_GuildSkill_FreeRebornNotEnough);

@@ -3,7 +3,6 @@
 // the const data the client ships (003_DivinaMProtocol/Data/ConstData).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DivinaMProtocol;
 using DivinaMProtocol.Card;
@@ -23,15 +22,7 @@ namespace GameServer
 
     class CardArea : IArea
     {
-        const int CardTable = 2, LevelTable = 4, VariableTable = 12, ItemTable = 51;
-        static readonly ConstDataReader data = Load();
-
-        static ConstDataReader Load()
-        {
-            var reader = new ConstDataReader();
-            reader.ReadData(ConstDataBuilder.Build(Path.Combine(Server.DataFolder, "ConstData")));
-            return reader;
-        }
+        const int CardTable = 2, LevelTable = 4;
 
         public void Register(Dispatcher d)
         {
@@ -57,21 +48,10 @@ namespace GameServer
             });
         }
 
-        static DataRow Row(int table, int id)
-        {
-            return data.GetRow(table, id % ConstDataReader.FULL_ID_BASE);
-        }
-
-        static int Variable(string name)
-        {
-            DataRow row = data.GetRow<DataRow>(VariableTable, new[] { "s_NAME" }, new object[] { name });
-            return row == null ? 0 : row.Field<int>("n_VALUE");
-        }
-
         /// <summary>Total experience of a card level on the rare's column.</summary>
         static int LevelExp(int level, int rare)
         {
-            return Row(LevelTable, level).Field<int>("n_STAR" + rare + "_TOTALEXP");
+            return ConstTables.LevelValue(level, "n_STAR" + rare + "_TOTALEXP");
         }
 
         static int Rare(CardInfo card)
@@ -82,8 +62,8 @@ namespace GameServer
         /// <summary>The highest level up to the rare's cap whose total experience the card has.</summary>
         static int Level(CardInfo card)
         {
-            int level = 1, cap = Variable("RARE_LV_CAP_" + Rare(card));
-            while (level < cap && Row(LevelTable, level + 1) != null && LevelExp(level + 1, Rare(card)) <= card.m_iEXP)
+            int level = 1, cap = ConstTables.Var("RARE_LV_CAP_" + Rare(card));
+            while (level < cap && ConstTables.Row(LevelTable, level + 1) != null && LevelExp(level + 1, Rare(card)) <= card.m_iEXP)
             {
                 level++;
             }
@@ -92,12 +72,7 @@ namespace GameServer
 
         static void Notify(GameServerRes res, CardInfo card, NotifyCardInfo.NotifyType type, long value)
         {
-            (res.CardNotifyInfo ??= new MutipleNotifyInfo<NotifyCardInfo, long>()).Add(card.m_iUniqueID, type, value);
-        }
-
-        static void NotifyItem(GameServerRes res, long uid, NotifyItemInfo.NotifyType type, long value)
-        {
-            (res.ItemNotifyInfo ??= new MutipleNotifyInfo<NotifyItemInfo, long>()).Add(uid, type, value);
+            Goods.CardNotice(res).Add(card.m_iUniqueID, type, value);
         }
 
         /// <summary>
@@ -146,8 +121,8 @@ namespace GameServer
                 res.iResultValue = cards == null ? error : Response_Result.err_Card;
                 return res;
             }
-            c.SetInfo(res, NotifyPlayInfo.NotifyType.Gold, c.Player.Info.Gold + cards.Sum(x => Level(x) * Row(CardTable, x.m_iCardID).Field<int>("n_SELL")));
-            c.SetInfo(res, NotifyPlayInfo.NotifyType.OmniChip, c.Player.Info.OmniChip + cards.Sum(x => Row(CardTable, x.m_iCardID).Field<int>("n_SELL_CHIP")));
+            c.SetInfo(res, NotifyPlayInfo.NotifyType.Gold, c.Player.Info.Gold + cards.Sum(x => Level(x) * ConstTables.Row(CardTable, x.m_iCardID).Field<int>("n_SELL")));
+            c.SetInfo(res, NotifyPlayInfo.NotifyType.OmniChip, c.Player.Info.OmniChip + cards.Sum(x => ConstTables.Row(CardTable, x.m_iCardID).Field<int>("n_SELL_CHIP")));
             Remove(c.Player, res, cards);
             res.iResultValue = Response_Result.success_Card;
             return res;
@@ -177,10 +152,10 @@ namespace GameServer
             }
             foreach (ItemInfo item in items)
             {
-                DataRow row = Row(ItemTable, item.m_iItemID);
+                DataRow row = ConstTables.Row(ConstTable.ITEM_DATA, item.m_iItemID);
                 res.iResultValue = row == null || !slots.ContainsKey((ItemType)row.Field<int>("n_TYPE")) ? Response_Result.err_InvalidEquipmentType
                     : row.Field<int>("n_CONDITION_LV") > Level(card) ? Response_Result.err_LevelNotEnought
-                    : (row.Field<int>("n_CONDITION_ROLE") & Row(CardTable, card.m_iCardID).Field<int>("n_ROLE_TYPE")) == 0 ? Response_Result.err_InvalidRoleType : success;
+                    : (row.Field<int>("n_CONDITION_ROLE") & ConstTables.Row(CardTable, card.m_iCardID).Field<int>("n_ROLE_TYPE")) == 0 ? Response_Result.err_InvalidRoleType : success;
                 if (res.iResultValue != success)
                 {
                     return res;
@@ -188,23 +163,13 @@ namespace GameServer
             }
             foreach (ItemInfo item in items)
             {
-                ItemType type = (ItemType)Row(ItemTable, item.m_iItemID).Field<int>("n_TYPE");
+                ItemType type = (ItemType)ConstTables.Row(ConstTable.ITEM_DATA, item.m_iItemID).Field<int>("n_TYPE");
                 int worn = card.GetEquipmentByPart((int)type);
                 if (worn != 0)
                 {
-                    var back = new ItemInfo { m_iUniqueID = p.Items.Select(x => x.m_iUniqueID).DefaultIfEmpty(0).Max() + 1, m_iItemID = worn, m_iStack = 1, m_iUpdateTime = c.Now };
-                    p.Items.Add(back);
-                    NotifyItem(res, back.m_iUniqueID, NotifyItemInfo.NotifyType.Add, worn);
+                    Goods.Give(c, res, ExchangeType.Item, worn, 1);
                 }
-                if (--item.m_iStack > 0)
-                {
-                    NotifyItem(res, item.m_iUniqueID, NotifyItemInfo.NotifyType.Stack, item.m_iStack);
-                }
-                else
-                {
-                    p.Items.Remove(item);
-                    NotifyItem(res, item.m_iUniqueID, NotifyItemInfo.NotifyType.Delete, 0);
-                }
+                Goods.TakeStack(res, p, item, 1);
                 card.SetEquipmentByPart(item.m_iItemID, (int)type);
                 Notify(res, card, slots[type], item.m_iItemID);
             }
@@ -281,15 +246,15 @@ namespace GameServer
             var res = new UpgradeCardRes { multiply = 1f };
             return Grow(c, req, req.Target, req.MaterialList, res, (target, materials) =>
             {
-                int cap = Variable("RARE_LV_CAP_" + Rare(target));
-                int gold = materials.Sum(x => Row(LevelTable, Level(x)).Field<int>("n_FUSION_COST"));
+                int cap = ConstTables.Var("RARE_LV_CAP_" + Rare(target));
+                int gold = materials.Sum(x => ConstTables.LevelValue(Level(x), "n_FUSION_COST"));
                 if (Level(target) >= cap || c.Player.Info.Gold < gold)
                 {
                     return Level(target) >= cap ? Response_Result.err_Card_CardLevelIsMax : Response_Result.err_Card_MoneyNotEnough;
                 }
                 int exp = materials.Sum(x =>
                 {
-                    DataRow row = Row(CardTable, x.m_iCardID);
+                    DataRow row = ConstTables.Row(CardTable, x.m_iCardID);
                     return (int)(row.Field<int>("n_COMPOSE_EXP") + x.m_iEXP * row.Field<float>("f_COMPOSE_BONUS"));
                 });
                 target.m_iEXP = Math.Min(target.m_iEXP + exp, LevelExp(cap, Rare(target)));
@@ -305,7 +270,7 @@ namespace GameServer
             var res = new EvolveCardRes();
             return Grow(c, req, req.Target, req.MaterialList, res, (target, materials) =>
             {
-                if (Rare(target) >= Row(CardTable, target.m_iCardID).Field<int>("n_COMPOSE_LIMIT"))
+                if (Rare(target) >= ConstTables.Row(CardTable, target.m_iCardID).Field<int>("n_COMPOSE_LIMIT"))
                 {
                     return Response_Result.err_Card_CardGradeIsMax;
                 }
@@ -339,17 +304,8 @@ namespace GameServer
             foreach (TradeItemInfo m in materials)
             {
                 ItemInfo item = p.Items.Find(x => x.m_iUniqueID == m.m_iItemUniqueID);
-                exp += Row(ItemTable, item.m_iItemID).Field<int>("n_STRENGTHEN_ITEM") * m.m_iAmount;
-                item.m_iStack -= m.m_iAmount;
-                if (item.m_iStack > 0)
-                {
-                    NotifyItem(res, item.m_iUniqueID, NotifyItemInfo.NotifyType.Stack, item.m_iStack);
-                }
-                else
-                {
-                    p.Items.Remove(item);
-                    NotifyItem(res, item.m_iUniqueID, NotifyItemInfo.NotifyType.Delete, 0);
-                }
+                exp += ConstTables.Row(ConstTable.ITEM_DATA, item.m_iItemID).Field<int>("n_STRENGTHEN_ITEM") * m.m_iAmount;
+                Goods.TakeStack(res, p, item, m.m_iAmount);
             }
             int total = target.GetEnhanceExpByType((CardEnhanceType)req.EnhanceType) + exp;
             switch ((CardEnhanceType)req.EnhanceType)

@@ -20,6 +20,10 @@ namespace GameServer
     {
         /// <summary>Ids of the guilds the player has applied to.</summary>
         public List<long> GuildApplies = new List<long>();
+        /// <summary>The guild pet the player has chosen (GUILD_PET n_ID), 0 for none.</summary>
+        public int GuildPet;
+        /// <summary>The guild war party (card unique ids).</summary>
+        public PartyInfo GVGParty;
     }
 
     /// <summary>
@@ -58,9 +62,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>A row by id, full ids (FULL_ID_BASE) included.</summary>
+        public static DataRow Row(int table, int id)
+        {
+            return Reader.GetRow(table, id % ConstDataReader.FULL_ID_BASE);
+        }
+
         public static int Var(int id)
         {
             DataRow row = Reader.GetRow(12, id);
+            return row == null ? 0 : row.Field<int>("n_VALUE");
+        }
+
+        public static int Var(string name)
+        {
+            DataRow row = Reader.GetRow<DataRow>(12, new[] { "s_NAME" }, new object[] { name });
             return row == null ? 0 : row.Field<int>("n_VALUE");
         }
 
@@ -79,7 +95,7 @@ namespace GameServer
 
     class GuildArea : IArea
     {
-        const byte Member = 1, Officer = 2, Leader = 3;
+        public const byte Member = 1, Officer = 2, Leader = 3;
 
         public void Register(Dispatcher d)
         {
@@ -163,7 +179,7 @@ namespace GameServer
                 m_nPlayerID = p.Info.InviteCode,
                 m_nInviteCode = p.Info.InviteCode,
                 m_sPlayerName = p.Info.Name,
-                m_nPlayerLevel = ConstTables.Level("n_TOTALEXP", p.Info.Exp),
+                m_nPlayerLevel = Goods.Level(p.Info),
                 m_nLastLoginTime = p.Info.LastLoginTime,
                 m_leaderCardInfo = p.Cards.Find(card => card.m_iUniqueID == leader) ?? new CardInfo(),
             };
@@ -178,7 +194,7 @@ namespace GameServer
             }
             foreach (GuildMemberData m in g.Members)
             {
-                Player p = c.State.Players.Find(a => a.Info != null && a.Info.InviteCode == m.PlayerInfo.m_nInviteCode);
+                Player p = c.State.PlayerOf(m.PlayerInfo.m_nInviteCode);
                 if (p != null)
                 {
                     m.PlayerInfo = Adventurer(p);
@@ -192,7 +208,7 @@ namespace GameServer
             return g == null ? null : g.Members.Find(m => m.PlayerInfo.m_nInviteCode == c.Player.Info.InviteCode);
         }
 
-        static byte ClassOf(Context c, Guild g)
+        public static byte ClassOf(Context c, Guild g)
         {
             GuildMemberData m = MemberOf(c, g);
             return m == null ? (byte)0 : m.m_Class;
@@ -220,7 +236,7 @@ namespace GameServer
             string name = req.Name ?? "";
             Response_Result error = GuildOf(c) != null ? Response_Result.err_GuildAlreadyExist
                 : c.Player.GuildApplies.Count > 0 ? Response_Result.err_CreateGuild_HasApply_
-                : ConstTables.Level("n_TOTALEXP", info.Exp) < ConstTables.Var(268) ? Response_Result.err_CreateGuild_LevelNotNnough
+                : Goods.Level(info) < ConstTables.Var(268) ? Response_Result.err_CreateGuild_LevelNotNnough
                 : info.Gold < ConstTables.Var(269) ? Response_Result.err_CreateGuild_GoldNotNnough
                 : name.Length < ConstTables.Var(320) || name.Length > ConstTables.Var(321) || c.State.Guilds.Exists(g => g.Info.m_GuildName == name) ? Response_Result.err_CreateGuild_Name
                 : Response_Result.success_CreateGuild;
@@ -258,7 +274,7 @@ namespace GameServer
             {
                 return Server.Reply(req, Response_Result.err_ConfirmApply_OutLimit);
             }
-            Player account = c.State.Players.Find(p => p.Info != null && p.Info.InviteCode == applicant.m_nInviteCode);
+            Player account = c.State.PlayerOf(applicant.m_nInviteCode);
             if (account != null && account.GuildID != 0)
             {
                 g.Applies.Remove(applicant);
@@ -329,7 +345,7 @@ namespace GameServer
                 return Server.Reply(req, Response_Result.err_GVG_Cant_Leave_Guild);
             }
             g.Members.Remove(target);
-            Player account = c.State.Players.Find(p => p.Info != null && p.Info.InviteCode == target.PlayerInfo.m_nInviteCode);
+            Player account = c.State.PlayerOf(target.PlayerInfo.m_nInviteCode);
             if (account != null)
             {
                 account.GuildID = 0;

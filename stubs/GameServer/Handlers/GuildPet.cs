@@ -19,15 +19,9 @@ namespace GameServer
         public List<int> Skills = new List<int>();
     }
 
-    public partial class Player
-    {
-        /// <summary>The guild pet the player has chosen (GUILD_PET n_ID), 0 for none.</summary>
-        public int GuildPet;
-    }
-
     class GuildPetArea : IArea
     {
-        const int Talents = 94, Items = 51;
+        const int Talents = 94;
 
         public void Register(Dispatcher d)
         {
@@ -59,7 +53,7 @@ namespace GameServer
             d.On<ResetGuildSkillReq>((c, req) =>
             {
                 Guild g = Guild(c);
-                if (!IsLeader(c, g))
+                if (GuildArea.ClassOf(c, g) != GuildArea.Leader)
                 {
                     return Server.Reply(req, Response_Result.err_Guild_NoAuthority);
                 }
@@ -79,19 +73,13 @@ namespace GameServer
             return GuildArea.GuildOf(c) ?? new Guild { Info = new GuildDataInfo() };
         }
 
-        static bool IsLeader(Context c, Guild g)
-        {
-            GuildMemberData me = GuildArea.MemberOf(c, g);
-            return me != null && me.m_Class == 3;
-        }
-
         static GuildPetData Pet(Context c, int id)
         {
             return Guild(c).Pets.Find(p => p.m_ConstdataID == id);
         }
 
         /// <summary>Sum of the effect values of the guild's talents of an effect type.</summary>
-        static int TalentBonus(Guild g, GuildSkillFunction type)
+        public static int TalentBonus(Guild g, GuildSkillFunction type)
         {
             return g.Skills.Select(id => ConstTables.Reader.GetRow(Talents, id)).Where(r => r != null && r.Field<int>("n_EFFECT_TYPE") == (int)type).Sum(r => r.Field<int>("n_EFFECT_VALUE"));
         }
@@ -100,12 +88,11 @@ namespace GameServer
         static Response Unlock(Context c, UnLockGuildPetReq req)
         {
             Guild g = Guild(c);
-            if (!IsLeader(c, g))
+            if (GuildArea.ClassOf(c, g) != GuildArea.Leader)
             {
                 return Server.Reply(req, Response_Result.err_GuildPetUnLock_NotLeader);
             }
-            DataRow preset = ConstTables.Reader.GetRow<DataRow>(12, new[] { "s_NAME" }, new object[] { "GUILD_PET_PRESET" });
-            int limit = (preset == null ? 0 : preset.Field<int>("n_VALUE")) + TalentBonus(g, GuildSkillFunction.GuildPetIncrease);
+            int limit = ConstTables.Var("GUILD_PET_PRESET") + TalentBonus(g, GuildSkillFunction.GuildPetIncrease);
             if (ConstTables.Reader.GetRow(87, req.PetID) == null || Pet(c, req.PetID) != null || g.Pets.Count >= limit)
             {
                 return Server.Reply(req, Response_Result.err_GuildPetUnLock_OutLimit);
@@ -132,7 +119,7 @@ namespace GameServer
             foreach (TradeItemInfo t in feed)
             {
                 ItemInfo item = c.Player.Items.Find(i => i.m_iUniqueID == t.m_iItemUniqueID);
-                DataRow row = item == null ? null : ConstTables.Reader.GetRow(Items, item.m_iItemID);
+                DataRow row = item == null ? null : ConstTables.Row(ConstTable.ITEM_DATA, item.m_iItemID);
                 if (row == null || t.m_iAmount <= 0 || item.m_iStack < t.m_iAmount || (row.Field<int>("n_TYPE") & (int)ItemType.GUILDPET_FEED) == 0)
                 {
                     res.iResultValue = Response_Result.err_GuildPet_ItemError;
@@ -148,21 +135,7 @@ namespace GameServer
             }
             foreach (TradeItemInfo t in feed)
             {
-                ItemInfo item = c.Player.Items.Find(i => i.m_iUniqueID == t.m_iItemUniqueID);
-                item.m_iStack -= t.m_iAmount;
-                if (res.ItemNotifyInfo == null)
-                {
-                    res.ItemNotifyInfo = new MutipleNotifyInfo<NotifyItemInfo, long>();
-                }
-                if (item.m_iStack > 0)
-                {
-                    res.ItemNotifyInfo.Add(item.m_iUniqueID, NotifyItemInfo.NotifyType.Stack, item.m_iStack);
-                }
-                else
-                {
-                    c.Player.Items.Remove(item);
-                    res.ItemNotifyInfo.Add(item.m_iUniqueID, NotifyItemInfo.NotifyType.Delete, 0);
-                }
+                Goods.TakeStack(res, c.Player, c.Player.Items.Find(i => i.m_iUniqueID == t.m_iItemUniqueID), t.m_iAmount);
             }
             c.SetInfo(res, NotifyPlayInfo.NotifyType.Gold, c.Player.Info.Gold - cost);
             int top = ConstTables.Var(361);
@@ -181,7 +154,7 @@ namespace GameServer
             Guild g = Guild(c);
             DataRow row = ConstTables.Reader.GetRow(Talents, req.GuildSkill);
             var res = new ClickGuildSkillRes { GuildSkillList = g.Skills };
-            if (!IsLeader(c, g))
+            if (GuildArea.ClassOf(c, g) != GuildArea.Leader)
             {
                 res.iResultValue = Response_Result.err_Guild_NoAuthority;
                 return res;

@@ -17,7 +17,6 @@ namespace GameServer
         /// <summary>Guild war points of a won and of a lost fight.</summary>
         public int GVGWinPoints = 30;
         public int GVGLosePoints = 5;
-        public List<GVGRankRewardData> GVGRankRewards = new List<GVGRankRewardData>();
     }
 
     public partial class Guild
@@ -30,12 +29,6 @@ namespace GameServer
         /// the other guilds unless the seed gives them.
         /// </summary>
         public List<GVGRivalGuildData> GVGRounds = new List<GVGRivalGuildData>();
-    }
-
-    public partial class Player
-    {
-        /// <summary>The guild war party (card unique ids).</summary>
-        public PartyInfo GVGParty;
     }
 
     class GuildWarArea : IArea
@@ -76,7 +69,6 @@ namespace GameServer
                 }
                 return new MyGVGRankRes { mMyRank = rank };
             });
-            d.On<GVGRankRewardReq>((c, req) => new GVGRankRewardRes { listGVGRankRewardDBData = c.State.GVGRankRewards });
         }
 
         static List<Guild> Ranking(Context c)
@@ -142,8 +134,7 @@ namespace GameServer
         static Response SignUp(Context c, GVGSignUpReq req)
         {
             Guild g = GuildArea.GuildOf(c);
-            GuildMemberData me = GuildArea.MemberOf(c, g);
-            if (me == null || me.m_Class != 3)
+            if (GuildArea.ClassOf(c, g) != GuildArea.Leader)
             {
                 return Server.Reply(req, Response_Result.err_GVG_ChooseStartTime_NotLeader);
             }

@@ -33,7 +33,7 @@ namespace GameServer
             foreach (TradeItemInfo t in req.listItemSellList)
             {
                 ItemInfo item = items.Find(i => i.m_iUniqueID == t.m_iItemUniqueID);
-                DataRow row = Goods.Row(ConstTable.ITEM_DATA, item.m_iItemID);
+                DataRow row = ConstTables.Row(ConstTable.ITEM_DATA, item.m_iItemID);
                 gold += row.Field<int>("n_PRICE_BUY") * t.m_iAmount;
                 chip += row.Field<int>("n_SELL_CHIP") * t.m_iAmount;
                 Goods.TakeStack(res, c.Player, item, t.m_iAmount);
@@ -45,26 +45,13 @@ namespace GameServer
     }
 
     /// <summary>Ids of the const tables the server reads.</summary>
-    enum ConstTable
+    static class ConstTable
     {
-        ACHIEVEMENT = 19,
-        DEVELOPLAB = 41,
-        ITEM_DATA = 51,
-        TRANSACTION = 86,
+        public const int ACHIEVEMENT = 19, DEVELOPLAB = 41, ITEM_DATA = 51, TRANSACTION = 86;
     }
 
     static class Goods
     {
-        public static DataRow Row(ConstTable table, int id)
-        {
-            return ConstTables.Reader.GetRow((int)table, id % ConstDataReader.FULL_ID_BASE);
-        }
-
-        public static DataTable Table(ConstTable table)
-        {
-            return ConstTables.Reader.GetTable((int)table);
-        }
-
         public static int Level(PlayerInfo info)
         {
             return ConstTables.Level("n_TOTALEXP", info.Exp);
@@ -73,6 +60,11 @@ namespace GameServer
         static bool SameItem(ItemInfo item, int itemId)
         {
             return item.m_iItemID % ConstDataReader.FULL_ID_BASE == itemId % ConstDataReader.FULL_ID_BASE;
+        }
+
+        public static bool SameCard(CardInfo card, int cardId)
+        {
+            return card.m_iCardID % ConstDataReader.FULL_ID_BASE == cardId % ConstDataReader.FULL_ID_BASE;
         }
 
         /// <summary>How much of a good the player holds (items by id, in all their stacks).</summary>
@@ -86,7 +78,7 @@ namespace GameServer
                 case ExchangeType.Friend_Point: return (int)info.FriendPoint;
                 case ExchangeType.Action_Point: return (int)info.ActionPoint;
                 case ExchangeType.Diamond: return info.FreeDiamond + info.DiamondIOS + info.DiamondAndroid;
-                case ExchangeType.Card: return p.Cards.Count(card => card.m_iCardID % ConstDataReader.FULL_ID_BASE == id % ConstDataReader.FULL_ID_BASE);
+                case ExchangeType.Card: return p.Cards.Count(card => SameCard(card, id));
                 case ExchangeType.Omni_Chip: return info.OmniChip;
             }
             return 0;
@@ -104,7 +96,7 @@ namespace GameServer
             switch (type)
             {
                 case ExchangeType.Item:
-                    bool equipment = (Row(ConstTable.ITEM_DATA, id).Field<int>("n_TYPE") & (int)ItemType.EQUIPMENT) != 0;
+                    bool equipment = (ConstTables.Row(ConstTable.ITEM_DATA, id).Field<int>("n_TYPE") & (int)ItemType.EQUIPMENT) != 0;
                     ItemInfo stack = equipment ? null : p.Items.Find(i => SameItem(i, id));
                     if (stack != null)
                     {
@@ -154,7 +146,7 @@ namespace GameServer
                     }
                     break;
                 case ExchangeType.Card:
-                    foreach (CardInfo card in p.Cards.Where(x => cards != null && cards.Contains(x.m_iUniqueID) && x.m_iCardID % ConstDataReader.FULL_ID_BASE == id % ConstDataReader.FULL_ID_BASE).Take(num).ToList())
+                    foreach (CardInfo card in p.Cards.Where(x => cards != null && cards.Contains(x.m_iUniqueID) && SameCard(x, id)).Take(num).ToList())
                     {
                         p.Cards.Remove(card);
                         CardNotice(res).Add(card.m_iUniqueID, NotifyCardInfo.NotifyType.Delete, card.m_iUniqueID);
@@ -200,7 +192,7 @@ namespace GameServer
             res.ItemNotifyInfo.Add(uid, type, value);
         }
 
-        static MutipleNotifyInfo<NotifyCardInfo, long> CardNotice(GameServerRes res)
+        public static MutipleNotifyInfo<NotifyCardInfo, long> CardNotice(GameServerRes res)
         {
             return res.CardNotifyInfo ?? (res.CardNotifyInfo = new MutipleNotifyInfo<NotifyCardInfo, long>());
         }

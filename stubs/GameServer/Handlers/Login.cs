@@ -1,6 +1,5 @@
 // Stand-in for the game's login server: patch and page addresses, the app version check and the
 // login (guest or account), which opens a game session on this stand-in.
-using System;
 using System.Collections.Generic;
 using DivinaMProtocol;
 using DivinaMProtocol.Common;

@@ -3,12 +3,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using DivinaMProtocol;
-using DivinaMProtocol.Card;
 using DivinaMProtocol.Common;
-using DivinaMProtocol.House;
 using DivinaMProtocol.Item;
 using DivinaMProtocol.Player;
-using DivinaMProtocol.Territory;
 using DivinaMProtocol.Tutorial;
 
 namespace GameServer
@@ -30,7 +27,7 @@ namespace GameServer
                 }
                 return new SystemSeriesRes { iResultValue = Response_Result.success_GetPlayerInfo, serverTime = c.Now, serverTimeZone = c.State.TimeZone, m_dicVersionControl = versions };
             });
-            d.On<InventorySeriesReq>((c, req) => new InventorySeriesRes { iResultValue = Response_Result.success_GetPlayerInfo, m_ItemBag = ItemBag(c.Player), m_CardBag = CardBag(c.Player) });
+            d.On<InventorySeriesReq>((c, req) => new InventorySeriesRes { iResultValue = Response_Result.success_GetPlayerInfo, m_ItemBag = ItemBag(c.Player), m_CardBag = new CardBag { Cards = c.Player.Cards } });
             d.On<PlayerExtendInfoSeriesReq>(ExtendInfo);
             d.On<SocietySeriesReq>((c, req) => new SocietySeriesRes
             {
@@ -46,16 +43,9 @@ namespace GameServer
                 m_listAssistBattle = c.Player.AssistBattles.Where(b => b.m_ExpireTime > c.Now).ToList(),
                 m_listAssistActivity = c.State.AssistActivities,
             });
-            d.On<CardListReq>((c, req) => new CardListRes { iResultValue = Response_Result.success_House, CardBag = CardBag(c.Player) });
             d.On<ItemListReq>((c, req) => new ItemListRes { iResultValue = Response_Result.success_ItemList, m_ItemBag = ItemBag(c.Player) });
-            d.On<PartyListReq>((c, req) => new PartyListRes { iResultValue = Response_Result.success_House, PartyList = c.Player.Parties, PVPPartyIndex = c.Player.PVPPartyIndex });
             d.On<ServerTimeSyncReq>((c, req) => new ServerTimeSyncRes { serverTime = c.Now });
             d.On<UpdateMyLastLoginTimeReq>(UpdateLastLogin);
-        }
-
-        static CardBag CardBag(Player player)
-        {
-            return new CardBag { Cards = player.Cards };
         }
 
         static ItemBag ItemBag(Player player)

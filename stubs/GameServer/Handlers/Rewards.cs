@@ -1,7 +1,6 @@
 // Stand-in for the game server's reward and friend areas: achievements (ACHIEVEMENT rows) claimed
 // one by one or all at once, the mailbox, and friend requests between the accounts of the state
 // (a player's id is its invite code).
-using System.Collections.Generic;
 using System.Linq;
 using DivinaMProtocol;
 using DivinaMProtocol.Achievement;
@@ -16,17 +15,6 @@ namespace GameServer
     {
         public void Register(Dispatcher d)
         {
-            d.On<AchievementCounterReq>((c, req) => new AchievementCounterRes { m_dicAchievementCounter = c.Player.AchievementCounters });
-            d.On<AchievementDataDBReq>((c, req) => new AchievementDataDBRes
-            {
-                listAchievementDataCache = Goods.Table(ConstTable.ACHIEVEMENT).Select(r => new AchievementDataDBCache
-                {
-                    ConstDataID = r.Field<int>("n_ID"),
-                    m_RewardType = r.Field<short>("n_ITEMTYPE"),
-                    m_RewardParam1 = r.Field<int>("n_QUANTITY"),
-                    m_RewardParam2 = r.Field<short>("n_QUANTITY2"),
-                }).ToList(),
-            });
             d.On<AchievementClaimReq>((c, req) => Claim(c, req.m_iAchievementID, new AchievementClaimRes()));
             d.On<AchievementClaimActivityReq>((c, req) => Claim(c, req.m_iAchievementID, new AchievementClaimActivityRes()));
             d.On<AchievementTotalClaimReq>(ClaimAll);
@@ -67,7 +55,7 @@ namespace GameServer
         static Response Claim(Context c, int id, GameServerRes res)
         {
             Player p = c.Player;
-            DataRow row = Goods.Row(ConstTable.ACHIEVEMENT, id);
+            DataRow row = ConstTables.Row(ConstTable.ACHIEVEMENT, id);
             AchievementInfo info = p.Achievements.Find(a => a.m_iAchievementID == id);
             if (row != null && info == null && Reached(p, row))
             {
@@ -86,7 +74,7 @@ namespace GameServer
             Goods.Give(c, res, type, row.Field<int>("n_QUANTITY"), counted ? row.Field<int>("n_QUANTITY2") : row.Field<int>("n_QUANTITY"));
             info.m_iStatus = (short)AchievementExchangeStatus.Exchanged;
             Notice(res).Add(id, NotifyAchievementInfo.NotifyType.MODIFY, info.m_iStatus);
-            foreach (DataRow next in Goods.Table(ConstTable.ACHIEVEMENT).Where(r => r.Field<int>("n_PREPOSITION") == id && Reached(p, r)).ToList())
+            foreach (DataRow next in ConstTables.Reader.GetTable(ConstTable.ACHIEVEMENT).Where(r => r.Field<int>("n_PREPOSITION") == id && Reached(p, r)).ToList())
             {
                 int nextId = next.Field<int>("n_ID");
                 if (!p.Achievements.Exists(a => a.m_iAchievementID == nextId))
@@ -111,7 +99,7 @@ namespace GameServer
             var res = new AchievementTotalClaimRes { iResultValue = Response_Result.success_AchievementTotalClaim };
             foreach (AchievementInfo info in c.Player.Achievements.Where(a => a.m_iStatus != (short)AchievementExchangeStatus.Exchanged).ToList())
             {
-                DataRow row = Goods.Row(ConstTable.ACHIEVEMENT, info.m_iAchievementID);
+                DataRow row = ConstTables.Row(ConstTable.ACHIEVEMENT, info.m_iAchievementID);
                 if (row != null && row.Field<int>("n_DISPLAY") < 4 && Claim(c, info.m_iAchievementID, res).iResultValue == Response_Result.success_AchievementClaim)
                 {
                     res.listAchievementID.Add(info.m_iAchievementID);
@@ -130,27 +118,10 @@ namespace GameServer
             return res.AchievementNotifyInfo ?? (res.AchievementNotifyInfo = new MutipleNotifyInfo<NotifyAchievementInfo, int>());
         }
 
-        static Player Account(Context c, long inviteCode)
-        {
-            return c.State.Players.Find(x => x.Info != null && x.Info.InviteCode == inviteCode);
-        }
-
-        static AdventurerInfo Adventurer(Player p)
-        {
-            return new AdventurerInfo
-            {
-                m_nPlayerID = p.Info.InviteCode,
-                m_nInviteCode = p.Info.InviteCode,
-                m_sPlayerName = p.Info.Name,
-                m_nPlayerLevel = Goods.Level(p.Info),
-                m_nLastLoginTime = p.Info.LastLoginTime,
-            };
-        }
-
         /// <summary>The request waits in the target's applications.</summary>
         static Response BeFriend(Context c, BeFriendReq req)
         {
-            Player p = c.Player, target = Account(c, req.m_nTargetInviteCode);
+            Player p = c.Player, target = c.State.PlayerOf(req.m_nTargetInviteCode);
             long me = p.Info.InviteCode;
             Response_Result result = target == null ? Response_Result.err_SocialPlayerNonExistent
                 : target == p ? Response_Result.err_SocialSelf
@@ -159,7 +130,7 @@ namespace GameServer
                 : Response_Result.success_SocialBeFriend;
             if (result == Response_Result.success_SocialBeFriend)
             {
-                target.FriendApplies.Add(Adventurer(p));
+                target.FriendApplies.Add(GuildArea.Adventurer(p));
             }
             return Server.Reply(req, result);
         }
@@ -170,7 +141,7 @@ namespace GameServer
             {
                 return Server.Reply(req, Response_Result.err_SocialDelereFriend);
             }
-            Player other = Account(c, req.m_nPlayerID);
+            Player other = c.State.PlayerOf(req.m_nPlayerID);
             if (other != null)
             {
                 other.Friends.RemoveAll(f => f.m_nPlayerID == c.Player.Info.InviteCode);
@@ -190,10 +161,10 @@ namespace GameServer
             p.FriendApplies.Remove(apply);
             apply.m_bIsFriend = true;
             p.Friends.Add(apply);
-            Player other = Account(c, req.m_nPlayerID);
+            Player other = c.State.PlayerOf(req.m_nPlayerID);
             if (other != null)
             {
-                AdventurerInfo me = Adventurer(p);
+                AdventurerInfo me = GuildArea.Adventurer(p);
                 me.m_bIsFriend = true;
                 other.Friends.Add(me);
             }
@@ -203,7 +174,7 @@ namespace GameServer
         /// <summary>Only once; the inviter's invited number rises.</summary>
         static Response SetInviter(Context c, SetInviterReq req)
         {
-            Player p = c.Player, inviter = Account(c, req.m_nInviteCode);
+            Player p = c.Player, inviter = c.State.PlayerOf(req.m_nInviteCode);
             Response_Result result = p.Info.InviterID != 0 ? Response_Result.err_InviterAlreadySetted
                 : inviter == null ? Response_Result.err_SocialPlayerNonExistent
                 : inviter == p ? Response_Result.err_SocialSelf

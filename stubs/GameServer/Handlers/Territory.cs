@@ -19,7 +19,7 @@ namespace GameServer
 
         static DataRow Facility(int type, int level)
         {
-            return Goods.Table(ConstTable.DEVELOPLAB).FirstOrDefault(r => r.Field<int>("n_DEVTYPE") == type && r.Field<int>("n_DEVLV") == level);
+            return ConstTables.Reader.GetTable(ConstTable.DEVELOPLAB).FirstOrDefault(r => r.Field<int>("n_DEVTYPE") == type && r.Field<int>("n_DEVLV") == level);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace GameServer
         static Response Trade(Context c, TransactionReq req)
         {
             Player p = c.Player;
-            DataRow row = Goods.Row(ConstTable.TRANSACTION, req.m_iTransactionID);
+            DataRow row = ConstTables.Row(ConstTable.TRANSACTION, req.m_iTransactionID);
             TransactionInfo open = p.Transactions.Find(t => t.m_iTransactionGroupID == req.m_iTransactionID && t.m_iEndTime > c.Now);
             if (row == null || open == null)
             {
@@ -106,7 +106,7 @@ namespace GameServer
 
         static int Offered(Player p, List<long> cards, int cardId)
         {
-            return p.Cards.Count(card => cards.Contains(card.m_iUniqueID) && card.m_iCardID % ConstDataReader.FULL_ID_BASE == cardId % ConstDataReader.FULL_ID_BASE);
+            return p.Cards.Count(card => cards.Contains(card.m_iUniqueID) && Goods.SameCard(card, cardId));
         }
     }
 }
