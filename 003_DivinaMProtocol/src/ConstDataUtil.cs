@@ -46,10 +46,7 @@ public static class ConstDataUtil
     /// <summary>UI_MESSAGE text; args[i] replaces "$V{i+1}".</summary>
     public static string GetUIText(int id, params object[] args)
     {
-        string text = Text(ConstDataTables.UI_MESSAGE, id, "s_CONTENT");
-        for (int i = args.Length - 1; i >= 0; i--)
-            text = text.Replace("$V" + (i + 1), Convert.ToString(args[i]));
-        return text;
+        return StringParseUtil.Parse(Text(ConstDataTables.UI_MESSAGE, id, "s_CONTENT"), args);
     }
 
     public static string GetUIText(uint id) { return GetUIText((int)id); }
