@@ -20,7 +20,11 @@ public static class Config
     public static string APP_STORE_URL = string.Empty;
     public static string ANDROID_STORE_URL = string.Empty;
 
+#if SEMI_DEBUG
+    public static bool IsSemiDebugMode = true;
+#else
     public static bool IsSemiDebugMode;
+#endif
     public static byte DownloadPCZ_ON;
     public static string DeviceToken;
     public static ConnectToLoginServerReq.Login_Type LoginType;
