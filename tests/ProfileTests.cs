@@ -55,21 +55,27 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
-    public void ARegionPickedOnTheLoginScreenBecomesTheLoginServer()
+    public void ARegionPickedOnTheSemiDebugLoginScreenBecomesTheLoginServer()
     {
         var service = Singleton<LoginServerService>.Instance;
         RegionSetting current = service.CurrentRegion;
+        Config.IsSemiDebugMode = true;
         var login = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Login"))).GetComponent<LoginController>();
         try
         {
-            login.SetRegion(new RegionSetting { Name = "Other", Url = "127.0.0.2:1", Status = 1 });
-            Assert.Equal("127.0.0.2:1", PlayerPrefs.GetString("IP", null));
-            Assert.Equal("https://127.0.0.2:1/", service.ServerUrl);
-            Assert.Equal("Other", login.labelSelectedRegion.text);
-            Assert.Equal(ConstDataUtil.GetUIText(929), login.labelSelectedRegionStatus.text);
+            Program.Click("btnSelectRegion");
+            ClientFixture.Wait(0.2f);
+            Assert.Equal(new[] { "Local", "Localhost" }, login.GetComponentsInChildren<RegionItemRenderer>().Select(r => r.labelRegionName.text));
+            Program.Click("regionList/Item1");
+            string host = "localhost:" + new Uri(client.Server.BaseUrl).Port;
+            Assert.Equal(host, PlayerPrefs.GetString("IP", null));
+            Assert.Equal("https://" + host + "/", service.ServerUrl);
+            Assert.Equal("Localhost", login.labelSelectedRegion.text);
+            Assert.Equal(ConstDataUtil.GetUIText(302), login.labelSelectedRegionStatus.text);
         }
         finally
         {
+            Config.IsSemiDebugMode = false;
             login.SetRegion(current);
             UnityEngine.Object.DestroyImmediate(login.gameObject);
         }

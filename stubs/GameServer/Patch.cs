@@ -53,20 +53,24 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One JP world whose login server is this stand-in (host and port, as the client stores
-        /// it), open to this app version and client build.
+        /// Two JP worlds whose login server is this stand-in (host and port, as the client stores
+        /// it; the second names it localhost), open to this app version and client build.
         /// </summary>
         string RegionXml()
         {
-            var world = new XElement("WorldSetting",
-                new XElement("WorldName", "Local"),
-                new XElement("WorldID", 1),
-                new XElement("LoginServerUrl", Host),
-                new XElement("Status", 2),
-                new XElement("AccessVersion", CommonData.AppVersion),
-                new XElement("AccessClientBuild", CommonData.ClientBuild),
-                new XElement("DownloadPCZ", 0));
-            return new XElement("RegionRoot", new XElement("RegionWorld", new XElement("RegionName", CommonData.Region_Name), world)).ToString();
+            XElement World(int id, string name, string host)
+            {
+                return new XElement("WorldSetting",
+                    new XElement("WorldName", name),
+                    new XElement("WorldID", id),
+                    new XElement("LoginServerUrl", host),
+                    new XElement("Status", 2),
+                    new XElement("AccessVersion", CommonData.AppVersion),
+                    new XElement("AccessClientBuild", CommonData.ClientBuild),
+                    new XElement("DownloadPCZ", 0));
+            }
+            return new XElement("RegionRoot", new XElement("RegionWorld", new XElement("RegionName", CommonData.Region_Name),
+                World(1, "Local", Host), World(2, "Localhost", "localhost:" + new Uri(BaseUrl).Port))).ToString();
         }
 
         /// <summary>
