@@ -25,9 +25,16 @@ public class ItemTests : IClassFixture<ClientFixture>
         return Program.Find(view).GetComponentsInChildren<BackpackItemRenderer>().First(r => r.Data == item);
     }
 
-    static ItemPanelShower Shower(ItemPanelMode mode)
+    /// <summary>An entry of the item menu (0 the backpack, 1 selling), reached from the lobby's backpack button.</summary>
+    static T FromMenu<T>(int entry, UIName page) where T : UIView
     {
-        return new ItemPanelShower { listItem = Items.ItemList, panelMode = mode };
+        Screens.Open<MainController>(UIName.Main);
+        Program.Click("Panel - MenuBar/backpackBtn");
+        ClientFixture.Until(() => Screens.UI.CurrentPage == UIName.ItemFuncList && !Screens.UI.FindUI(UIName.ItemFuncList).IsTransiting, 10);
+        Program.Click("Panel - ItemFuncList(Clone)/listView/Item" + entry);
+        T view = (T)Screens.UI.FindUI(page);
+        ClientFixture.Until(() => Screens.UI.CurrentPage == page && view.IsOpened && !view.IsTransiting, 10);
+        return view;
     }
 
     [Fact]
@@ -56,7 +63,7 @@ public class ItemTests : IClassFixture<ClientFixture>
     public void ALockedItemStaysLockedAfterLeavingTheList()
     {
         BackpackItem item = Item(2001);
-        Screens.Open<ItemPanelController>(UIName.ItemList, Shower(ItemPanelMode.COMMON));
+        FromMenu<ItemPanelController>(0, UIName.ItemList);
         Program.Click("ItemSelectorView/" + Renderer("ItemSelectorView", item).name + "/ItemLockGameObject");
         Assert.True(item.IsLock);
         Screens.Open<MainController>(UIName.Main);
@@ -64,7 +71,7 @@ public class ItemTests : IClassFixture<ClientFixture>
         Items.Startup();
         Assert.True(item.IsLock);
 
-        Screens.Open<ItemPanelController>(UIName.ItemList, Shower(ItemPanelMode.COMMON));
+        FromMenu<ItemPanelController>(0, UIName.ItemList);
         Program.Click("ItemSelectorView/" + Renderer("ItemSelectorView", item).name + "/ItemLockGameObject");
         Screens.Open<MainController>(UIName.Main);
         Items.Startup();
@@ -90,7 +97,9 @@ public class ItemTests : IClassFixture<ClientFixture>
     {
         GameServer.Player player = client.Server.State.Players[0];
         BackpackItem stack = Item(2204);
-        var sold = Screens.Open<ItemSoldController>(UIName.ItemSold, Shower(ItemPanelMode.SELL));
+        Items.UpdateItemLock(2101, true);
+        var sold = FromMenu<ItemSoldController>(1, UIName.ItemSold);
+        Program.Click("ItemSelectorView/" + Renderer("ItemSelectorView", Item(2101)).name);
         Program.Click("settleAccountButton");
         Assert.False(sold.confirmSoldViewOneItem.gameObject.activeSelf);
 
