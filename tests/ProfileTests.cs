@@ -203,6 +203,12 @@ public class ProfileTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
+    public void TheSeedsFlagShowsTheCommunityEntryWhichOpensItsAddress()
+    {
+        Assert.Contains("OpenURL: https://web.lobi.co/", Console(() => Option(1362)));
+    }
+
+    [Fact]
     public void ContactOpensTheAddressWithTheInviteCode()
     {
         string output = Console(() => Option(983));

@@ -16,6 +16,8 @@ namespace GameServer
         public int AssetVersion = 1;
         /// <summary>Hours from UTC of the server's day.</summary>
         public int TimeZone = 9;
+        /// <summary>Version flags by VersionType number, reported by SystemSeriesRes with the resource versions.</summary>
+        public Dictionary<string, int> Versions = new Dictionary<string, int>();
         /// <summary>The server's time when it starts, if the seed sets one (the clock runs on from there); else the real time.</summary>
         public System.DateTimeOffset? Clock;
         /// <summary>Lobby banners; "{base}" in Val or ImageURL stands for this stand-in's address.</summary>

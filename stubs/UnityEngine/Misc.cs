@@ -55,7 +55,8 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Plain<ReturnType>(); }
+        // No other app is installed: a launch intent is null.
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return methodName == "getLaunchIntentForPackage" ? default(ReturnType) : Plain<ReturnType>(); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Plain<ReturnType>(); }
         public FieldType GetStatic<FieldType>(string fieldName) { return Plain<FieldType>(); }
         // A Java object answer is a plain object (whose calls do nothing), any other answer its default.

@@ -20,7 +20,7 @@ namespace GameServer
             d.On<CreatePlayerReq>(CreatePlayer, false);
             d.On<SystemSeriesReq>((c, req) =>
             {
-                var versions = new Dictionary<string, int>();
+                var versions = new Dictionary<string, int>(c.State.Versions);
                 foreach (VersionType type in new[] { VersionType.Version_ResourceIOS, VersionType.Version_ResourceAndroid, VersionType.Version_ResourceDevelop })
                 {
                     versions[((short)type).ToString()] = c.State.AssetVersion;
