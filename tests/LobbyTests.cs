@@ -47,12 +47,15 @@ public class LobbyTests : IClassFixture<ClientFixture>
         return box.IsOpened && box.MessageField.text == text;
     }
 
-    /// <summary>The player's diamonds on the server and in the client alike.</summary>
-    void SetDiamonds(int diamonds)
+    /// <summary>The player's diamonds and, while the seed's coupon stack is held, gacha coupons on the server and in the client alike.</summary>
+    void SetDiamonds(int diamonds, short coupons = 0)
     {
         PlayerInfo server = client.Server.State.Players[0].Info;
         server.FreeDiamond = Player.PlayerInfoData.FreeDiamond = diamonds;
         server.DiamondIOS = Player.PlayerInfoData.DiamondIOS = server.DiamondAndroid = Player.PlayerInfoData.DiamondAndroid = 0;
+        BackpackItem coupon = ModuleBase<ItemModule>.Instance.FindItemByUID(2301);
+        coupon?.UpdateStackNum(coupons);
+        client.Server.State.Players[0].Items.FindAll(i => i.m_iUniqueID == 2301).ForEach(i => i.m_iStack = coupons);
     }
 
     [Fact]
@@ -197,6 +200,25 @@ public class LobbyTests : IClassFixture<ClientFixture>
             UI.Close(result);
             ClientFixture.Until(() => !UI.FindUI(UIName.Loading).IsOpened, 30);
         }
+    }
+
+    [Fact]
+    public void ASingleDrawSpendsAHeldCouponAndNoDiamonds()
+    {
+        SetDiamonds(300, 2);
+        GachaPanelController gacha = Open<GachaPanelController>(UIName.Gacha);
+        foreach (int left in new[] { 1, 0 })
+        {
+            ClientFixture.Until(() => gacha.buyOneLabel.text == "1" && !UI.FindUI(UIName.Loading).IsOpened, 30);
+            Program.Click("buyOneBtn");
+            ClientFixture.Until(() => UI.FindUI(UIName.CheckBox).IsOpened, 10);
+            Program.Click("Button - 0");
+            ClientFixture.Until(() => gacha.gachaCardResultListOneItem.IsOpened && !gacha.gachaCardResultListOneItem.IsTransiting, 30);
+            Assert.Equal(left, ModuleBase<ItemModule>.Instance.GetItemNumByType(ItemType.GachaCoupon));
+            Assert.Equal(300, client.Server.State.Players[0].Info.FreeDiamond);
+            UI.Close(gacha.gachaCardResultListOneItem);
+        }
+        ClientFixture.Until(() => gacha.buyOneLabel.text == "50", 30);
     }
 
     /// <summary>The arrows scroll the activity icons (UIItemList's position); an icon's click selects its activity.</summary>
