@@ -15,7 +15,7 @@ using Xunit;
 /// </summary>
 public class BattleTests : IClassFixture<ClientFixture>
 {
-    const int WinStage = 501, HighStage = 502, SuddenStage = 506, LoseStage = 507;
+    const int WinStage = 501, HighStage = 502, OpeningStage = 504, SuddenStage = 506, LoseStage = 507;
     const int Stranger = 0, Friend = 1;   // the helper list's rows: Player2, then the friend Player3
 
     readonly ClientFixture client;
@@ -194,6 +194,20 @@ public class BattleTests : IClassFixture<ClientFixture>
         Assert.Equal(ServerPlayer.Info.Exp, Player.Exp);
         Assert.Equal(items + 1, ModuleBase<ItemModule>.Instance.ItemList.Count);
         Assert.Equal(cards + 1, ModuleBase<CardModule>.Instance.CardNum);
+    }
+
+    [Fact]
+    public void WinningTheStageThatOpensABranchPopsUpItsMessageInTheLobbyWhoseConfirmListsIt()
+    {
+        StartBattle(OpeningStage, Friend);
+        ToResult();
+        Tap(() => Application.loadedLevelName == "4Main");
+        ClientFixture.Until(() => UI.FindUI(UIName.BranchMessage, false) is BranchMessage message && message.IsOpened, 30);
+        Program.Click("Panel - BranchMessage(Clone)/confirmButton");
+        var branches = ((BranchPanelController)UI.FindUI(UIName.BranchList)).branchGridList;
+        ClientFixture.Until(() => UI.CurrentPage == UIName.BranchList && branches.DataProvider != null && branches.DataProvider.Count == 3, 30);
+        Assert.Contains(3, branches.DataProvider.Cast<BranchData>().Select(b => b.m_BranchID));
+        UI.OpenNewPage(UIName.Main);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the game server's battle area: the helpers offered before a stage, the start of a
 // stage battle (its pack built from the const rows STAGE, SCENE, DROP_RECOMMEND, SUDDEN), an accepted
 // sudden event, the end of the battle (rewards to the player), revival for diamonds and the guild's
-// free revival. Server-only STAGE columns: n_EXP, n_GOLD (the win's player exp and gold), n_SUDDEN.
+// free revival. Server-only STAGE columns: n_EXP, n_GOLD (the win's player exp and gold), n_SUDDEN,
+// n_OPEN_BRANCH (the branch the win opens).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
@@ -140,8 +141,9 @@ namespace GameServer
 
         /// <summary>
         /// A win gives the stage's gold (plus the client's bonus gold), the player's and the party
-        /// cards' experience, the drops, and moves the branch's progress to the stage; either way
-        /// the battle is over.
+        /// cards' experience, the drops, moves the branch's progress to the stage and opens the
+        /// branch the stage opens, if not yet open, with the new-branch notice; either way the
+        /// battle is over.
         /// </summary>
         static Response End(Context c, BattleEndReq req)
         {
@@ -177,6 +179,12 @@ namespace GameServer
                 {
                     branch.m_Progress = stage;
                 }
+            }
+            int open = ConstTables.Row(Stage, stage).Field<int>("n_OPEN_BRANCH");
+            if (open > 0 && !p.Branches.Exists(b => b.m_BranchID == open))
+            {
+                p.Branches.Add(new BranchUpdateData { m_BranchID = open });
+                (res.BranchNotifyInfo = new NotifyBranchInfo()).Add(NotifyBranchInfo.NotifyType.NewBranchOpened, open);
             }
             return res;
         }
