@@ -400,8 +400,18 @@ public class GuildTests : IClassFixture<ClientFixture>
         Open<GuildController>(UIName.GuildHall);
         Program.Click("guildWarBtn");
         ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewMain, 30);
-        Program.Click("leftPanelBattlePartyBtn");
-        ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewBattleParty && Me.GVGParty != null, 30);
+        // The page draws before the server's party arrives: no exception, and its leader skill waits for the party.
+        var exceptions = new List<string>();
+        Action<LogType, string> log = EngineHost.LogHandler;
+        EngineHost.LogHandler = (type, message) => { if (type == LogType.Exception) exceptions.Add(message); log(type, message); };
+        try
+        {
+            Program.Click("leftPanelBattlePartyBtn");
+            ClientFixture.Until(() => UI.CurrentPage == UIName.GuildWarViewBattleParty && Me.GVGParty != null, 30);
+        }
+        finally { EngineHost.LogHandler = log; }
+        Assert.Empty(exceptions);
+        Assert.Equal(Me.GVGParty.Members[0], ((GuildWarViewBattlePartyController)UI.FindUI(UIName.GuildWarViewBattleParty)).partyLeaderSkill.CurrentItem.UniqueID);
         long second = Me.GVGParty.Members[1];
         Program.Click("currentPartyItemRenderer/MemberList/Item1");
         ClientFixture.Until(() => UI.CurrentPage == UIName.CardList && !UI.FindUI(UIName.CardList).IsTransiting, 30);

@@ -9,6 +9,15 @@ public class UIPagelist : UIListBase
 
 	public event Action PageChangedEvent;
 
+	/// <summary>
+	/// The index follows the page (index = page - 1), so a new pagelist on page 1 has index 0.
+	/// </summary>
+	protected override void Awake()
+	{
+		base.Awake();
+		selectedIndex = currentPage - 1;
+	}
+
 	public int CurrentPage
 	{
 		get { return currentPage; }
