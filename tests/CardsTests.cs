@@ -81,6 +81,21 @@ public class CardsTests : IClassFixture<ClientFixture>
         Assert.Equal(Server.Info.Gold, ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Gold);
     }
 
+    /// <summary>A card of the warning's intensity is listed in the high-level warning, whose confirm goes on with the sale.</summary>
+    [Fact]
+    public void TheHighLevelWarningListsTheCardAndItsConfirmGoesOn()
+    {
+        Idle();
+        CardItem card = CardItem.CreateCardItem(new CardInfo { m_iCardID = 200011 });
+        Assert.Equal(new[] { card }, DNMTools.FindWarningCardOrItem(new List<CardItem> { card, Cards.FindCardByUID(1002) }));
+        bool confirmed = false;
+        Singleton<UIManager>.Instance.Popup(UIName.HighLevelCardOrItemWarning, new HighLevelCardOrItemWarningSubPanelController.Data { ResultListData = new List<object> { card }, OnConfirmButtonClicked = view => confirmed = true });
+        var warning = (HighLevelCardOrItemWarningPanelController)Singleton<UIManager>.Instance.FindUI(UIName.HighLevelCardOrItemWarning);
+        ClientFixture.Until(() => warning.UIViewOneItem.GetComponentsInChildren<UILabel>().Any(l => l.text == ConstDataUtil.GetCardName(200011)), 30);
+        Program.Click("UIViewOneItem/ConfirmButton");
+        ClientFixture.Until(() => confirmed, 30);
+    }
+
     [Fact]
     public void EquippingAnItemMovesItFromTheBackpackToTheCard()
     {
