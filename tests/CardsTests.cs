@@ -68,6 +68,19 @@ public class CardsTests : IClassFixture<ClientFixture>
     }
 
     [Fact]
+    public void ALockIsStoredWhenTheApplicationPauses()
+    {
+        Idle();
+        Cards.CommandLockCard(1001, true);
+        Cards.CommandSaveCardStatus();
+        Object.FindObjectOfType<GameSystem>().SendMessage("OnApplicationPause", true);
+        var stored = LocalDataUtil.Load<PlayerLocalData>("PlayerLocalData" + ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InviteCode);
+        Assert.True(stored.CardLockStatus["1001"]);
+        Cards.CommandLockCard(1001, false);
+        Cards.CommandSaveCardStatus();
+    }
+
+    [Fact]
     public void SellingTwoCardsRemovesThemAndRaisesGoldByTheirPrice()
     {
         Idle();

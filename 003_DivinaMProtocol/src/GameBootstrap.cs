@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start scene's first object: points the asset manager at the patch server and makes and
-/// initializes every module, once per run; PreloadController then runs the start.
+/// initializes every module, and keeps the application's messages object, once per run;
+/// PreloadController then runs the start.
 /// </summary>
 public class GameBootstrap : MonoBehaviour
 {
@@ -19,5 +20,6 @@ public class GameBootstrap : MonoBehaviour
         started = true;
         Singleton<AssetManager>.Instance.Initialize(Config.PatchURL, FILE_LIST, new AssetVersionParser());
         ModuleManager.InitializeAll();
+        DontDestroyOnLoad(new GameObject("GameSystem", typeof(GameSystem)));
     }
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells views that the application is quitting, so their OnDestroy can skip unsubscribing.
+/// Tells views that the application is quitting, so their OnDestroy can skip unsubscribing, and
+/// keeps the player's local data (card locks...) when the application quits or pauses, as it is
+/// otherwise kept only at a server reply.
 /// </summary>
 public class GameSystem : MonoBehaviour
 {
@@ -10,5 +12,18 @@ public class GameSystem : MonoBehaviour
 	private void OnApplicationQuit()
 	{
 		isApplicationQuit = true;
+		SaveLocalData();
+	}
+
+	private void OnApplicationPause(bool isPause)
+	{
+		if (isPause)
+			SaveLocalData();
+	}
+
+	private static void SaveLocalData()
+	{
+		if (ModuleBase<PlayerDataModule>.Instance.LocalData != null)
+			ModuleBase<PlayerDataModule>.Instance.SaveLocalData();
 	}
 }
