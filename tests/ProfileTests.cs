@@ -184,6 +184,19 @@ public class ProfileTests : IClassFixture<ClientFixture>
         Assert.DoesNotContain(assets.CurAssetsInfoFileMap.Keys, assets.CheckNeedUpdate);
     }
 
+    /// <summary>The second run has nothing left to fetch and still ends with its message.</summary>
+    [Fact]
+    public void DownloadAllWithNothingLeftStillShowsItsMessage()
+    {
+        for (int run = 0; run < 2; run++)
+        {
+            Option(813);
+            Page<DownloadUIController>(UIName.DOWNLOAD_ALL);
+            Program.Click("funcBtn");
+            Message(ConstDataUtil.GetUIText(815));
+        }
+    }
+
     [Fact]
     public void TheSerialNumberEntryShowsOnlyWithTheServerFlag()
     {

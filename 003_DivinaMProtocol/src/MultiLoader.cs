@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,6 +53,16 @@ public class MultiLoader
         total = pending.Count;
         finished = 0;
         IsRunning = true;
+        if (total > 0)
+            LoadNext();
+        else
+            // An empty queue ends on the next frame, as a load does: never inside Start, before the caller's steps after it.
+            Singleton<AssetManager>.Instance.StartCoroutine(EndNextFrame());
+    }
+
+    private IEnumerator EndNextFrame()
+    {
+        yield return null;
         LoadNext();
     }
 
