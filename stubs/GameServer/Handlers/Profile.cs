@@ -23,8 +23,9 @@ namespace GameServer
                 {
                     return Server.Reply(req, Response_Result.err_TheSameName);
                 }
-                c.Player.Info.Name = req.Name;
-                return Server.Reply(req, Response_Result.success_ChangeName);
+                var res = (GameServerRes)Server.Reply(req, Response_Result.success_ChangeName);
+                c.SetInfo(res, NotifyPlayInfo.NotifyType.Name, req.Name);
+                return res;
             });
             d.On<PlayerNoteReq>((c, req) =>
             {
