@@ -332,23 +332,32 @@ public class UIManager : Singleton<UIManager>
 
     /// <summary>
     /// Drops every view (the open ones are hidden first) and loads the scene; the page history and
-    /// the scroll positions are kept only with keepHistory.
+    /// the scroll positions are kept only with keepHistory. An open message stays, until the player
+    /// closes it.
     /// </summary>
     public void LoadScene(string sceneName, bool keepHistory = false)
     {
+        UIViewInfo message = opened.Find(info => info.Name == UIName.CheckBox);
         foreach (UIViewInfo info in opened.ToArray())
         {
-            Close(info.View, false);
+            if (info != message)
+            {
+                Close(info.View, false);
+            }
         }
         foreach (UIViewInfo info in cache.Values)
         {
-            if (info.View != null)
+            if (info.View != null && info != message)
             {
                 info.View.ResetView();
                 Destroy(info.View.gameObject);
             }
         }
         cache.Clear();
+        if (message != null)
+        {
+            cache[UIName.CheckBox] = message;
+        }
         if (!keepHistory)
         {
             history.Clear();
