@@ -184,7 +184,8 @@ namespace GameServer
             if (open > 0 && !p.Branches.Exists(b => b.m_BranchID == open))
             {
                 p.Branches.Add(new BranchUpdateData { m_BranchID = open });
-                (res.BranchNotifyInfo = new NotifyBranchInfo()).Add(NotifyBranchInfo.NotifyType.NewBranchOpened, open);
+                res.BranchNotifyInfo = new NotifyBranchInfo();
+                res.BranchNotifyInfo.Add(NotifyBranchInfo.NotifyType.NewBranchOpened, open);
             }
             return res;
         }
