@@ -18,8 +18,8 @@ public class ConstDataTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         File.WriteAllText(Path.Combine(folder, "SAMPLE_CARD.tsv"), "#TABLE\t2\tSAMPLE_CARD\nn_ID\tn_COST\tf_RATE\ts_MODEL\n15\t7\t1.5\tM015\n16\t9\t\tM016\n");
         File.WriteAllText(Path.Combine(folder, "SAMPLE_NAME.tsv"), "#TABLE\t508\tSAMPLE_NAME\r\nn_ID\ts_NAME\r\n15\tA\\nB\r\n");
-        ConstDataReader reader = ConstDataReader.Instance;
-        reader.Clear();
+        // A reader of its own: the client's tables (ConstDataReader.Instance) stay for the classes that follow.
+        ConstDataReader reader = new ConstDataReader();
         reader.ReadData(ConstDataBuilder.Build(folder));
 
         SAMPLE_CARD card = reader.GetRow<SAMPLE_CARD>(2, 15);
