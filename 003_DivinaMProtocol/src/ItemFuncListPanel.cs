@@ -49,7 +49,4 @@ public class ItemFuncListPanel : FuncListPanel<ItemFuncListPanel.ItemFuncID>
 		shower.sortType = ModuleBase<ItemModule>.Instance.GetPanelSortType(mode);
 		return shower;
 	}
-	protected override void OnReset()
-	{
-	}
 }

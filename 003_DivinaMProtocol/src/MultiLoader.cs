@@ -53,11 +53,16 @@ public class MultiLoader
         total = pending.Count;
         finished = 0;
         IsRunning = true;
-        // An empty queue ends on the next frame, as a load does: never inside Start, before the caller's steps after it.
+        // An empty queue ends on the next frame, as a load does: never inside Start, before the
+        // caller's steps after it.
         if (total > 0)
+        {
             LoadNext();
+        }
         else
+        {
             Singleton<AssetManager>.Instance.StartCoroutine(EndNextFrame());
+        }
     }
 
     private IEnumerator EndNextFrame()
