@@ -136,7 +136,7 @@ public class GuildTests : IClassFixture<ClientFixture>
             {
                 Type("Panel - CreateGuild(Clone)/inputGuildName", name);
                 Program.Click("Panel - CreateGuild(Clone)/createGuildBtn");
-                Assert.Equal("#1033", Message());
+                Assert.Equal("#1033 2 12", Message());
                 UI.Close(UIName.CheckBox, false);
             }
             Type("Panel - CreateGuild(Clone)/inputGuildName", "Gamma");
@@ -198,6 +198,9 @@ public class GuildTests : IClassFixture<ClientFixture>
         Assert.Equal("LV 2", hall.labelGuildLevel.text);
         Assert.Equal("1500/3000", hall.labelGuildExp.text);
         Assert.Equal("Welcome", hall.labelGuildPublicNotice.text);
+        // Texts with no row keep the values they are given.
+        Assert.Equal("#1003 [FFFF00]Alpha[-]", hall.labelGuildName.text);
+        Assert.Equal("#1014 4 14", hall.labelGuildMembers.text);
         Assert.Equal("1", Program.Find("Panel - GuildHall(Clone)/notifyMark/countLabel").GetComponent<UILabel>().text);
         Assert.True(hall.openGuildBoardBtn.gameObject.activeSelf);
         Assert.True(hall.applyListBtn.gameObject.activeSelf);
@@ -277,7 +280,7 @@ public class GuildTests : IClassFixture<ClientFixture>
         {
             Open<GuildController>(UIName.GuildHall);
             Program.Click("Panel - GuildHall(Clone)/dropOutGuildBtn");
-            Assert.Equal("#1026", Message());
+            Assert.Equal("#1026 0", Message());
             Assert.NotNull(Guilds.MyGuild);
             Program.Click("Panel - CheckBox(Clone)/Button - 0");
             ClientFixture.Until(() => UI.CurrentPage == UIName.Territory, 30);

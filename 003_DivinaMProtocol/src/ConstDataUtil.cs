@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Galnevia.Common;
 
 /// <summary>
 /// Texts, variables and rows of the constant data (ConstDataReader). Row ids: full id = table * 100000 + half id;
-/// lookups take either. A text with no row shows as "#" and its id, e.g. "#658".
+/// lookups take either. A text with no row shows as "#" and its id, e.g. "#658", followed by the values it was given,
+/// in order, e.g. "#1014 4 14".
 /// </summary>
 public static class ConstDataUtil
 {
@@ -37,16 +39,16 @@ public static class ConstDataUtil
 
     #region Texts
 
-    private static string Text(ConstDataTables table, int id, string column)
+    private static string Text(ConstDataTables table, int id, string column, params object[] values)
     {
         DataRow row = DataReader.GetRow((int)table, id);
-        return (row == null ? null : row.Field<string>(column)) ?? "#" + FullToHalf(id);
+        return (row == null ? null : row.Field<string>(column)) ?? string.Join(" ", new object[] { "#" + FullToHalf(id) }.Concat(values));
     }
 
     /// <summary>UI_MESSAGE text; args[i] replaces "$V{i+1}".</summary>
     public static string GetUIText(int id, params object[] args)
     {
-        return StringParseUtil.Parse(Text(ConstDataTables.UI_MESSAGE, id, "s_CONTENT"), args);
+        return StringParseUtil.Parse(Text(ConstDataTables.UI_MESSAGE, id, "s_CONTENT", args), args);
     }
 
     public static string GetUIText(uint id) { return GetUIText((int)id); }
