@@ -72,7 +72,6 @@ public class CardsTests : IClassFixture<ClientFixture>
     {
         Idle();
         Cards.CommandLockCard(1001, true);
-        Cards.CommandSaveCardStatus();
         Object.FindObjectOfType<GameSystem>().SendMessage("OnApplicationPause", true);
         var stored = LocalDataUtil.Load<PlayerLocalData>("PlayerLocalData" + ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InviteCode);
         Assert.True(stored.CardLockStatus["1001"]);

@@ -100,6 +100,9 @@ public class ItemTests : IClassFixture<ClientFixture>
         Items.UpdateItemLock(2101, true);
         var sold = FromMenu<ItemSoldController>(1, UIName.ItemSold);
         Program.Click("ItemSelectorView/" + Renderer("ItemSelectorView", Item(2101)).name);
+        // The sell screen's lock icon takes no touch: a locked item stays locked.
+        Program.Click("ItemSelectorView/" + Renderer("ItemSelectorView", Item(2101)).name + "/ItemLockGameObject");
+        Assert.True(Item(2101).IsLock);
         Program.Click("settleAccountButton");
         Assert.False(sold.confirmSoldViewOneItem.gameObject.activeSelf);
 

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Tells views that the application is quitting, so their OnDestroy can skip unsubscribing, and
-/// keeps the player's local data (card locks...) when the application quits or pauses, as it is
-/// otherwise kept only at a server reply.
+/// keeps the player's local data (card and item locks...) when the application quits or pauses, as
+/// it is otherwise kept only at a server reply or when a list hides.
 /// </summary>
 public class GameSystem : MonoBehaviour
 {
@@ -24,6 +24,10 @@ public class GameSystem : MonoBehaviour
 	private static void SaveLocalData()
 	{
 		if (ModuleBase<PlayerDataModule>.Instance.LocalData != null)
+		{
+			ModuleBase<CardModule>.Instance.CommandSaveCardStatus();
+			ModuleBase<ItemModule>.Instance.SaveItemLockData();
 			ModuleBase<PlayerDataModule>.Instance.SaveLocalData();
+		}
 	}
 }
