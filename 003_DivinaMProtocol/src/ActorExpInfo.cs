@@ -199,7 +199,7 @@ public class ActorExpInfo : MonoBehaviour
         else
         {
             m_nLvFrom++;
-            if (m_nLvTo + 1 >= m_nLvMax)
+            if (m_nLvTo >= m_nLvMax)
             {
                 m_nLvTo = m_nLvMax;
             }
