@@ -79,7 +79,10 @@ public class AreaBonusController : MonoBehaviour
 	
 	private void ShowEffectEndHandler(IOperation op)
 	{
-		PlayNext();
+		if (bonusList.Count > 1)
+		{
+			PlayNext();
+		}
 	}
 	
 	/// <summary>
