@@ -379,7 +379,7 @@ public class AssetManager : Singleton<AssetManager>
         else
         {
             //差異出來找不到本機檔案，直接把遠端檔案給差異清單
-            diffAssets = fileAssetsVersionInfo;
+            diffAssets = versionParser.Parse(bytes);
         }
 
         // 將BYTE陣列格式的檔案清單資訊寫入本機差異檔案清單位置
