@@ -339,6 +339,8 @@ public class BattleResultUIController : UIView
         win = bWin;
         canReturnToMain = false;
         tweenerActive = true;
+        m_bShowGuildrExp = false;
+        m_bShowActorExp = false;
 
         NGUITools.SetActive(background, true);
         NGUITools.SetActive(battleResultGroup, true);
@@ -709,10 +711,13 @@ public class BattleResultUIController : UIView
 
     /// <summary>
     /// Items are listed first, then cards, then fragments, and the reward pages keep that order.
-    /// The list is not cleared here, so entries add to whatever is already in it.
+    /// The list is cleared here first, so entries from an earlier battle are not kept.
     /// </summary>
     public void SetRewardData()
     {
+        if (rewardDataList != null)
+            rewardDataList.Clear();
+
         List<int> itemIDList = SaveDataMgr.Instance.GetDropItemIDList();
         if (itemIDList != null)
         {
@@ -913,7 +918,7 @@ public class BattleResultUIController : UIView
     }
 
     /// <summary>
-    /// Gold counts from goldBefore to goldAfter. currentMoney is left holding the gain so the next
+    /// Gold counts from goldBefore to goldAfter. currentMoney is left holding goldAfter so the next
     /// bonus step counts on from there.
     /// </summary>
     public void SetupObtainedGold(int goldBefore, int goldAfter, EventDelegate.Callback callBack = null)
@@ -938,7 +943,7 @@ public class BattleResultUIController : UIView
         goldLabelTweener.ResetToBeginning();
         goldLabelTweener.PlayForward();
 
-        currentMoney = obtainedGold;
+        currentMoney = goldAfter;
     }
 
     /// <summary>
