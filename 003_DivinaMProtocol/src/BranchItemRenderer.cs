@@ -73,6 +73,7 @@ public class BranchItemRenderer : AbstractSelectorItemRenderer
 		}
 		else
 		{
+			NGUITools.SetActive(labelQuestionMark.gameObject, false);
 			NGUITools.SetActive(cardIcon.gameObject, true, false);
 			cardIcon.UpdateValue(rowBranch.n_CARD_ID, rowBranch.n_TEXTURES);
 			this.cardName.text = ConstDataUtil.GetCardName(rowBranch.n_CARD_ID);
