@@ -478,14 +478,13 @@ public class CardItem : BaseCard
 		{
 			cardSyncInfo.m_iDefEnhanceExp = exp;
 		}
+		UpdateEnhanceInfo();
 			
 		//发送通知
 		if (null != OnVariablesChanged)
 		{
 			OnVariablesChanged();
 		}
-		
-		UpdateEnhanceInfo();
 	}
 		
 	public STRENGTHEN_INFO EnhanceHPInfo
