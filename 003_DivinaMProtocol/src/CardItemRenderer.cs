@@ -136,9 +136,9 @@ public class CardItemRenderer : AbstractSelectorItemRenderer
                 NGUITools.SetActive(selectionNumberController.gameObject, true);
                 if (AllowMultiSelect)
                 {
-                    // With multi-select the shown number is selectedIndex + 2, so index 0 shows 2;
+                    // With multi-select the shown number is selectedIndex + 1, so index 0 shows 1;
                     // single select always shows 1.
-                    selectionNumberController.Number = selectedIndex + 2;
+                    selectionNumberController.Number = selectedIndex + 1;
                 }
                 else
                 {
