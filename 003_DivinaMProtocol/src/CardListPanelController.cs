@@ -613,12 +613,9 @@ public class CardListPanelController : UIViewContainer
                 break;
 
             case CardListType.Agent:
-                // An empty selection leaves Confirm unchanged; a card that is already the helper
+                // An empty selection disables Confirm; a card that is already the helper
                 // cannot be confirmed.
-                if (selectedList.Count > 0)
-                {
-                    ConfirmBtn.isEnabled = !selectedList[0].IsPlayerAgent();
-                }
+                ConfirmBtn.isEnabled = selectedList.Count > 0 && !selectedList[0].IsPlayerAgent();
                 break;
 
             case CardListType.ChangeSkill:
