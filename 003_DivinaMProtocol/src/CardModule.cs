@@ -1061,6 +1061,11 @@ public partial class CardModule : ModuleBase<CardModule>
                             // first cleared from every card that points to it, then the new value
                             // is set.
                             CardItem item = FindCardByUID(uid);
+                            if (item == null)
+                            {
+                                UnityEngine.Debug.LogWarning("Can't update card cheer, card not found, uid=" + uid);
+                                break;
+                            }
                             cardList.ForEach(c =>
                             {
                                 if (c.CheerCardUid == item.UniqueID)
