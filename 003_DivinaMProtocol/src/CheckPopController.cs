@@ -114,8 +114,7 @@ public class CheckPopController : UIView
 
     protected override void OnShow(object info)
     {
-        // The cancel handler is added with += on every show, so handlers pile up across shows. The
-        // OK handler is assigned, so it is replaced.
+        // The cancel handler and the OK handler are assigned, so each show replaces them.
         CheckPopupParam<BaseItem> param = info as CheckPopupParam<BaseItem>;
         if (info != null)
         {
@@ -128,11 +127,11 @@ public class CheckPopController : UIView
             UIEventListener.Get(OkButton).onClick = param.OnOKButtonClick;
             if (param.OnCancelButtonClick == null)
             {
-                UIEventListener.Get(CancelButton).onClick += Close;
+                UIEventListener.Get(CancelButton).onClick = Close;
             }
             else
             {
-                UIEventListener.Get(CancelButton).onClick += param.OnCancelButtonClick;
+                UIEventListener.Get(CancelButton).onClick = param.OnCancelButtonClick;
             }
         }
         if (CheckUIMsgType == MsgType.Normal)
@@ -248,7 +247,7 @@ public class CheckPopController : UIView
         }
         MaxNum = nValue;
 
-        rangePerStep = 1.0f / (MaxNum - 1);
+        rangePerStep = MaxNum > 1 ? 1.0f / (MaxNum - 1) : 1.0f;
 
         if (MaxNum == 1)
         {
@@ -256,7 +255,7 @@ public class CheckPopController : UIView
         }
         else
         {
-            NumRange = (int) (StandardValue/(MaxNum - 1));
+            NumRange = Math.Max(1, (int) (StandardValue/(MaxNum - 1)));
         }
     }
 

@@ -42,9 +42,8 @@ public class FacilityUpgradeList : UIViewContainer
             Debug.LogWarning("顯示失敗, 傳入的資料不正確");
         }
 
-		// A handler is added on every show and never removed, so repeated shows add more close
-		// handlers.
-		UIEventListener.Get (btnClose.gameObject).onClick += CloseUI;
+		// The close handler is assigned, so each show replaces it.
+		UIEventListener.Get (btnClose.gameObject).onClick = CloseUI;
 	}
 
 	protected override void OnReset()
