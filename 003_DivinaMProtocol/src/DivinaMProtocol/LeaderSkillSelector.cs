@@ -42,7 +42,8 @@ namespace DivinaMProtocol
         private void PageChangedHandler()
         {
             // Keeps the index in step when the user drags or pages to another page.
-            this.skillList.SelectedIndex = this.skillList.CurrentPage - 1;
+            this.selectedIndex = this.skillList.CurrentPage - 1;
+            this.skillList.SelectedIndex = this.selectedIndex;
             if (this.IndexChangedEvent != null)
             {
                 this.IndexChangedEvent(this.skillList.SelectedIndex);
