@@ -903,6 +903,11 @@ namespace DnmAI
             }
 
             int nBornTop = vListBorn.Count;
+            if (nBornTop == 0 && nNum > 0)
+            {
+                Debug.Log("ERROR !!!!!!!!  No n_MOB_BORN  !!!!!!!!!");
+                return false;
+            }
 
             #region -- mobs: Insert mob by random or loop --
             for (int i = 0; i < nNum; i++)
