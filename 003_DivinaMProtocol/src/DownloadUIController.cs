@@ -47,6 +47,8 @@ public class DownloadUIController : UIViewContainer {
 
 	private MultiLoader downloader;
 
+	private Coroutine prepareRoutine;
+
 	#region time
 	protected System.DateTime m_DateLast;
 	protected System.DateTime m_DateNow;
@@ -62,7 +64,19 @@ public class DownloadUIController : UIViewContainer {
 		StateStart();
 	}
 
+	private void StopPrepare() {
+		if (prepareRoutine == null) {
+			return;
+		}
+		StopCoroutine(prepareRoutine);
+		prepareRoutine = null;
+		if (downloader == null) {
+			Singleton<UIManager>.Instance.Close(UIName.Loading, false);
+		}
+	}
+
 	protected override void OnHide() {
+		StopPrepare();
 		StopDownload();
 	}
 
@@ -90,6 +104,7 @@ public class DownloadUIController : UIViewContainer {
 	/// </summary>
 	/// <param name="go">Go.</param>
 	private void CancelHandler(GameObject go) {
+		StopPrepare();
 		StopDownload();
 		StateStart();
 	}
@@ -100,7 +115,7 @@ public class DownloadUIController : UIViewContainer {
 	private void StartHandler(GameObject go) {
         // Runs as a coroutine so the page loading UI can draw before the file scan blocks the
         // frame.
-        StartCoroutine(PrepareDownalod());
+        prepareRoutine = StartCoroutine(PrepareDownalod());
 	}
 
     private IEnumerator PrepareDownalod()
@@ -236,6 +251,7 @@ public class DownloadUIController : UIViewContainer {
 	}
 
 	private void ConfirmHandler(GameObject go) {
+		StopPrepare();
 		StopDownload();
 		Singleton<UIManager>.Instance.Close(this, false);
 	}

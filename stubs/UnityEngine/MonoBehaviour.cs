@@ -65,6 +65,7 @@ namespace UnityEngine
 
         // As in the engine, a name stops only the coroutines started by name, and the scripts start none so.
         public void StopCoroutine(string methodName) { }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;
