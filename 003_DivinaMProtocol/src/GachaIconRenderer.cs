@@ -87,10 +87,11 @@ public class GachaIconRenderer : AbstractItemRenderer
                 Debug.LogWarning("轉蛋價格為零, id=" + info.DataRef.n_ID);
             }
 
-            // The badge stays hidden when no full draw can be paid for, since Redraw hid it
-            // beforehand.
+            // The badge is hidden when no full draw can be paid for.
             if (haveTimes > 0)
                 ShowCount(haveTimes);
+            else
+                HideCount();
             return;
         }
     }
