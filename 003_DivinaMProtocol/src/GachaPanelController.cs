@@ -299,7 +299,10 @@ public class GachaPanelController : UIViewContainer
 
         // Ask for the first event's settings right away, since the selection set above raised no
         // event.
-        GachaTypeChangedHandler();
+        if (gachaTypeSelector.DataProvider != null && gachaTypeSelector.DataProvider.Count > 0)
+        {
+            GachaTypeChangedHandler();
+        }
 
         if (gachaEffect != null)
         {
