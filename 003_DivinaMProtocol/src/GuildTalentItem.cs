@@ -184,9 +184,16 @@ public class GuildTalentItem
     {
         set
         {
-            // The assigned value is ignored; any set, true or false, makes this the module's
-            // single marked item, clearing the previous one.
-            GuildTalentModule.Instance.Mark(this);
+            // Setting true makes this the module's single marked item, clearing the previous
+            // one; setting false on the marked item clears the module's selection.
+            if (value)
+            {
+                GuildTalentModule.Instance.Mark(this);
+            }
+            else if (m_mark)
+            {
+                GuildTalentModule.Instance.Unmark();
+            }
         }
         get
         {
