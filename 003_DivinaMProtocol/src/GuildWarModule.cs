@@ -59,6 +59,7 @@ public class GuildWarModule : ModuleBase<GuildWarModule> {
     PartyItem guildWarParty;
     PartyItem guildWarRivalParty;
     public GVGRivalMemberData CurrentChooseGVGRivalMember;
+    GuildWarRoundItem gvgBattleRoundItem;
     int gvgStageID;
     short gvgRemainTime;
     int gvgGetScore;
@@ -810,6 +811,7 @@ public class GuildWarModule : ModuleBase<GuildWarModule> {
                    });
             return;
         }
+        gvgBattleRoundItem = currentRoundItem;
         GVGStartReq request = new GVGStartReq();
         request.GuildID = ModuleBase<GuildModule>.Instance.MyGuild.ID;
         request.m_FightTime = currentRoundItem.battleTime;
@@ -889,12 +891,13 @@ public class GuildWarModule : ModuleBase<GuildWarModule> {
         SaveDataMgr.Instance.SaveOldExpAndGold();
         GVGEndReq request = new GVGEndReq();
         request.GuildID = ModuleBase<GuildModule>.Instance.MyGuild.ID;
-        // This needs a current round and a chosen rival. Ending after the round window has closed
-        // makes currentRoundItem null here.
-        request.RivalGuildID = currentRoundItem.rivalGuildID;
+        // This needs a chosen rival. The round kept when the battle started is used, so ending
+        // after the round window has closed still reports that round.
+        GuildWarRoundItem roundItem = gvgBattleRoundItem != null ? gvgBattleRoundItem : currentRoundItem;
+        request.RivalGuildID = roundItem.rivalGuildID;
         request.RivalIdentify = CurrentChooseGVGRivalMember.m_Identify;
         request.bWinTheMatch = isWin;
-        request.FightTime = currentRoundItem.battleTime;
+        request.FightTime = roundItem.battleTime;
         request.SurplusTime = GVGRemainBattleTime;
         // The remaining time is kept locally before the request is sent, so it is set even if the
         // server rejects the end.
