@@ -83,6 +83,7 @@ public class ItemPanelController : UIViewContainer
         ModuleBase<ItemModule>.Instance.OnItemListUpdated += ItemListHandler;
 
         NGUITools.SetActive(FilterSelector.gameObject, true);
+        NGUITools.SetActive(SortSelector.gameObject, true);
         NGUITools.SetActive(ClassFilterSelector.gameObject, false);
         // Every show resets to the type filter, so the class filter branch below is not reached
         // from here.
@@ -190,9 +191,9 @@ public class ItemPanelController : UIViewContainer
         {
             CardItem[] cards = info as CardItem[];
             BackpackItem item = ModuleBase<ItemModule>.Instance.FindItemByUID(preservedEquipmentUID);
-            // An empty card array with an existing item does nothing; any other case equips the
+            // An empty card array does nothing; any other case equips the
             // item onto cards[0].
-            if(cards.Length == 0 && item != null)
+            if(cards.Length == 0)
             {
                 // disarm
             }
