@@ -25,8 +25,9 @@ public class ItemSelector : SelectorBase<BackpackItem, SelectorOption>
         {
             // Choosing a type filter turns the class filter off even when the value is unchanged,
             // so the two filters never apply together.
+            bool wasClassFilter = bClassFilter;
             bClassFilter = false;
-            if (_typeFilter == value)
+            if (_typeFilter == value && !wasClassFilter)
                 return;
 
             _typeFilter = value;
@@ -41,8 +42,9 @@ public class ItemSelector : SelectorBase<BackpackItem, SelectorOption>
         set
         {
             // Choosing a class filter turns on class filtering even when the value is unchanged.
+            bool wasClassFilter = bClassFilter;
             bClassFilter = true;
-            if (_classFilter == value)
+            if (_classFilter == value && wasClassFilter)
                 return;
 
             _classFilter = value;
