@@ -89,12 +89,12 @@ public class CardListPanelController : UIViewContainer
         FilterSelector.DataProvider = ModuleBase<SocialModule>.Instance.ListFilterItem();
 
         //存放坐標修正
-        var posMoney = objInfoMoney.transform.position;
-        objInfoMoney.transform.position = new Vector3(-290, posMoney.y, posMoney.z);
-        var posSell = SellBtn.transform.position;
-        SellBtn.transform.position = new Vector3(163, posSell.y, posSell.z);
-        var posClean = CleanSelectionBtn.transform.position;
-        CleanSelectionBtn.transform.position = new Vector3(346, posClean.y, posClean.z);
+        var posMoney = objInfoMoney.transform.localPosition;
+        objInfoMoney.transform.localPosition = new Vector3(-290, posMoney.y, posMoney.z);
+        var posSell = SellBtn.transform.localPosition;
+        SellBtn.transform.localPosition = new Vector3(163, posSell.y, posSell.z);
+        var posClean = CleanSelectionBtn.transform.localPosition;
+        CleanSelectionBtn.transform.localPosition = new Vector3(346, posClean.y, posClean.z);
 
         // Handlers are attached before base.Awake runs, so they are already in place for anything
         // the base class does during Awake.

@@ -44,14 +44,14 @@ public class ItemSoldController : ItemPanelController
         confirmSoldView.gameObject.SetActive(false);
 
         // set default placement of buttons for items panel mode
-        Vector3 pos = objInfoMoney.transform.position;
-        // These positions are world positions, not local ones, unlike the confirm popup, which
+        Vector3 pos = objInfoMoney.transform.localPosition;
+        // These positions are local ones, like the confirm popup, which
         // moves local positions.
-        objInfoMoney.transform.position = new Vector3(-297f, pos.y, pos.z);
-        pos = settleAccountButton.transform.position;
-        settleAccountButton.transform.position = new Vector3(180f, pos.y, pos.z);
-        pos = clearButton.transform.position;
-        clearButton.transform.position = new Vector3(350, pos.y, pos.z);
+        objInfoMoney.transform.localPosition = new Vector3(-297f, pos.y, pos.z);
+        pos = settleAccountButton.transform.localPosition;
+        settleAccountButton.transform.localPosition = new Vector3(180f, pos.y, pos.z);
+        pos = clearButton.transform.localPosition;
+        clearButton.transform.localPosition = new Vector3(350, pos.y, pos.z);
     }
 
     protected override void OnShow(object info)
