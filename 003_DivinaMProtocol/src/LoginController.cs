@@ -850,7 +850,8 @@ public class LoginController : UIView
             else
             {
                 DNMTools.ShowMessage((int)res.iResultValue);
-                this.collider.enabled = true;
+                queue.Enqueue(this.Login);
+                SwitchTouchScreenEnable(true);
             }
         }
         else
