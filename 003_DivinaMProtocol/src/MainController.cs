@@ -51,8 +51,11 @@ public class MainController : UIViewContainer
     /// </summary>
     private float originOffsetX = -1f;
 
+    private bool bannerShowing = false;
+
     private void OnShow__Banner()
     {
+        bannerShowing = true;
         // Kept invisible until the first image has loaded; BannerLoadedHandler then fades it in.
         bannerPanel.IsVisible = false;
 
@@ -66,6 +69,7 @@ public class MainController : UIViewContainer
 
     private void OnHide__Banner()
     {
+        bannerShowing = false;
         // Handlers are removed here because GetDataThenShow adds them again on every show; without
         // this each show would stack another copy.
         UIEventListener.Get(bannerEventListener).onDrag -= OnDragBanner;
@@ -119,9 +123,9 @@ public class MainController : UIViewContainer
                 bannerInfos = response.bannerInfoList;
                 lastGetDataTime = DateTime.Now;
 
-                // The reply can arrive after this object is destroyed, so the cache is updated but
-                // nothing is shown.
-                if (!this.gameObject)
+                // The reply can arrive after this object is destroyed or hidden, so the cache is
+                // updated but nothing is shown.
+                if (!this.gameObject || !bannerShowing)
                 {
                     return;
                 }
