@@ -118,11 +118,11 @@ public class ManageGuildMemberController : UIViewContainer
 	void OnUpRankClick (GameObject go)
 	{
 		// Promoting a class 2 member to class 3 needs confirmation; the handler sits on the
-		// NO_TEXT button while the YES_TEXT button has no callback.
+		// YES_TEXT button while the NO_TEXT button has no callback.
 		if (myGuildMember.m_Class == 2)
 		{
 			ButtonParam btn1 = new ButtonParam();
-			btn1.buttonText = ConstDataUtil.GetUIText((int)TEXT_ID.NO_TEXT);
+			btn1.buttonText = ConstDataUtil.GetUIText((int)TEXT_ID.YES_TEXT);
 			btn1.buttonCallback = (GameObject goo) =>
 			{
 				ModuleBase<GuildModule>.Instance.UpGuildMemberRank(myGuildMember.PlayerInfo.m_nPlayerID, myGuildMember.PlayerInfo.m_sPlayerName, ()=>
@@ -139,7 +139,7 @@ public class ManageGuildMemberController : UIViewContainer
 			};
 
 			ButtonParam btn2 = new ButtonParam();
-			btn2.buttonText = ConstDataUtil.GetUIText((int)TEXT_ID.YES_TEXT);
+			btn2.buttonText = ConstDataUtil.GetUIText((int)TEXT_ID.NO_TEXT);
 
 			string message = ConstDataUtil.GetUIText((int)TEXT_ID.UP_GUILD_MANAGER_RANK);
 			Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(message, btn1, btn2), false, false, false);
