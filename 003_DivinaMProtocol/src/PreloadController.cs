@@ -176,8 +176,10 @@ public class PreloadController : UIView
 				string[] sValues = regionKey.InnerText.Trim().Split(',');
 				foreach (string s in sValues)
 				{							
-					// int.Parse throws on an empty or non-numeric entry, such as a trailing comma.
-					setting.AccessBuild.Add(int.Parse(s));
+					// An empty or non-numeric entry, such as a trailing comma, is skipped.
+					int build;
+					if (int.TryParse(s, out build))
+						setting.AccessBuild.Add(build);
 				}
 			}
 			else if (regionKey.Name == "DownloadPCZ")
