@@ -216,7 +216,7 @@ public class SlideClipping : MonoBehaviour
     /// </summary>
     public void ForceIn()
     {
-        MoveToPosition(new Vector3(0, 0), false);
+        MoveToPosition(new Vector3(panel.clipOffset.x, panel.clipOffset.y), false);
     }
     /// <summary>
     /// move content out with slide
@@ -397,5 +397,7 @@ public class SlideClipping : MonoBehaviour
         springPanel.onFinished -= FinishHandler;
         MoveEndEvent -= SlideOutEnd;
         MoveEndEvent -= SlideInEnd;
+        SlideEndEvent -= OnProgressSlideOutEnd;
+        m_allowAssignData = true;
     }
 }
