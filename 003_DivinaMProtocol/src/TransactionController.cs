@@ -244,7 +244,7 @@ public class TransactionController : UIViewContainer
                 {
                     if (obj.m_iExchangedTimes != 0)
                     {
-                        tgObj.ExchangableMaxTimes = (short)(obj.m_iExchangedTimes);
+                        tgObj.ExchangableMaxTimes = (short)(tgObj.ExchangableMaxTimes - obj.m_iExchangedTimes);
                     }
                     else
                     {
