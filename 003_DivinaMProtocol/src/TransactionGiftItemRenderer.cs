@@ -159,6 +159,10 @@ public class TransactionGiftItemRenderer : AbstractItemRenderer
             NGUITools.SetActive(SpriteFragmentProduct[n].gameObject, false);
             NGUITools.SetActive(SpriteCardBackGroundProduct[n].gameObject, false);
             NGUITools.SetActive(SpriteIconRankProduct[n].gameObject, false);
+            if (SpriteBackGroundRewardProduct[n] != null)
+                NGUITools.SetActive(SpriteBackGroundRewardProduct[n].gameObject, false);
+            if (LabelConditionProduct[n] != null)
+                LabelConditionProduct[n].text = string.Empty;
         }
 
         // An earlier Redraw may have tinted the required icon with iconDisableColor, so restore
