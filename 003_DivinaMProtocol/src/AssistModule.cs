@@ -69,6 +69,7 @@ public class AssistModule : ModuleBase<AssistModule>
         {
             ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.CoordinationSpirit = (sbyte)res.m_iSpiritAmount;
             ModuleBase<SocialModule>.Instance.MarkComradeBeUsed(res.m_iComradeIdentify);
+            BattleModule.ClearStaticData();
             Singleton<UIManager>.Instance.LoadScene("6Battle3DScene", true);
         }));
     }

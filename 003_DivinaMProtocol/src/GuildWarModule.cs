@@ -859,8 +859,10 @@ public class GuildWarModule : ModuleBase<GuildWarModule> {
                             }
                         }
                     }
-                    // The battle time limit comes from variable 343. The save data is set up from
+                    // An earlier battle's time result is cleared, and the battle time limit comes
+                    // from variable 343. The save data is set up from
                     // the response pack before the battle scene loads, so the scene can read it.
+                    BattleModule.ClearStaticData();
                     BattleModule.Instance.BattleLimitTime = ConstDataUtil.GetIVariable(343);
                     SaveDataMgr.Instance.InitSaveData(responce.m_Pack);
                     UIManager.Instance.LoadScene("6Battle3DScene", true);
