@@ -108,6 +108,8 @@ public class BattleTests : IClassFixture<ClientFixture>
         ClientFixture.Until(() => UI.CurrentPage == UIName.BranchList && Program.Find("branchGridList/Item0") != null, 10);
         var branches = ((BranchPanelController)UI.FindUI(UIName.BranchList)).branchGridList;
         Assert.Equal(ServerPlayer.Branches.Select(b => b.m_BranchID), branches.DataProvider.Cast<BranchData>().Select(b => b.m_BranchID));
+        // The seed's branches are known, so no row shows the question mark.
+        Assert.All(branches.GetComponentsInChildren<BranchItemRenderer>(), r => Assert.False(r.labelQuestionMark.activeSelf));
         Click("branchGridList/Item0");
         Click("branchStageListView/Item0");
         ComradeSelector rows = ((ComradeListController)UI.FindUI(UIName.ComradeList)).comradeSelector;

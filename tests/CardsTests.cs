@@ -147,6 +147,27 @@ public class CardsTests : IClassFixture<ClientFixture>
         Assert.False(Cards.IsCardCheered(cheer));
     }
 
+    /// <summary>The first card picked for sale is numbered 1; a helper pick taken back leaves Confirm disabled.</summary>
+    [Fact]
+    public void TheCardListNumbersPicksFromOneAndATakenBackHelperPickDisablesConfirm()
+    {
+        System.Func<CardListPanelController, CardItemRenderer> free = list => list.CardSelectorView.GetComponentsInChildren<CardItemRenderer>().First(r => r.Data is CardItem c && !c.IsPlayerAgent() && c.UniqueID != 1001);
+        var sell = Screens.Open<CardListPanelController>(UIName.CardList, new CardPanelOption { Type = CardListType.Sell });
+        CardItemRenderer picked = free(sell);
+        picked.OnClick();
+        ClientFixture.Until(() => picked.selectionNumberController.gameObject.activeSelf, 10);
+        Assert.Equal("1", picked.selectionNumberController.numberLabel.text);
+
+        var agent = Screens.Open<CardListPanelController>(UIName.CardList, new CardPanelOption { Type = CardListType.Agent, MaxSelectedNum = 1, isShowAgent = true });
+        picked = free(agent);
+        picked.OnClick();
+        Assert.True(agent.ConfirmBtn.isEnabled);
+        picked.OnClick();
+        Assert.Empty(agent.CardSelectorView.SelectedList);
+        Assert.False(agent.ConfirmBtn.isEnabled);
+        Singleton<UIManager>.Instance.OpenNewPage(UIName.Main);
+    }
+
     [Fact]
     public void TheHelperCardIsSetAndCannotBeSold()
     {

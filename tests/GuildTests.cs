@@ -257,6 +257,29 @@ public class GuildTests : IClassFixture<ClientFixture>
         Assert.Equal(3, Guilds.GuildMembersNumber);
     }
 
+    /// <summary>Promoting an officer from the members list asks first, and its first button, yes, hands the lead on.</summary>
+    [Fact]
+    public void AnOfficersPromotionGoesOnWithTheYesButton()
+    {
+        Reset();
+        try
+        {
+            Call(done => Guilds.GetGuildMember(done));
+            Open<GuildMembersController>(UIName.GuildMembersList);
+            string row = "Panel - GuildMembersList(Clone)/comradeSelector/Item";
+            ClientFixture.Until(() => Program.Find(row + "0/nameLabel").GetComponent<UILabel>().text != "", 10);
+            int knight = Enumerable.Range(0, 4).First(i => Program.Find(row + i + "/nameLabel").GetComponent<UILabel>().text == "Knight");
+            Program.Click(row + knight);
+            ClientFixture.Until(() => UI.FindUI(UIName.ManageGuildMember, false) != null && UI.FindUI(UIName.ManageGuildMember).IsOpened, 10);
+            Program.Click("Panel - ManageGuildMember(Clone)/upRankBtn");
+            ClientFixture.Until(() => UI.FindUI(UIName.CheckBox).IsOpened, 10);
+            Assert.Equal(ConstDataUtil.GetUIText((int)TEXT_ID.YES_TEXT), Program.Find("Panel - CheckBox(Clone)/Button - 0").GetComponent<UILabel>().text);
+            Program.Click("Panel - CheckBox(Clone)/Button - 0");
+            ClientFixture.Until(() => ServerGuild(1).Members.Find(m => m.PlayerInfo.m_sPlayerName == "Knight").m_Class == 3, 30);
+        }
+        finally { Reset(); }
+    }
+
     [Fact]
     public void AnApprovedApplicantJoinsTheMembersAndTheHallOpens()
     {

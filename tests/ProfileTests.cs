@@ -203,6 +203,22 @@ public class ProfileTests : IClassFixture<ClientFixture>
         }
     }
 
+    /// <summary>Cancel while the files are still being listed: no download runs, and the popup stays, ready to start.</summary>
+    [Fact]
+    public void CancellingWhileTheFilesAreListedStartsNoDownload()
+    {
+        Option(813);
+        var popup = Page<DownloadUIController>(UIName.DOWNLOAD_ALL);
+        Program.Click("funcBtn");
+        ClientFixture.Until(() => popup.funcBtnLabel.text == ConstDataUtil.GetUIText(819), 10);
+        Program.Click("funcBtn");
+        ClientFixture.Wait(2);
+        Assert.True(popup.IsOpened);
+        Assert.Equal(ConstDataUtil.GetUIText(823), popup.funcBtnLabel.text);
+        Program.Click("closeBtn");
+        ClientFixture.Until(() => !popup.IsOpened, 10);
+    }
+
     [Fact]
     public void TheSerialNumberEntryShowsOnlyWithTheServerFlag()
     {
