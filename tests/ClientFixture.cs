@@ -44,7 +44,7 @@ public class ClientFixture
             EngineHost.LogHandler = (type, message) => { if (type != LogType.Log || Environment.GetEnvironmentVariable("CLIENT_LOG") != null) Console.WriteLine(type + ": " + message); };
             EngineHost.Reset();
             EngineHost.SetFolders(data, Path.Combine(data, "StreamingAssets"), Path.Combine(data, "cache"), Path.Combine(data, "data"));
-            Scenes.Register(Path.Combine(GameServer.Server.RepoRoot, "003_DivinaMProtocol", "Data"), new Uri(Server.BaseUrl));
+            Scenes.Register(Path.Combine(GameServer.Server.RepoRoot, "Assembly-CSharp", "Data"), new Uri(Server.BaseUrl));
             EngineHost.Start();
         }
         else

@@ -469,7 +469,7 @@ public class GuildTests : IClassFixture<ClientFixture>
     /// <summary>The war in its battle days: variable 340 (sign-up days) 1, Alpha signed up against Beta.</summary>
     void InBattleDays(Action test)
     {
-        string file = Path.Combine(GameServer.Server.RepoRoot, "003_DivinaMProtocol", "Data", "ConstData", "VARIABLE_INTEGER.tsv");
+        string file = Path.Combine(GameServer.Server.RepoRoot, "Assembly-CSharp", "Data", "ConstData", "VARIABLE_INTEGER.tsv");
         string text = File.ReadAllText(file);
         ConstDataReader.Instance.ReadData(Encoding.UTF8.GetBytes(Regex.Replace(text, @"^340\t\t\d+", "340\t\t1", RegexOptions.Multiline)));
         try

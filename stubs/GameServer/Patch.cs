@@ -1,5 +1,5 @@
 // Stand-in for the game's patch server: the region file, the asset file list, the text and const
-// data built from 003_DivinaMProtocol/Data, and placeholder bodies for the other asset files.
+// data built from Assembly-CSharp/Data, and placeholder bodies for the other asset files.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -25,7 +25,7 @@ namespace GameServer
         public const string FileListPath = "filelist.txt";
         public static string DataFolder
         {
-            get { return Path.Combine(RepoRoot, "003_DivinaMProtocol", "Data"); }
+            get { return Path.Combine(RepoRoot, "Assembly-CSharp", "Data"); }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game server's card area: selling, fusion, evolve, strengthen, equipment, support
 // (cheer) cards, the helper card, the gallery and the parties, computed from the player's state and
-// the const data the client ships (003_DivinaMProtocol/Data/ConstData).
+// the const data the client ships (Assembly-CSharp/Data/ConstData).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using System.Text;
 namespace Galnevia.Common
 {
     // Builds the bytes ConstDataReader reads from a folder of table files (one file per table,
-    // e.g. 003_DivinaMProtocol/Data/ConstData/CARD_DATA.tsv), joined in file-name order, UTF-8, tab-separated:
+    // e.g. Assembly-CSharp/Data/ConstData/CARD_DATA.tsv), joined in file-name order, UTF-8, tab-separated:
     //   #TABLE<tab>2<tab>CARD_DATA      first line: the table id (ConstDataTables) and name (= row class name)
     //   n_ID<tab>n_COST<tab>s_MODEL     column names = the row class's field names (n_ int, f_ float, s_ text)
     //   1<tab>5<tab>M001                one row per line; n_ID is the half id (full id = table * 100000 + n_ID)
