@@ -6,7 +6,7 @@ using Galnevia.Tutorial;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Profile, settings and account (issue 18): the system menu from the home bar and what it opens, the login's region, terms and new player.</summary>
+/// <summary>Profile, settings and account: the system menu from the home bar and what it opens, the login's region, terms and new player.</summary>
 public class ProfileTests : IClassFixture<ClientFixture>
 {
     readonly ClientFixture client;

@@ -65,7 +65,7 @@ namespace DivinaMProtocol.Common
             switch ((AchievementType)achievement.m_AchievementType)
             {
                 case AchievementType.Level: return c.playerLevel >= value;
-                case AchievementType.Stage: return c.playerInfo.Progress >= value % 100000;
+                case AchievementType.Stage: return c.playerInfo.Progress >= ConstDataUtil.FullToHalf(value);
                 case AchievementType.Login_Accumulation: return c.playerInfo.AccumulateLogin >= value;
                 case AchievementType.Invite_Number: return c.playerInfo.InvitedNumber >= value;
                 case AchievementType.Invite_Highest: return c.playerInfo.HighestInviter >= value;

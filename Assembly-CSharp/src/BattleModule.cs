@@ -271,7 +271,7 @@ public class BattleModule : ModuleBase<BattleModule>
                 BattleStartReq reqData = new BattleStartReq();
                 reqData.m_iStage = StageID;
                 reqData.m_iComradeIdentify = TeammateID;
-                reqData.m_SelectGroupIndex = (byte)CurrentBattleInfo.party.GroupIndex;
+                reqData.m_SelectGroupIndex = CurrentBattleInfo.party.GroupIndex;
                 reqData.m_iPartyLeaderSkill = CurrentBattleInfo.party.Leader.LeaderSkillNow(CurrentBattleInfo.usePartySecondSkill);
                 if (CurrentBattleInfo.friend != null)
                 {

@@ -104,7 +104,7 @@ public class CardUpgradePanelController : UIViewContainer
 	{
 		if (target == null || materials.Count == 0)
 			return;
-		int boundary = ConstDataUtil.GetIVariable(0xb3);
+		int boundary = ConstDataUtil.GetIVariable(HighLevelCardOrItemWarningPanelController.WarningIntensityThresoldID);
 		if (go != null && materials.Exists(card => card.Data.n_INTENSITY >= boundary))
 		{
 			Singleton<UIManager>.Instance.Popup(WarningView, materials, false, false, false);

@@ -255,7 +255,7 @@ public class CheckPopController : UIView
         }
         else
         {
-            NumRange = Math.Max(1, (int) (StandardValue/(MaxNum - 1)));
+            NumRange = Math.Max(1, StandardValue/(MaxNum - 1));
         }
     }
 

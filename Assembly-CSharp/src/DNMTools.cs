@@ -52,20 +52,20 @@ public static class DNMTools
         Singleton<UIManager>.Instance.Popup(UIName.CheckBox, shower);
     }
 
-    public static void ShowMessage(MessageBoxShower shower, bool b1, bool b2)
+    public static void ShowMessage(MessageBoxShower shower, bool useTransition, bool option1)
     {
-        Singleton<UIManager>.Instance.Popup(UIName.CheckBox, shower, b1, b2);
+        Singleton<UIManager>.Instance.Popup(UIName.CheckBox, shower, useTransition, option1);
     }
 
-    public static void ShowMessage(string msg, string btnText, UIEventListener.VoidDelegate callback, bool b1 = false)
+    public static void ShowMessage(string msg, string btnText, UIEventListener.VoidDelegate callback, bool option1 = false)
     {
-        Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(msg, Button(btnText, callback, ButtonParam.MessageBoxButtonType.Confirm)), true, b1);
+        Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(msg, Button(btnText, callback, ButtonParam.MessageBoxButtonType.Confirm)), true, option1);
     }
 
-    public static void ShowMessage(string msg, string okText, UIEventListener.VoidDelegate ok, string cancelText, UIEventListener.VoidDelegate cancel = null, bool b1 = false)
+    public static void ShowMessage(string msg, string okText, UIEventListener.VoidDelegate ok, string cancelText, UIEventListener.VoidDelegate cancel = null, bool option1 = false)
     {
         Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(msg, Button(okText, ok, ButtonParam.MessageBoxButtonType.Confirm),
-            Button(cancelText, cancel, ButtonParam.MessageBoxButtonType.Cancel)), true, b1);
+            Button(cancelText, cancel, ButtonParam.MessageBoxButtonType.Cancel)), true, option1);
     }
 
     public static void ShowRetryDialog(UIEventListener.VoidDelegate onRetry)
@@ -156,7 +156,7 @@ public static class DNMTools
     /// <summary>The cards or items whose intensity reaches the warning threshold (variable 179).</summary>
     public static List<T> FindWarningCardOrItem<T>(List<T> list)
     {
-        int boundary = ConstDataUtil.GetIVariable(0xb3);
+        int boundary = ConstDataUtil.GetIVariable(HighLevelCardOrItemWarningPanelController.WarningIntensityThresoldID);
         List<T> result = new List<T>();
         if (list == null)
             return result;
@@ -282,9 +282,9 @@ public static class DNMTools
         Singleton<UIManager>.Instance.LoadScene(scene);
     }
 
-    public static void LoadLevel(string scene, bool flag)
+    public static void LoadLevel(string scene, bool keepHistory)
     {
-        Singleton<UIManager>.Instance.LoadScene(scene, flag);
+        Singleton<UIManager>.Instance.LoadScene(scene, keepHistory);
     }
 
     /// <summary>Loads the scene, then opens the page with the data once the scene is in.</summary>

@@ -245,7 +245,7 @@ public class EnterSelectBattleScene : Singleton<EnterSelectBattleScene>
     public static void OnBattleStartRes(ServerServiceEvent evt)
     {
 		ScenearioListViewController.bIsSelect = false;
-        if (evt.data != null && evt.data is BattleStartRes && 600 == (int)(evt.data as BattleStartRes).iResultValue)
+        if (evt.data != null && evt.data is BattleStartRes && DivinaMProtocol.Response_Result.success_EnterBattleScene == (evt.data as BattleStartRes).iResultValue)
         {
 
             BattleStartRes res = evt.data as BattleStartRes;
@@ -265,7 +265,7 @@ public class EnterSelectBattleScene : Singleton<EnterSelectBattleScene>
 			
 			// Result 653 means the stage was finished on another device, so the daily stage
 			// records are requested again.
-			if (null != res && 653 == (int)res.iResultValue)
+			if (null != res && DivinaMProtocol.Response_Result.err_DailyAllowance == res.iResultValue)
 			{
 				// 예기지 않은 다른 기기에서의 스테이지 완료임으로 해당 스테이지 리스트를 최신 정보로 갱신
 				ModuleBase<WorldModule>.Instance.SendCommand(new DailyStageRecordReq(), null);

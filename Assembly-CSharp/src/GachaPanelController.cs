@@ -724,7 +724,7 @@ public class GachaPanelController : UIViewContainer
 
             // Only result 2100 plays the effect or shows results; any other result is dropped
             // here.
-            if ((int)gachaRes.iResultValue == 2100)
+            if (gachaRes.iResultValue == Response_Result.success_Gacha)
             {
                 if (gachaEffect != null)
                 {

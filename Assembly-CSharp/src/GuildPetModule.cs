@@ -107,11 +107,11 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 			Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 				if (evt.data!= null && evt.data is UnLockGuildPetRes) {
 					UnLockGuildPetRes res = (UnLockGuildPetRes)evt.data;
-					if((int)res.iResultValue == 4367) {
+					if(res.iResultValue == Response_Result.err_GuildPetUnLock_OutLimit) {
 						//unlock 条件未满足
 						DNMTools.ShowMessage(ConstDataUtil.GetUIText(1343));
 					}
-					else if((int)res.iResultValue == 4312) {
+					else if(res.iResultValue == Response_Result.success_GuildPetUnLock) {
 						//unlock success
 						if(applyResponse != null)
 							GetGuildPet(applyResponse);
@@ -130,7 +130,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is GetGuildPetRes) {
 				GetGuildPetRes res = (GetGuildPetRes)evt.data;
-				if((int)res.iResultValue == 4317) {
+				if(res.iResultValue == Response_Result.success_GetGuildPet) {
 					// The pet list is replaced before the callback runs, so applyResponse already
 					// sees the new data. petUnlock is recounted only after that, so the callback
 					// still reads the old count.
@@ -160,7 +160,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is FeedGuildPetRes) {
 				FeedGuildPetRes res = (FeedGuildPetRes)evt.data;
-				if((int)res.iResultValue == 4313) {
+				if(res.iResultValue == Response_Result.success_GuildPetFeed) {
 					//喂养宠物成功	
 					SetPetDataFromServer(res);
 					// OnPetEnhanceComplete is invoked without a null check, so a listener must be
@@ -168,23 +168,23 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 					// for an enhance and 3 for the enhance jackpot.
 					OnPetEnhanceComplete(1);
 				}
-				else if((int)res.iResultValue == 4314) {
+				else if(res.iResultValue == Response_Result.success_GuildPetFeed_BIG) {
 					//强化成功
 					SetPetDataFromServer(res);
 					OnPetEnhanceComplete(2);
 				}
-				else if((int)res.iResultValue == 4315) {
+				else if(res.iResultValue == Response_Result.success_GuildPetFeed_SUPER) {
 					//成功触发强化大奖
 					SetPetDataFromServer(res);
 					OnPetEnhanceComplete(3);
 				}
-				else if((int)res.iResultValue == 4368) {
+				else if(res.iResultValue == Response_Result.err_GuildPet_SystemError) {
 					//喂养条件不足
 				}
-				else if((int)res.iResultValue == 4369) {
+				else if(res.iResultValue == Response_Result.err_GuildPet_Lock) {
 					//非解锁的酒吧宠物
 				}
-				else if((int)res.iResultValue == 2951) {
+				else if(res.iResultValue == Response_Result.err_EnhanceDeleteItem) {
 					//喂养失败								
 				}
 			}
@@ -250,7 +250,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 		Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 			if (evt.data!= null && evt.data is SelectGuildPetRes) {
 				SelectGuildPetRes res = (SelectGuildPetRes)evt.data;
-				if((int)res.iResultValue == 4316) {
+				if(res.iResultValue == Response_Result.success_GuildPetSetUp) {
 					// The chosen pet is saved locally first, because GetGuildPetPlayerChoose below
 					// reads it to build the skill list.
 					ModuleBase<PlayerDataModule>.Instance.LocalData.LastChooseGuildPet = res.PetData.m_ConstdataID;
@@ -280,7 +280,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 			Singleton<GameServerService>.Instance.SendCommand (req, (evt) => {
 				if (evt.data!= null && evt.data is GetGuildPetPlayerChooseRes) {
 					GetGuildPetPlayerChooseRes res = (GetGuildPetPlayerChooseRes)evt.data;
-					if((int)res.iResultValue == 4317) {
+					if(res.iResultValue == Response_Result.success_GetGuildPet) {
 						//前处理
 						GuildPetData guildPetData = res.PetData;
 						UpdatePetsData(guildPetData);
@@ -296,7 +296,7 @@ public class GuildPetModule : ModuleBase<GuildPetModule> {
 						listPetSkillID = new List<int>();
 						listPetSkillID.Add(skillID);
 					}
-					else if((int)res.iResultValue == 4368) {
+					else if(res.iResultValue == Response_Result.err_GuildPet_SystemError) {
 						//读取玩家选择的宠物错误
 					}
 				}
