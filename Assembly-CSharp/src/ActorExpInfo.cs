@@ -80,11 +80,11 @@ public class ActorExpInfo : MonoBehaviour
         }
         if ((UnityEngine.Object)m_LabLv != (UnityEngine.Object)null)
         {
-            string uIText = ConstDataUtil.GetUIText(95);
-            if (!string.IsNullOrEmpty(uIText))
+            string lvFormat = ConstDataUtil.GetUIText(95);
+            if (!string.IsNullOrEmpty(lvFormat))
             {
                 // The label shows the starting level. It is 0 when no saved before-data exists.
-                m_LabLv.text = uIText.Replace("$V1", m_nLvFrom.ToString());
+                m_LabLv.text = lvFormat.Replace("$V1", m_nLvFrom.ToString());
             }
         }
         bool result = false;
@@ -118,47 +118,47 @@ public class ActorExpInfo : MonoBehaviour
         }
         // The fill is measured within the current level. For example, level thresholds of 100 and
         // 200 with 150 experience give 0.5.
-        int expForLevel = ConstDataUtil.GetExpForLevel(nLvFrom, false);
-        int expForLevel2 = ConstDataUtil.GetExpForLevel(nLvFrom + 1, false);
+        int levelExp = ConstDataUtil.GetExpForLevel(nLvFrom, false);
+        int nextLevelExp = ConstDataUtil.GetExpForLevel(nLvFrom + 1, false);
         // A level span of zero or less would divide by zero, so the bar is left unchanged.
-        float num = expForLevel2 - expForLevel;
-        if (num <= 0f)
+        float levelSpan = nextLevelExp - levelExp;
+        if (levelSpan <= 0f)
         {
             return;
         }
-        float num2 = nExpFrom - expForLevel;
-        if (num2 <= 0f)
+        float expFromInLevel = nExpFrom - levelExp;
+        if (expFromInLevel <= 0f)
         {
-            num2 = 0f;
+            expFromInLevel = 0f;
         }
-        float num3 = num2 / num;
-        if (num3 >= 1f)
+        float fromRatio = expFromInLevel / levelSpan;
+        if (fromRatio >= 1f)
         {
-            num3 = 1f;
+            fromRatio = 1f;
         }
-        float num4 = nExpTo - expForLevel;
-        if (num4 <= 0f)
+        float expToInLevel = nExpTo - levelExp;
+        if (expToInLevel <= 0f)
         {
-            num4 = 0f;
+            expToInLevel = 0f;
         }
-        float num5 = num4 / num;
-        if (num5 >= 1f)
+        float toRatio = expToInLevel / levelSpan;
+        if (toRatio >= 1f)
         {
-            num5 = 1f;
+            toRatio = 1f;
         }
         // When a level-up is pending, the bar fills to 1 and OnLevelUp is called after the same
         // 0.5 seconds.
         if (nLvTo > nLvFrom)
         {
-            m_TwSlider.from = num3;
+            m_TwSlider.from = fromRatio;
             m_TwSlider.to = 1f;
             m_TwSlider.duration = 0.5f;
             Invoke("OnLevelUp", m_TwSlider.duration);
         }
         else
         {
-            m_TwSlider.from = num3;
-            m_TwSlider.to = num5;
+            m_TwSlider.from = fromRatio;
+            m_TwSlider.to = toRatio;
             m_TwSlider.duration = 0.5f;
             Invoke("OnBarEnd", m_TwSlider.duration);
         }

@@ -2344,11 +2344,11 @@ public class BattleResultUIController : UIView
 
         for (int i = 0; i < extraSpriteGroup.transform.childCount; i++)
         {
-            Transform gg = extraSpriteGroup.transform.GetChild(i);
-            if (gg == null)
+            Transform child = extraSpriteGroup.transform.GetChild(i);
+            if (child == null)
                 return;
 
-            extraSpritePosList.Add(gg.localPosition);
+            extraSpritePosList.Add(child.localPosition);
         }
     }
 

@@ -195,18 +195,18 @@ public partial class CardModule : ModuleBase<CardModule>
         // The ID is normalized with FullToHalf before comparing, so callers may pass either form.
         // A null excludeStates counts every copy.
         cardID = ConstDataUtil.FullToHalf(cardID);
-        int num = 0;
+        int count = 0;
         foreach (var item in cardList)
         {
             if (item.CardID == cardID)
             {
                 if (excludeStates == null || Array.IndexOf(excludeStates, item.State) == -1)
                 {
-                    ++num;
+                    ++count;
                 }
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -1389,18 +1389,18 @@ public partial class CardModule : ModuleBase<CardModule>
         if (cheerCard == null || cheerCard.SupportSkillData == null)
             return 0;
 
-        bool flag = true;
+        bool allPassed = true;
 
         // The support skill counts only if all three conditions, 0 to 2, pass; evaluation stops at
         // the first failure.
         for (int i = 0; i < 3; i++)
         {
-            flag = flag && cheerCard.CheckCheerSkillCondition(i);
+            allPassed = allPassed && cheerCard.CheckCheerSkillCondition(i);
 
-            if (flag == false)
+            if (allPassed == false)
                 break;
         }
-        return flag ? cheerCard.SupportSkillData.n_SUPPORT_SKILL : 0;
+        return allPassed ? cheerCard.SupportSkillData.n_SUPPORT_SKILL : 0;
     }
 
     #region 网络处理

@@ -55,27 +55,27 @@ namespace DnmAI
                         // current height is put in the Y slot, so a high CurPosY shortens the
                         // sideways part after scaling.
                         Vector3 v = new Vector3((float) nParamX, this.m_DnmMachine.CurPosY, (float) nParamY);
-                        float num = Vector3.Magnitude(v);
+                        float length = Vector3.Magnitude(v);
                         // A zero-length direction is treated as length 1 to avoid dividing by
                         // zero; the offset then stays zero and the actor only tweens in place.
-                        if (num <= 0f)
+                        if (length <= 0f)
                         {
-                            num = 1f;
+                            length = 1f;
                         }
-                        float num2 = ParamF;
+                        float distance = ParamF;
                         // A negative distance is clamped to zero rather than pulling the actor
                         // toward the source.
-                        if (num2 < 0f)
+                        if (distance < 0f)
                         {
-                            num2 = 0f;
+                            distance = 0f;
                         }
                         // Scale factor that makes the offset ParamF long, e.g. direction (3, 0, 4)
                         // with ParamF 2 gives d = 0.4 and an offset of (1.2, 0, 1.6).
-                        float d = num2 / num;
+                        float d = distance / length;
                         v.Scale(new Vector3(d, d, d));
-                        Vector3 vector2 = this.m_DnmMachine.CurPos + v;
+                        Vector3 newPos = this.m_DnmMachine.CurPos + v;
                         // The target keeps the current height so only X and Z change.
-                        this.m_vTarPos = new Vector3(vector2.x, this.m_DnmMachine.CurPosY, vector2.z);
+                        this.m_vTarPos = new Vector3(newPos.x, this.m_DnmMachine.CurPosY, newPos.z);
                         // The target is passed through FixedTouchPoint along with the start
                         // position before the tween uses it.
                         this.m_vTarPos = Actor3DBehaviour.FixedTouchPoint(this.m_DnmMachine.CurPos, this.m_vTarPos);
@@ -119,12 +119,12 @@ namespace DnmAI
 
         public override bool Prepare()
         {
-            bool flag = base.Prepare();
-            if (flag)
+            bool prepared = base.Prepare();
+            if (prepared)
             {
                 base.Status = StateCreator.CState.StateStatus.e_START;
             }
-            return flag;
+            return prepared;
         }
 
         public override void End()

@@ -66,10 +66,10 @@ namespace DnmAI
                     {
                         if ((ms_PrefabDie != null) && machine.m_bShowDieFx)
                         {
-                            GameObject obj2 = NGUITools.AddChild(Singleton<DnmAIModule>.Instance.gameObject, ms_PrefabDie);
-                            if (obj2 != null)
+                            GameObject dieFx = NGUITools.AddChild(Singleton<DnmAIModule>.Instance.gameObject, ms_PrefabDie);
+                            if (dieFx != null)
                             {
-                                obj2.transform.localPosition = machine.CurPos;
+                                dieFx.transform.localPosition = machine.CurPos;
                             }
                         }
                         this.HpTextObjMoveToPool();
@@ -130,10 +130,10 @@ namespace DnmAI
                             // the list, e.g. current index 1 of 4 adds scenes at offsets 1 and 2.
                             for (int k = 0; k < ModuleBase<SaveDataMgr>.Instance.SceneListCount; k++)
                             {
-                                int num6 = k - currentStageSceneListIndex;
-                                if (num6 > 0)
+                                int sceneOffset = k - currentStageSceneListIndex;
+                                if (sceneOffset > 0)
                                 {
-                                    int nSceneID = ModuleBase<SaveDataMgr>.Instance.NextStageSceneID(num6);
+                                    int nSceneID = ModuleBase<SaveDataMgr>.Instance.NextStageSceneID(sceneOffset);
                                     if (nSceneID > 0)
                                     {
                                         SceneDisplayPack scenePack = ModuleBase<SaveDataMgr>.Instance.GetScenePack(nSceneID);
@@ -150,15 +150,15 @@ namespace DnmAI
                         GameObject dropPos = machine.transform.parent.gameObject;
                         if (machine.MyCreature.DropMoney() != 0)
                         {
-                            BattleDropData data2 = new BattleDropData {
+                            BattleDropData goldDrop = new BattleDropData {
                                 type = DropType.Gold,
                                 num = machine.MyCreature.DropMoney()
                             };
-                            DropItemManager.Instance.PopupDropItem(data2, machine.m_Behaviour.CachedTransform, null);
+                            DropItemManager.Instance.PopupDropItem(goldDrop, machine.m_Behaviour.CachedTransform, null);
                         }
                         if (machine.MyCreature.m_DropAttr.m_nDropItemNumber > 0)
                         {
-                            BattleDropData data3 = new BattleDropData {
+                            BattleDropData itemDrop = new BattleDropData {
                                 type = DropType.Item,
                                 num = 1
                             };
@@ -166,29 +166,29 @@ namespace DnmAI
                             // 1.
                             for (int m = 0; m < machine.MyCreature.m_DropAttr.m_nDropItemNumber; m++)
                             {
-                                DropItemManager.Instance.PopupDropItem(data3, machine.m_Behaviour.CachedTransform, null);
+                                DropItemManager.Instance.PopupDropItem(itemDrop, machine.m_Behaviour.CachedTransform, null);
                             }
                         }
                         if (machine.MyCreature.m_DropAttr.m_nDropCardNumber > 0)
                         {
-                            BattleDropData data4 = new BattleDropData {
+                            BattleDropData cardDrop = new BattleDropData {
                                 type = DropType.Card,
                                 num = 1
                             };
                             for (int n = 0; n < machine.MyCreature.m_DropAttr.m_nDropCardNumber; n++)
                             {
-                                DropItemManager.Instance.PopupDropItem(data4, machine.m_Behaviour.CachedTransform, null);
+                                DropItemManager.Instance.PopupDropItem(cardDrop, machine.m_Behaviour.CachedTransform, null);
                             }
                         }
                         if (machine.MyCreature.m_DropAttr.m_nDropFragmentNumber > 0)
                         {
-                            BattleDropData data5 = new BattleDropData {
+                            BattleDropData fragmentDrop = new BattleDropData {
                                 type = DropType.Fragment,
                                 num = 1
                             };
-                            for (int num9 = 0; num9 < machine.MyCreature.m_DropAttr.m_nDropFragmentNumber; num9++)
+                            for (int i = 0; i < machine.MyCreature.m_DropAttr.m_nDropFragmentNumber; i++)
                             {
-                                DropItemManager.Instance.PopupDropItem(data5, machine.m_Behaviour.CachedTransform, null);
+                                DropItemManager.Instance.PopupDropItem(fragmentDrop, machine.m_Behaviour.CachedTransform, null);
                             }
                         }
                         if (ModuleBase<BattleModule>.Instance.GetBattleType() == BattleType.Living)
@@ -201,11 +201,11 @@ namespace DnmAI
                             // In an assist battle the boss kill flags an item as gained and drops
                             // the assist treasure box.
                             ModuleBase<SaveDataMgr>.Instance.GetItem = 1;
-                            BattleDropData data6 = new BattleDropData {
+                            BattleDropData boxDrop = new BattleDropData {
                                 type = DropType.AssistTreasureBox,
                                 num = 1
                             };
-                            DropItemManager.Instance.PopupDropItem(data6, machine.m_Behaviour.CachedTransform, null);
+                            DropItemManager.Instance.PopupDropItem(boxDrop, machine.m_Behaviour.CachedTransform, null);
                         }
                     }
                 }
@@ -249,13 +249,13 @@ namespace DnmAI
                     // Faction bit 0 clear means an enemy.
                     if ((this.m_MyAI.MyCreature.Faction & 1) == 0)
                     {
-                        int num = Singleton<DnmAIModule>.Instance.m_EnemyNum;
-                        int num2 = Singleton<DnmAIModule>.Instance.m_nDeadEnemy;
+                        int enemyNum = Singleton<DnmAIModule>.Instance.m_EnemyNum;
+                        int deadEnemy = Singleton<DnmAIModule>.Instance.m_nDeadEnemy;
                         // The last enemy clamps the count to the total, marks the final kill and
                         // calls TimeToWin after one second.
-                        if ((num2 + 1) >= num)
+                        if ((deadEnemy + 1) >= enemyNum)
                         {
-                            Singleton<DnmAIModule>.Instance.m_nDeadEnemy = num;
+                            Singleton<DnmAIModule>.Instance.m_nDeadEnemy = enemyNum;
                             this.m_MyAI.MyCreature.m_Attribute.m_bFinalKill = true;
                             Singleton<DnmAIModule>.Instance.Invoke("TimeToWin", 1f);
                         }
@@ -263,7 +263,7 @@ namespace DnmAI
                         {
                             // In GVG, when the third enemy dies, type 2 notifies go out to IDs 4
                             // to 6 for a boss raid, otherwise to ID 1.
-                            if ((ModuleBase<BattleModule>.Instance.GetBattleType() == BattleType.GVG) && (num2 == 2))
+                            if ((ModuleBase<BattleModule>.Instance.GetBattleType() == BattleType.GVG) && (deadEnemy == 2))
                             {
                                 switch (ModuleBase<GuildWarModule>.Instance.gvgRivalType)
                                 {
@@ -279,46 +279,46 @@ namespace DnmAI
                                         break;
                                 }
                             }
-                            Singleton<DnmAIModule>.Instance.m_nDeadEnemy = num2 + 1;
+                            Singleton<DnmAIModule>.Instance.m_nDeadEnemy = deadEnemy + 1;
                         }
-                        Debug.Log(string.Format("Kill Enemy  {0} / {1}", Singleton<DnmAIModule>.Instance.m_nDeadEnemy, num));
+                        Debug.Log(string.Format("Kill Enemy  {0} / {1}", Singleton<DnmAIModule>.Instance.m_nDeadEnemy, enemyNum));
                     }
                     else if (!this.m_MyAI.MyCreature.IsCloneModel)
                     {
-                        int num4 = Singleton<DnmAIModule>.Instance.m_PlayerNum;
-                        int num5 = Singleton<DnmAIModule>.Instance.m_nDeadPlayer;
+                        int playerNum = Singleton<DnmAIModule>.Instance.m_PlayerNum;
+                        int deadPlayer = Singleton<DnmAIModule>.Instance.m_nDeadPlayer;
                         // The last ally clamps the dead count to the total and fades this actor's
                         // UI.
-                        if ((num5 + 1) >= num4)
+                        if ((deadPlayer + 1) >= playerNum)
                         {
-                            Singleton<DnmAIModule>.Instance.m_nDeadPlayer = num4;
+                            Singleton<DnmAIModule>.Instance.m_nDeadPlayer = playerNum;
                             Singleton<BattleUIController>.Instance.TwAlphaActorUI(this.m_MyAI.MyCreatureID, false);
                         }
                         else if (ModuleBase<BattleModule>.Instance.GetBattleType() == BattleType.GVG)
                         {
-                            int num6 = Singleton<DnmAIModule>.Instance.m_GVGPlayerNum - 1;
+                            int gvgLastIndex = Singleton<DnmAIModule>.Instance.m_GVGPlayerNum - 1;
                             // In GVG, the death that reaches m_GVGPlayerNum sends the type 6
                             // notify and shows the Died3Actor support UI.
-                            if (num5 == num6)
+                            if (deadPlayer == gvgLastIndex)
                             {
                                 Singleton<DnmAIModule>.Instance.NotifyMachine(6, 5, 0, 0f, 0L);
-                                Singleton<DnmAIModule>.Instance.m_nDeadPlayer = num5 + 1;
+                                Singleton<DnmAIModule>.Instance.m_nDeadPlayer = deadPlayer + 1;
                                 Singleton<BattleUIController>.Instance.TwAlphaGVGActorUI(this.m_MyAI.MyCreatureID, false, GVG_SHOWSUPPORT.Died3Actor);
                             }
                             else
                             {
-                                Singleton<DnmAIModule>.Instance.m_nDeadPlayer = num5 + 1;
+                                Singleton<DnmAIModule>.Instance.m_nDeadPlayer = deadPlayer + 1;
                                 Singleton<BattleUIController>.Instance.TwAlphaGVGActorUI(this.m_MyAI.MyCreatureID, false, GVG_SHOWSUPPORT.None);
                             }
                         }
                         else
                         {
                             // Outside GVG the type 6 notify fires only on the first ally death.
-                            if (num5 <= 0)
+                            if (deadPlayer <= 0)
                             {
                                 Singleton<DnmAIModule>.Instance.NotifyMachine(6, 5, 0, 0f, 0L);
                             }
-                            Singleton<DnmAIModule>.Instance.m_nDeadPlayer = num5 + 1;
+                            Singleton<DnmAIModule>.Instance.m_nDeadPlayer = deadPlayer + 1;
                             Singleton<BattleUIController>.Instance.TwAlphaActorUI(this.m_MyAI.MyCreatureID, false);
                         }
                     }
