@@ -72,21 +72,21 @@ public class AchievementController : UIViewContainer
     /// </summary>
     private List<ACHIEVEMENT> SortAchieveList(List<ACHIEVEMENT> list)
     {
-        List<ACHIEVEMENT> list2 = new List<ACHIEVEMENT>();
-        List<ACHIEVEMENT> list3 = new List<ACHIEVEMENT>();
+        List<ACHIEVEMENT> claimable = new List<ACHIEVEMENT>();
+        List<ACHIEVEMENT> others = new List<ACHIEVEMENT>();
         foreach (ACHIEVEMENT item in list)
         {
             if (ModuleBase<AchievementModule>.Instance.GetAchievementStatus(item) == AchievementUtility.AchievementStatus.CanGetReward)
             {
-                list2.Add(item);
+                claimable.Add(item);
             }
             else
             {
-                list3.Add(item);
+                others.Add(item);
             }
         }
-        list2.AddRange(list3);
-        return list2;
+        claimable.AddRange(others);
+        return claimable;
     }
 
     private void SetListView(List<ACHIEVEMENT> list)
@@ -267,15 +267,15 @@ public class AchievementController : UIViewContainer
         }
         // Cached server values overwrite the shared table rows, so the change is also visible to
         // every other reader of this table.
-        foreach (ACHIEVEMENT item2 in list)
+        foreach (ACHIEVEMENT listed in list)
         {
-            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(item2.n_ID);
+            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(listed.n_ID);
             if (achievementCache != null)
             {
-                item2.n_CONDITION_TYPE = achievementCache.m_AchievementType;
-                item2.n_ITEMTYPE = achievementCache.m_RewardType;
-                item2.n_QUANTITY = achievementCache.m_RewardParam1;
-                item2.n_QUANTITY2 = achievementCache.m_RewardParam2;
+                listed.n_CONDITION_TYPE = achievementCache.m_AchievementType;
+                listed.n_ITEMTYPE = achievementCache.m_RewardType;
+                listed.n_QUANTITY = achievementCache.m_RewardParam1;
+                listed.n_QUANTITY2 = achievementCache.m_RewardParam2;
             }
         }
         return list;
@@ -334,19 +334,19 @@ public class AchievementController : UIViewContainer
             }
         }
         DataTable table = ConstDataReader.Instance.GetTable("ACHIEVEMENT");
-        foreach (ACHIEVEMENT item2 in table)
+        foreach (ACHIEVEMENT followUp in table)
         {
-            if (item2.n_PREPOSITION != data.n_ID)
+            if (followUp.n_PREPOSITION != data.n_ID)
             {
                 continue;
             }
-            if (ShouldBeDisplay(item2))
+            if (ShouldBeDisplay(followUp))
             {
                 // The Contains check compares by reference, and it prevents a follow-up from being
                 // added twice.
-                if (!listDisplayerAchievement.Contains(item2))
+                if (!listDisplayerAchievement.Contains(followUp))
                 {
-                    listDisplayerAchievement.Add(item2);
+                    listDisplayerAchievement.Add(followUp);
                 }
                 else
                 {
@@ -356,14 +356,14 @@ public class AchievementController : UIViewContainer
         }
         // Unlike GetDisplayAchieveList, this step does not refresh n_CONDITION_TYPE from the
         // cache.
-        foreach (ACHIEVEMENT item3 in listDisplayerAchievement)
+        foreach (ACHIEVEMENT listed in listDisplayerAchievement)
         {
-            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(item3.n_ID);
+            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(listed.n_ID);
             if (achievementCache != null)
             {
-                item3.n_ITEMTYPE = achievementCache.m_RewardType;
-                item3.n_QUANTITY = achievementCache.m_RewardParam1;
-                item3.n_QUANTITY2 = achievementCache.m_RewardParam2;
+                listed.n_ITEMTYPE = achievementCache.m_RewardType;
+                listed.n_QUANTITY = achievementCache.m_RewardParam1;
+                listed.n_QUANTITY2 = achievementCache.m_RewardParam2;
             }
         }
         List<ACHIEVEMENT> data2 = SortAchieveList(listDisplayerAchievement);
@@ -420,19 +420,19 @@ public class AchievementController : UIViewContainer
         DataTable table = ConstDataReader.Instance.GetTable("ACHIEVEMENT");
         // Follow-ups are gathered for every claimed ID. A follow-up that depends on several
         // claimed IDs is still added only once.
-        foreach (int item2 in data)
+        foreach (int claimedID in data)
         {
-            foreach (ACHIEVEMENT item3 in table)
+            foreach (ACHIEVEMENT followUp in table)
             {
-                if (item3.n_PREPOSITION != item2)
+                if (followUp.n_PREPOSITION != claimedID)
                 {
                     continue;
                 }
-                if (ShouldBeDisplay(item3))
+                if (ShouldBeDisplay(followUp))
                 {
-                    if (!listDisplayerAchievement.Contains(item3))
+                    if (!listDisplayerAchievement.Contains(followUp))
                     {
-                        listDisplayerAchievement.Add(item3);
+                        listDisplayerAchievement.Add(followUp);
                     }
                     else
                     {
@@ -441,14 +441,14 @@ public class AchievementController : UIViewContainer
                 }
             }
         }
-        foreach (ACHIEVEMENT item4 in listDisplayerAchievement)
+        foreach (ACHIEVEMENT listed in listDisplayerAchievement)
         {
-            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(item4.n_ID);
+            AchievementCacheData achievementCache = ModuleBase<AchievementModule>.Instance.GetAchievementCache(listed.n_ID);
             if (achievementCache != null)
             {
-                item4.n_ITEMTYPE = achievementCache.m_RewardType;
-                item4.n_QUANTITY = achievementCache.m_RewardParam1;
-                item4.n_QUANTITY2 = achievementCache.m_RewardParam2;
+                listed.n_ITEMTYPE = achievementCache.m_RewardType;
+                listed.n_QUANTITY = achievementCache.m_RewardParam1;
+                listed.n_QUANTITY2 = achievementCache.m_RewardParam2;
             }
         }
         List<ACHIEVEMENT> data2 = SortAchieveList(listDisplayerAchievement);

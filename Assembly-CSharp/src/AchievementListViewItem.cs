@@ -73,51 +73,51 @@ public class AchievementListViewItem : AbstractItemRenderer
         string text = ConstDataUtil.GetUIText(281) + " : ";
         float value = 0f;
         bool flag = false;
-        int num = 0;
-        int num2 = 0;
+        int progress = 0;
+        int target = 0;
         switch (achievement.n_CONDITION_TYPE)
         {
             case 3:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.AccumulateLogin;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.AccumulateLogin;
+                target = achievement.n_VALUE_1;
                 break;
             case 4:
                 // Condition type 4 reads VIPLevel here, while the visibility check reads
                 // Consumption.
-                num = ModuleBase<PlayerDataModule>.Instance.VIPLevel;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.VIPLevel;
+                target = achievement.n_VALUE_1;
                 break;
             case 5:
-                num = ModuleBase<PlayerDataModule>.Instance.Level;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.Level;
+                target = achievement.n_VALUE_1;
                 break;
             case 6:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InvitedNumber;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.InvitedNumber;
+                target = achievement.n_VALUE_1;
                 break;
             case 7:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.HighestInviter;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.HighestInviter;
+                target = achievement.n_VALUE_1;
                 break;
             case 12:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.SurvivalWins;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.SurvivalWins;
+                target = achievement.n_VALUE_1;
                 break;
             case 16:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.CoordinationLevel;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.CoordinationLevel;
+                target = achievement.n_VALUE_1;
                 break;
             case 17:
-                num = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.CoordinationKilled;
-                num2 = achievement.n_VALUE_1;
+                progress = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.CoordinationKilled;
+                target = achievement.n_VALUE_1;
                 break;
             case 101:
             case 102:
             case 103:
             case 104:
             case 105:
-                num = ModuleBase<AchievementModule>.Instance.GetAchievementCountByCounterID(achievement.n_COUNT_GROUP);
-                num2 = achievement.n_COUNT;
+                progress = ModuleBase<AchievementModule>.Instance.GetAchievementCountByCounterID(achievement.n_COUNT_GROUP);
+                target = achievement.n_COUNT;
                 break;
             default:
                 // An unknown condition type hides the slider. The label stays blank unless
@@ -126,13 +126,13 @@ public class AchievementListViewItem : AbstractItemRenderer
                 flag = true;
                 break;
         }
-        // A zero target skips the division. For example, num 3 and num2 10 give "3 / 10" and a
+        // A zero target skips the division. For example, progress 3 and target 10 give "3 / 10" and a
         // slider value of 0.3.
-        if (num2 != 0)
+        if (target != 0)
         {
-            text = $"{num} / {num2}";
+            text = $"{progress} / {target}";
             // The ratio is not clamped, so progress past the target gives a value above 1.
-            value = (float)num / (float)num2;
+            value = (float)progress / (float)target;
         }
         labelCondition.text = text;
         progressSlider.value = value;

@@ -158,9 +158,9 @@ public class EqCheckPanelInList : MonoBehaviour
             return;
         }
 
-        // Finds the index of this entry by matching the candidate ItemID. If nothing matches, nInt
+        // Finds the index of this entry by matching the candidate ItemID. If nothing matches, closedIndex
         // is the last active index checked, or 0.
-        int nInt = 0;
+        int closedIndex = 0;
 
         for(int i = 0; i < tmpLstDataArr.Count; i ++)
         {
@@ -169,45 +169,45 @@ public class EqCheckPanelInList : MonoBehaviour
                 continue;
             }
 
-            EqCheckListItem nTempItem = m_ItemList.FindItemRendererByData(tmpLstDataArr[i]) as EqCheckListItem;
+            EqCheckListItem listItem = m_ItemList.FindItemRendererByData(tmpLstDataArr[i]) as EqCheckListItem;
 
-            if (nTempItem == null)
+            if (listItem == null)
             {
                 continue;
             }
 
-            int nItemIDFrom = nTempItem.m_EqPanelController.m_RefData.m_ItemTo.ItemID;
+            int candidateItemID = listItem.m_EqPanelController.m_RefData.m_ItemTo.ItemID;
 
-            if (NGUITools.GetActive(nTempItem) == false)
+            if (NGUITools.GetActive(listItem) == false)
             {
-                if (m_RefData.m_ItemTo.ItemID == nItemIDFrom)
+                if (m_RefData.m_ItemTo.ItemID == candidateItemID)
                 {
-                    nInt = i;
+                    closedIndex = i;
                     break;
                 }
             }
             else
             {
-                nInt = i;
-                if (m_RefData.m_ItemTo.ItemID == nItemIDFrom)
+                closedIndex = i;
+                if (m_RefData.m_ItemTo.ItemID == candidateItemID)
                 { 
-                    NGUITools.SetActive(nTempItem.gameObject, false);
+                    NGUITools.SetActive(listItem.gameObject, false);
                     break;
                 }
             }
         }
 
         // Each entry after the closed one tweens up one slot, to the position of index i-1.
-        for (int i = nInt + 1; i < tmpLstDataArr.Count; i++)
+        for (int i = closedIndex + 1; i < tmpLstDataArr.Count; i++)
         {
-            if (nInt < 0 || nInt >= m_ListUIPosY.Count)
+            if (closedIndex < 0 || closedIndex >= m_ListUIPosY.Count)
             {
                 continue;
             }
 
-            EqCheckListItem yy2 = m_ItemList.FindItemRendererByData(tmpLstDataArr[nInt]) as EqCheckListItem;
+            EqCheckListItem closedItem = m_ItemList.FindItemRendererByData(tmpLstDataArr[closedIndex]) as EqCheckListItem;
 
-            if (yy2 == null)
+            if (closedItem == null)
             {
                 break;
             }
@@ -219,25 +219,25 @@ public class EqCheckPanelInList : MonoBehaviour
                 continue;
             }
 
-            EqCheckListItem yy = m_ItemList.FindItemRendererByData(tmpLstDataArr[i]) as EqCheckListItem;
-            if (yy == null)
+            EqCheckListItem movingItem = m_ItemList.FindItemRendererByData(tmpLstDataArr[i]) as EqCheckListItem;
+            if (movingItem == null)
             {
                 continue;
             }
-            TwPosActorUI(yy, m_ListUIPosY[nOld]);
+            TwPosActorUI(movingItem, m_ListUIPosY[nOld]);
         }
 
         // The closed data goes to the end of the list so the order of the remaining entries
         // matches their new positions.
-        EqCheckData tmpTmpData = tmpLstDataArr[nInt];
+        EqCheckData closedData = tmpLstDataArr[closedIndex];
 
-        tmpLstDataArr.RemoveAt(nInt);
-        tmpLstDataArr.Add(tmpTmpData);
+        tmpLstDataArr.RemoveAt(closedIndex);
+        tmpLstDataArr.Add(closedData);
         NGUITools.SetActive(gameObject, false);
 
-        // bIsAllClose is true when any renderer is still active; the whole panel closes only when
+        // anyStillOpen is true when any renderer is still active; the whole panel closes only when
         // none are left.
-        bool bIsAllClose = false;
+        bool anyStillOpen = false;
         for (int i = 0; i < m_ItemList.ItemRendererNum; i++)
         {
             AbstractItemRenderer temp = m_ItemList.FindItemRenderer(i);
@@ -249,12 +249,12 @@ public class EqCheckPanelInList : MonoBehaviour
 
             if (NGUITools.GetActive(temp.CachedGameObject) == true)
             {
-                bIsAllClose = true;
+                anyStillOpen = true;
                 break;
             }
         }
 
-        if (bIsAllClose == false)
+        if (anyStillOpen == false)
         {
             Singleton<UIManager>.Instance.Close(UIName.EquipmentCheckList);
         }
@@ -265,22 +265,22 @@ public class EqCheckPanelInList : MonoBehaviour
     /// Starts the tween from the current position, so a move that is already running continues
     /// smoothly to the new y.
     /// </summary>
-    public void TwPosActorUI(EqCheckListItem GetListItem, float fY)
+    public void TwPosActorUI(EqCheckListItem listItem, float fY)
     {
-        if (GetListItem == null)
+        if (listItem == null)
         {
             return;
         }
-        if (GetListItem.m_TwPos == null)
+        if (listItem.m_TwPos == null)
         {
             return;
         }
-        TweenPosition FyTw = GetListItem.m_TwPos;
-        FyTw.from = GetListItem.CachedTransform.localPosition;
-        FyTw.to = new Vector3(GetListItem.gameObject.transform.localPosition.x, fY,
-                                        GetListItem.CachedTransform.localPosition.z) ;
+        TweenPosition tween = listItem.m_TwPos;
+        tween.from = listItem.CachedTransform.localPosition;
+        tween.to = new Vector3(listItem.gameObject.transform.localPosition.x, fY,
+                                        listItem.CachedTransform.localPosition.z) ;
 
-        FyTw.ResetToBeginning();
-        FyTw.PlayForward();
+        tween.ResetToBeginning();
+        tween.PlayForward();
     }
 }

@@ -40,18 +40,18 @@ public class FacilityUpgradeListItemRenderer : AbstractSelectorItemRenderer
             IconLoader.Type = DNMIcon.IconType.ITEM;
             IconLoader.UpdateValue(item.itemDataRef.n_ID);
         }
-        MEDICINAL item2 = data as MEDICINAL;
+        MEDICINAL medicinal = data as MEDICINAL;
 
-        if (item2 != null)
+        if (medicinal != null)
         {
 			NGUITools.SetActive(InfoView, true);
-            NameField.text = ConstDataUtil.GetSkillName(item2.n_SKILL_ID);
+            NameField.text = ConstDataUtil.GetSkillName(medicinal.n_SKILL_ID);
 			LevelField.text = string.Empty;
             IconLoader.Type = DNMIcon.IconType.SKILL;
-            IconLoader.UpdateValue(item2.n_SKILL_ID);
+            IconLoader.UpdateValue(medicinal.n_SKILL_ID);
         }
 
-        if (item == null && item2 == null)
+        if (item == null && medicinal == null)
         {
 			NGUITools.SetActive(InfoView, false);
         }

@@ -279,21 +279,21 @@ public class GuildController : UIViewContainer
             // with no one.
             if (ModuleBase<GuildModule>.Instance.GuildMembersNumber == 1)
             {
-                ButtonParam param2;
+                ButtonParam confirmParam;
 
-                param2 = new ButtonParam();
-                param2.buttonText = ConstDataUtil.GetUIText(522);
-                param2.buttonCallback = (gooo) =>
+                confirmParam = new ButtonParam();
+                confirmParam.buttonText = ConstDataUtil.GetUIText(522);
+                confirmParam.buttonCallback = (button) =>
                 {
                     ModuleBase<GuildModule>.Instance.DropOutGuild(null);                    
                 };
                 
-                ButtonParam param3;
-                param3 = new ButtonParam();
-                param3.buttonText = ConstDataUtil.GetUIText(523);
+                ButtonParam cancelParam;
+                cancelParam = new ButtonParam();
+                cancelParam.buttonText = ConstDataUtil.GetUIText(523);
 
-                string strMsg2 = ConstDataUtil.GetUIText(1233);
-                Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(strMsg2, param2, param3));
+                string lastMemberMsg = ConstDataUtil.GetUIText(1233);
+                Singleton<UIManager>.Instance.Popup(UIName.CheckBox, new MessageBoxShower(lastMemberMsg, confirmParam, cancelParam));
             }
             else
             {

@@ -863,7 +863,7 @@ public class GuildPetController : UIViewContainer
 
 	protected void UpdateGold()
 	{
-		int td = ModuleBase<GuildPetModule>.Instance.enhancePetCost;
+		int unitCost = ModuleBase<GuildPetModule>.Instance.enhancePetCost;
 		foreach (TradeItemInfo data in materialData)
 		{
 			// This stops at the first empty slot, like IsMaterialExist. The cost is added onto
@@ -871,7 +871,7 @@ public class GuildPetController : UIViewContainer
 			// For example, amounts 5 and 3 at a price of 10 give 80.
 			if (data as object == null)
 				break;
-			totalFeedCost += (data.m_iAmount * td);
+			totalFeedCost += (data.m_iAmount * unitCost);
 		}
 
 		// A zero total leaves the label as ResetCostGold set it.

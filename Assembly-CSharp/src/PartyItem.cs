@@ -293,10 +293,10 @@ public class PartyItem
 
         CardSlot slot1 = memberList[idx1];
         CardSlot slot2 = memberList[idx2];
-        CardItem item1 = slot1.CurrentItem;
+        CardItem firstItem = slot1.CurrentItem;
 
         slot1.Put(slot2.CurrentItem);
-        slot2.Put(item1);
+        slot2.Put(firstItem);
     }
     
     public void ChangeToGuildWarParty()

@@ -224,16 +224,16 @@ namespace DivinaMProtocol
         private bool ParseData()
         {
             this.CurrentItemRenderDataList = new List<GachaResultListItemRenderer.GachaResultData>();
-            foreach (object obj2 in this.CurrentInputData.ResultListData)
+            foreach (object result in this.CurrentInputData.ResultListData)
             {
                 // Entries that are neither BaseCard nor BaseItem are dropped without notice.
-                if (obj2 is BaseCard)
+                if (result is BaseCard)
                 {
-                    this.CurrentItemRenderDataList.Add(new GachaResultListItemRenderer.GachaResultData { ItemType = REWARD_ICON_TYPE.Card, ItemID = (obj2 as BaseCard).CardID, ItemTextureID = (obj2 as BaseCard).TextureID });
+                    this.CurrentItemRenderDataList.Add(new GachaResultListItemRenderer.GachaResultData { ItemType = REWARD_ICON_TYPE.Card, ItemID = (result as BaseCard).CardID, ItemTextureID = (result as BaseCard).TextureID });
                 }
-                else if (obj2 is BaseItem)
+                else if (result is BaseItem)
                 {
-                    this.CurrentItemRenderDataList.Add(new GachaResultListItemRenderer.GachaResultData { ItemType = REWARD_ICON_TYPE.Item, ItemID = (obj2 as BaseItem).ItemID });
+                    this.CurrentItemRenderDataList.Add(new GachaResultListItemRenderer.GachaResultData { ItemType = REWARD_ICON_TYPE.Item, ItemID = (result as BaseItem).ItemID });
                 }
             }
             return true;
