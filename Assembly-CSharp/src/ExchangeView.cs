@@ -149,10 +149,8 @@ public class TransactionItemRenderer : AbstractItemRenderer
         NGUITools.SetActive(SpriteFragmentProduct.gameObject, false);
         NGUITools.SetActive(SpriteCardBackGroundProduct.gameObject, false);
         NGUITools.SetActive(SpriteIconRankProduct.gameObject, false);
-        if (SpriteBackGroundRewardProduct != null)
-            NGUITools.SetActive(SpriteBackGroundRewardProduct.gameObject, false);
-        if (LabelConditionProduct != null)
-            LabelConditionProduct.text = string.Empty;
+        if (SpriteBackGroundRewardProduct != null) { NGUITools.SetActive(SpriteBackGroundRewardProduct.gameObject, false); }
+        if (LabelConditionProduct != null)         { LabelConditionProduct.text = string.Empty; }
         // CardList is cleared here because SetTransactionItem only ever appends to it. Without
         // this, IDs from an earlier draw would stay in the next request.
         CardList.Clear();
