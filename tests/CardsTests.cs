@@ -101,11 +101,22 @@ public class CardsTests : IClassFixture<ClientFixture>
         CardItem card = CardItem.CreateCardItem(new CardInfo { m_iCardID = 200011 });
         Assert.Equal(new[] { card }, DNMTools.FindWarningCardOrItem(new List<CardItem> { card, Cards.FindCardByUID(1002) }));
         bool confirmed = false;
-        Singleton<UIManager>.Instance.Popup(UIName.HighLevelCardOrItemWarning, new HighLevelCardOrItemWarningSubPanelController.Data { ResultListData = new List<object> { card }, OnConfirmButtonClicked = view => confirmed = true });
+        var data = new HighLevelCardOrItemWarningSubPanelController.Data { ResultListData = new List<object> { card }, OnConfirmButtonClicked = view => confirmed = true };
+        Singleton<UIManager>.Instance.Popup(UIName.HighLevelCardOrItemWarning, data);
         var warning = (HighLevelCardOrItemWarningPanelController)Singleton<UIManager>.Instance.FindUI(UIName.HighLevelCardOrItemWarning);
         ClientFixture.Until(() => warning.UIViewOneItem.GetComponentsInChildren<UILabel>().Any(l => l.text == ConstDataUtil.GetCardName(200011)), 30);
         Program.Click("UIViewOneItem/ConfirmButton");
         ClientFixture.Until(() => confirmed, 30);
+        // A drag script that the shared row prefab carries already stays after the close.
+        GameObject row = warning.UIViewOneItem.GetComponent<HighLevelCardOrItemWarningSubPanelController>().ResultUIList.itemRendererPrefab;
+        row.AddComponent<UIDragScrollView>();
+        confirmed = false;
+        Singleton<UIManager>.Instance.Popup(UIName.HighLevelCardOrItemWarning, data);
+        ClientFixture.Until(() => Program.Find("UIViewOneItem/ConfirmButton") != null, 30);
+        Program.Click("UIViewOneItem/ConfirmButton");
+        ClientFixture.Until(() => confirmed, 30);
+        Assert.NotNull(row.GetComponent<UIDragScrollView>());
+        Object.DestroyImmediate(row.GetComponent<UIDragScrollView>(), true);
     }
 
     [Fact]

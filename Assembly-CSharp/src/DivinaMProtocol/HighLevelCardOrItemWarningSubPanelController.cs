@@ -19,6 +19,7 @@ namespace DivinaMProtocol
         public GameObject GroupTitle;
         public GameObject InnerPanel;
         private List<GachaResultListItemRenderer.GachaResultData> CurrentItemRenderDataList;
+        private bool AddedDragScrollView;
         public const int WarningIntensityThresoldID = 179;
 
         public HighLevelCardOrItemWarningSubPanelController()
@@ -149,8 +150,8 @@ namespace DivinaMProtocol
         private bool Initial()
         {
             // The renderer and drag script are added to the shared prefab at runtime; Close
-            // removes them with DestroyImmediate, so other lists that use this prefab are left
-            // unchanged.
+            // removes them with DestroyImmediate (the drag script only if it was added here), so
+            // other lists that use this prefab are left unchanged.
             if (this.ResultUIList.itemRendererPrefab.GetComponent<HighLevelCardOrItemResultListItemRenderer>() == null)
             {
                 this.ResultUIList.itemRendererPrefab.AddComponent<HighLevelCardOrItemResultListItemRenderer>();
@@ -158,6 +159,7 @@ namespace DivinaMProtocol
             if (this.ResultUIList.itemRendererPrefab.GetComponent<UIDragScrollView>() == null)
             {
                 this.ResultUIList.itemRendererPrefab.AddComponent<UIDragScrollView>();
+                this.AddedDragScrollView = true;
             }
             this.ParseData();
             if (string.IsNullOrEmpty(this.CurrentInputData.ReplaceDescription))
@@ -266,7 +268,11 @@ namespace DivinaMProtocol
                 if (this.ResultUIList.itemRendererPrefab != null)
                 {
                     UnityEngine.Object.DestroyImmediate(this.ResultUIList.itemRendererPrefab.GetComponent<HighLevelCardOrItemResultListItemRenderer>(), true);
-                    UnityEngine.Object.DestroyImmediate(this.ResultUIList.itemRendererPrefab.GetComponent<UIDragScrollView>(), true);
+                    if (this.AddedDragScrollView)
+                    {
+                        UnityEngine.Object.DestroyImmediate(this.ResultUIList.itemRendererPrefab.GetComponent<UIDragScrollView>(), true);
+                        this.AddedDragScrollView = false;
+                    }
                 }
             }
         }
