@@ -355,6 +355,28 @@ public class GuildTests : IClassFixture<ClientFixture>
         Me.Items.Find(i => i.m_iUniqueID == 2003).m_iStack = 5;
         Me.Info.Gold = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Gold = gold;
         Call(done => ModuleBase<ItemModule>.Instance.SendCommand(new DivinaMProtocol.Item.ItemListReq(), evt => done()));
+
+        // A second tap on feed before the answer sends no second feed. The screen's own handler
+        // plays effects that this seed has not downloaded, so the test listens in its place.
+        var screen = Open<GuildPetController>(UIName.GuildPet);
+        Program.Click("Panel - GuildPet(Clone)/materialEquipment[0]");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.ItemList, 30);
+        Program.Click("ItemSelectorView/Item0");
+        ClientFixture.Until(() => Program.Find("OkButton") != null, 10);
+        Program.Click("OkButton");
+        Program.Click("confirmButton");
+        ClientFixture.Until(() => UI.CurrentPage == UIName.GuildPet, 30);
+        Program.Click("Panel - GuildPet(Clone)/feedPetBtn");
+        Program.Click("Panel - GuildPet(Clone)/feedPetBtn");
+        pets.OnPetEnhanceComplete -= screen.OnEnhanceServerResponse;
+        pets.OnPetEnhanceComplete -= screen.OnEnhanceServerResponse;
+        pets.OnPetEnhanceComplete += fed;
+        try { Idle(); }
+        finally { pets.OnPetEnhanceComplete -= fed; }
+        Assert.Equal(gold - 100, Me.Info.Gold);
+        Me.Items.Find(i => i.m_iUniqueID == 2003).m_iStack = 5;
+        Me.Info.Gold = ModuleBase<PlayerDataModule>.Instance.PlayerInfoData.Gold = gold;
+        Call(done => ModuleBase<ItemModule>.Instance.SendCommand(new DivinaMProtocol.Item.ItemListReq(), evt => done()));
     }
 
     [Fact]

@@ -534,6 +534,12 @@ public class GuildPetController : UIViewContainer
 	// 點餵食按鈕
 	private void OnFeedPetClick(GameObject go)
 	{
+		// A feed that is still waiting for its answer takes no second request.
+		if (Singleton<GameServerService>.Instance.ContainsRequest(typeof(DivinaMProtocol.GuildPet.FeedGuildPetReq)))
+		{
+			return;
+		}
+
 		bool hasMaterial = false;
 		foreach (DivinaMProtocol.Common.TradeItemInfo material in materialData)
 		{
