@@ -1396,9 +1396,9 @@ public class GuildPetController : UIViewContainer
 			Vector3 rot = actorLoader.Content.transform.localEulerAngles;
 			rot.y = ConstantActorYAngle;
 			actorLoader.Content.transform.localEulerAngles = rot;
+			ChangePetColor();
 		}
 
-		ChangePetColor();
 		CheckLoadCompleted();
 	}
 
