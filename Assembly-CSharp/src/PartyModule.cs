@@ -55,19 +55,19 @@ public class PartyModule : ModuleBase<PartyModule>
 
         set
         {
-            // The event fires before the index is stored, so handlers receive the team that was
-            // selected before the change.
+            // The index is stored before the event fires, so handlers receive the newly selected
+            // team.
             if (value < 0 || value >= partyList.Count)
             {
                 return;
             }
 
+            localData.SelectedParty = value;
+
             if (SelectedPartyUpdateEvent != null)
             {
                 SelectedPartyUpdateEvent(SelectedParty);
             }
-
-            localData.SelectedParty = value;
         }
     }
 
