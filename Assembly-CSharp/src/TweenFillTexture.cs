@@ -49,12 +49,12 @@ public class TweenFillTexture : UITweener
     }
 
     /// <summary>
-    /// The returned tweener is a TweenFill added through UITweener.Begin, and it starts from that
-    /// component's fill amount.
+    /// The returned tweener is a TweenFillTexture added through UITweener.Begin, and it starts from
+    /// the texture's fill amount.
     /// </summary>
-    static public TweenFill Begin(GameObject go, float duration, float newValue)
+    static public TweenFillTexture Begin(GameObject go, float duration, float newValue)
     {
-        TweenFill c = UITweener.Begin<TweenFill>(go, duration);
+        TweenFillTexture c = UITweener.Begin<TweenFillTexture>(go, duration);
         c.from = c.fillAmount;
         c.to = newValue;
 
