@@ -357,7 +357,8 @@ public class GuildTests : IClassFixture<ClientFixture>
         Call(done => ModuleBase<ItemModule>.Instance.SendCommand(new DivinaMProtocol.Item.ItemListReq(), evt => done()));
 
         // A second tap on feed before the answer sends no second feed. The screen's own handler
-        // plays effects that this seed has not downloaded, so the test listens in its place.
+        // plays effects that this seed has not downloaded, so the test listens in its place; it
+        // takes the handler off twice, as a second tap that got through would have added it again.
         var screen = Open<GuildPetController>(UIName.GuildPet);
         Program.Click("Panel - GuildPet(Clone)/materialEquipment[0]");
         ClientFixture.Until(() => UI.CurrentPage == UIName.ItemList, 30);
